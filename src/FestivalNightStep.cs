@@ -1,0 +1,9 @@
+namespace ZalveTix
+{
+    /// <summary>One step of the week's night.</summary>
+    internal class FestivalNightStep {
+        public string Kind;
+        public string BandName;
+        public int Day;
+    }
+}

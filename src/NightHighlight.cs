@@ -1,0 +1,7 @@
+namespace ZalveTix
+{
+    internal class NightHighlight {
+        public string BandName, Description;
+        public int MoodDelta;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZalveTix
+{
+    internal class PakIndexEntry {
+        public long Offset;
+        public long Length;
+    }
+}
