@@ -255,7 +255,7 @@ namespace ZalveTix
                     float z = -1f + Hash(i * 4.1f) * 7f;
                     Color c = lf[i % lf.Length];
                     FxAlpha.Add(new Billboard(new Vector3(x, y, z), cold ? 0.09f : 0.06f, cold ? 0.06f : 0.04f,
-                        new Color(c.R, c.G, c.B, 200)));
+                        new Color(c.R, c.G, c.B, (byte)200)));
                 }
             }
             // Herbst: ziehende Nebelschwaden im Vordergrund
@@ -636,7 +636,7 @@ namespace ZalveTix
             for (int i = 0; i < 4; i++)
             {
                 Color tc = ThemeColors[theme == 5 ? 1 + ((i + (int)(t / 6f)) % 4) : theme];
-                AddGlow(new Vector3((i - 1.5f) * 0.5f * spread * 0.9f, 4.15f, -0.2f), 0.9f, new Color(tc.R, tc.G, tc.B, 220));
+                AddGlow(new Vector3((i - 1.5f) * 0.5f * spread * 0.9f, 4.15f, -0.2f), 0.9f, new Color(tc.R, tc.G, tc.B, (byte)220));
                 // je höher die Stimmung, desto schneller pulsiert das Licht
                 float lbr = 0.85f + 0.15f * (float)Math.Sin(t * (1.6f + mood / 60f) + i * 1.9f);
                 AddPointLight(new Vector3((i - 1.5f) * 0.5f * spread * 0.9f, 3.0f, 0.9f),

@@ -598,7 +598,7 @@ namespace ZalveTix
             List<PressOutlet> invited = new List<PressOutlet>();
             foreach (PressOutlet pressOutlet in PressOutlets)
             {
-                PressOutletState state = PressStatusOf(pressOutlet.Key);
+                PressOutletState state = (PressOutletState)PressStatusOf(pressOutlet.Key);
                 if (state == PressOutletState.Eingeladen)
                 {
                     invited.Add(pressOutlet);

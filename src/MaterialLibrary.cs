@@ -88,7 +88,7 @@ namespace ZalveTix
                                     int p = (y0 + y) * stride + (x0 + x) * 4;
                                     // Reads B,G,R back into RGB order and forces full alpha,
                                     // dropping any atlas transparency.
-                                    level[y * Cell + x] = new Color(raw[p + 2], raw[p + 1], raw[p], 255);
+                                    level[y * Cell + x] = new Color(raw[p + 2], raw[p + 1], raw[p], (byte)255);
                                 }
 
                             // Mipkette

@@ -48,17 +48,17 @@ public class NewspaperScene3DControl : MonoGameViewportControl
     private void Build(GraphicsDevice device)
     {
         if (_built) return;
-        var board = new MeshBuilder { Material = MeshBuilder.Wood, TileScale = 2.5f };
+        var board = new MeshBuilder { Material = Mat.Wood, TileScale = 2.5f };
         board.AddBox(new Vector3(0f, -0.06f, 0f), new Vector3(24f, 0.1f, 18f), new Color(96, 66, 44));
         _desk = new GpuMesh(device, board.Build());
 
-        var sheet = new MeshBuilder { Material = MeshBuilder.Plaster };
+        var sheet = new MeshBuilder { Material = Mat.Plaster };
         sheet.AddBox(new Vector3(0f, 0.01f, 0f), new Vector3(1f, 0.02f, 1f), new Color(232, 222, 196));
         _sheet = new GpuMesh(device, sheet.Build()).Caster();
 
         _shadow = new GpuMesh(device, GeometryFactory.BuildBlobShadow());
 
-        var pencil = new MeshBuilder { Material = MeshBuilder.Wood };
+        var pencil = new MeshBuilder { Material = Mat.Wood };
         pencil.AddLimb(new Vector3(-0.45f, 0.03f, 0f), new Vector3(0.45f, 0.03f, 0f), 0.025f, 0.025f, 6,
             new Color(210, 160, 40), false);
         pencil.AddLimb(new Vector3(0.45f, 0.03f, 0f), new Vector3(0.55f, 0.03f, 0f), 0.025f, 0.004f, 6,

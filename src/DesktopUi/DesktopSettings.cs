@@ -30,7 +30,7 @@ internal static class DesktopSettings
                     if (!sr.EndOfStream) sh.StreamerMode = bool.Parse(sr.ReadLine());
                     if (!sr.EndOfStream) sh.SfxEnabled = bool.Parse(sr.ReadLine());
                     if (!sr.EndOfStream) core._lastSeenVersion = sr.ReadLine();
-                    if (!sr.EndOfStream) Render3DSettings.Quality = Math.Max(0, Math.Min(2, int.Parse(sr.ReadLine())));
+                    if (!sr.EndOfStream) Render3DSettings.Quality = Math.Max(0, Math.Min(3, int.Parse(sr.ReadLine())));
                     if (!sr.EndOfStream) Render3DSettings.CameraDrift = bool.Parse(sr.ReadLine());
                     if (!sr.EndOfStream) Render3DSettings.Sharpen = bool.Parse(sr.ReadLine());
                     if (!sr.EndOfStream) Render3DSettings.FilmGrain = bool.Parse(sr.ReadLine());

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using ZalveTix.Core;
 
 namespace ZalveTix.DesktopUi;
 

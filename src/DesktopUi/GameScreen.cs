@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using ZalveTix.Core;
 
 namespace ZalveTix.DesktopUi
 {
@@ -189,7 +188,7 @@ namespace ZalveTix.DesktopUi
             _lblStatus = _statusBar.Add(new UiLabel(" Frischer Wind voraus! Miete die Halle bis Juni und lege das Line-Up bis August fest.", 15f, UiColor.TextSecondary) { VCenter = true });
 
             // menu card overlay
-            _card = Add(new UiPanel { Fill = new Color(UiColor.BgCard.R, UiColor.BgCard.G, UiColor.BgCard.B, 238),
+            _card = Add(new UiPanel { Fill = new Color(UiColor.BgCard.R, UiColor.BgCard.G, UiColor.BgCard.B, (byte)238),
                 BorderColor = UiColor.Border, BorderWidth = 1, StripeColor = UiColor.Accent, StripeWidth = 4, BlockInput = true, Visible = false });
             _cardTitle = _card.Add(new UiLabel("", 22f, UiColor.TextPrimary, true));
             _btnClose = _card.Add(new UiButton("Schließen", () => CloseMenu()) { Size = 14f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border });
@@ -516,7 +515,7 @@ namespace ZalveTix.DesktopUi
             }
             // Campsite shows the camping scene; pages that name the camping scene, or no page,
             // fall back to the logistics scene.
-            _kind = key == "Campsite" ? SceneKind.Camping : (_page != null && _page.Scene != SceneKind.Camping ? _page.Scene : SceneKind.Logistics);
+            _kind = key == "Campsite" ? SceneKind.Camp : (_page != null && _page.Scene != SceneKind.Camp ? _page.Scene : SceneKind.Logistics);
             RefreshMenu(key);
             PushScene();
             if (Guide != null) Guide.Check();

@@ -45,8 +45,9 @@ abstract class MenuPage
     protected UiLabel Line(Color color, float size = 15, bool bold = true) => S.Add(new UiLabel("", size, color, bold) { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 24) });
 
     /// <summary>Standardknopf (linksbündig, mit Rand) oder Hauptknopf.</summary>
-    protected UiButton Btn(string text, Action click, bool primary = false, int height = 48, string key = null)
+    protected UiButton Btn(string text, Action click, bool primary = false, int height = 48, string key = null, bool strong = false, string id = null, string tutorialId = null)
     {
+        primary |= strong; key ??= id ?? tutorialId;
         var b = primary ? UiButton.Primary(text, null) : new UiButton(text, null) { Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Align = UiAlign.Left };
         b.Size = 15;
         b.Local = new Rectangle(0, 0, 100, height);

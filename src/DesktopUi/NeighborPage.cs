@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using ZalveTix.GameModel;
 
 namespace ZalveTix.DesktopUi
 {

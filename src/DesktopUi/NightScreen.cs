@@ -80,7 +80,7 @@ namespace ZalveTix.DesktopUi
             { Local = new Rectangle(672, 92, 120, 22) });
             _card = Add(new UiPanel
             {
-                Fill = new Color(UiColor.BgCard.R, UiColor.BgCard.G, UiColor.BgCard.B, 240),
+                Fill = new Color(UiColor.BgCard.R, UiColor.BgCard.G, UiColor.BgCard.B, (byte)240),
                 BorderColor = UiColor.Border, BorderWidth = 1,
                 StripeColor = UiColor.Accent, StripeWidth = 4, BlockInput = true,
             });

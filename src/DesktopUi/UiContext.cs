@@ -90,7 +90,7 @@ namespace ZalveTix.DesktopUi
         /// <summary>
         /// The border of thickness t lies inside r. The corners are filled twice.
         /// </summary>
-        public void Stroke(Rectangle r, Color c, int t)
+        public void Stroke(Rectangle r, Color c, int t = 1)
         {
             Fill(new Rectangle(r.X, r.Y, r.Width, t), c);
             Fill(new Rectangle(r.X, r.Bottom - t, r.Width, t), c);
@@ -118,6 +118,6 @@ namespace ZalveTix.DesktopUi
             Fonts.Get(size, bold).DrawText(Batch, text, new Vector2((float)Math.Round(x), (float)Math.Round(y)), color);
         }
 
-        public Vector2 Measure(string text, float size, bool bold) { return Fonts.Measure(text, size, bold); }
+        public Vector2 Measure(string text, float size, bool bold = false) { return Fonts.Measure(text, size, bold); }
     }
 }

@@ -66,7 +66,7 @@ namespace ZalveTix.DesktopUi {
             Visible = false;
         }
 
-        public static KeyValuePair<string, Action> B(string text, Action act) {
+        public static KeyValuePair<string, Action> B(string text, Action act = null) {
             return new KeyValuePair<string, Action>(text, act);
         }
 
