@@ -449,6 +449,7 @@ namespace ZalveTix
             if (stars >= 5) UnlockAchievement("five_stars");
             if (actualVisitors >= capacity) UnlockAchievement("sold_out");
             if (_gameData.Reputation >= 80) UnlockAchievement("reputation_80");
+            if (_gameData.Reputation >= 100) UnlockAchievement("max_reputation");
             if (_gameData.FestivalHistory.Count >= 3) UnlockAchievement("survivor");
             // Difficulty 2 unlocks an achievement; difficulty 1 only sets a flag.
             if (_gameData.Difficulty == 2 && stars >= 4) UnlockAchievement("true_metal_master");
