@@ -291,6 +291,7 @@ public partial class GameCore
 		_gameData.Budget -= setupCost;
 		_gameData.ParkingLotSize = chosenSize;
 		_gameData.TotalSpentInfrastruktur += setupCost;
+		CheckTripleInfrastructure();
 		Ui.SetStatus(" Parkplatz eingerichtet! Kosten: " + setupCost.ToString() + " € abgezogen.");
 		Ui.RefreshMain();
 		Ui.RefreshMenu("Parking");
