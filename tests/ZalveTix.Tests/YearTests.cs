@@ -33,7 +33,6 @@ public class YearTests
     public void AYearPlaysFromJanuaryToTheFinalReportAndTheYearChange()
     {
         // Seeded: a cheap band may drop out in August and call the festival off, as the game allows.
-        // Seeded: a cheap band may drop out in August and call the festival off, as the game allows.
         var core = new GameCore { _gameData = new GameData(), _random = new System.Random(1) };
         var ui = new ShellUi { Core = core };
         var night = new RecordingNight { Core = core };
