@@ -29,24 +29,30 @@ namespace ZalveTix
 
         public bool MusicActive { get { return _music != null; } }
 
-        public DesktopAudio() {
+        public DesktopAudio()
+        {
             // Opens the OpenAL device right away, so a machine without sound fails here, where
             // DesktopApp catches it, and not later in the frame loop.
             new DynamicSoundEffectInstance(22050, AudioChannels.Mono).Dispose();
         }
 
-        public void PlayEffect(byte[] wavData, float volume) {
-            if (!_effects.TryGetValue(wavData, out SoundEffect effect)) {
+        public void PlayEffect(byte[] wavData, float volume)
+        {
+            if (!_effects.TryGetValue(wavData, out SoundEffect effect))
+            {
                 effect = SoundEffect.FromStream(new MemoryStream(wavData));
                 _effects[wavData] = effect;
             }
             effect.Play(volume, 0f, 0f);
         }
 
-        public bool StartMusic(byte[] fileData, string extension) {
+        public bool StartMusic(byte[] fileData, string extension)
+        {
             StopMusic();
-            try {
-                if (extension == ".mp3") {
+            try
+            {
+                if (extension == ".mp3")
+                {
                     _mp3 = new MpegFile(new MemoryStream(fileData));
                     // Ein Puffer = etwa eine Zehntelsekunde, interleaved über alle Kanäle.
                     _samples = new float[_mp3.SampleRate / 10 * _mp3.Channels];
@@ -55,7 +61,8 @@ namespace ZalveTix
                         _mp3.Channels == 2 ? AudioChannels.Stereo : AudioChannels.Mono);
                     Pump();
                 }
-                else {
+                else
+                {
                     _musicWav = SoundEffect.FromStream(new MemoryStream(fileData));
                     _music = _musicWav.CreateInstance();
                 }
@@ -71,16 +78,20 @@ namespace ZalveTix
         /// Called every frame: keeps three MP3 buffers queued and unloads a track that has ended,
         /// so MusicActive turns false.
         /// </summary>
-        public void Pump() {
-            if (!(_music is DynamicSoundEffectInstance stream)) {
+        public void Pump()
+        {
+            if (!(_music is DynamicSoundEffectInstance stream))
+            {
                 // WAV: Paused bleibt Paused, Stopped heißt zu Ende gespielt.
                 if (_music != null && _music.State == SoundState.Stopped) StopMusic();
                 return;
             }
-            while (_mp3 != null && stream.PendingBufferCount < 3) {
+            while (_mp3 != null && stream.PendingBufferCount < 3)
+            {
                 int n = _mp3.ReadSamples(_samples, 0, _samples.Length);
                 if (n <= 0) { _mp3.Dispose(); _mp3 = null; break; }
-                for (int i = 0; i < n; i++) {
+                for (int i = 0; i < n; i++)
+                {
                     short s = (short)(Math.Clamp(_samples[i], -1f, 1f) * short.MaxValue);
                     _pcm[2 * i] = (byte)s;
                     _pcm[2 * i + 1] = (byte)(s >> 8);
@@ -94,13 +105,15 @@ namespace ZalveTix
 
         public void ResumeMusic() { if (_music != null) _music.Resume(); }
 
-        public void StopMusic() {
+        public void StopMusic()
+        {
             if (_music != null) { _music.Stop(); _music.Dispose(); _music = null; }
             if (_musicWav != null) { _musicWav.Dispose(); _musicWav = null; }
             if (_mp3 != null) { _mp3.Dispose(); _mp3 = null; }
         }
 
-        public void SetMusicVolume(float volume01) {
+        public void SetMusicVolume(float volume01)
+        {
             _volume = volume01;
             if (_music != null) _music.Volume = volume01;
         }
