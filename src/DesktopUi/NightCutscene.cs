@@ -125,7 +125,8 @@ internal sealed class NightCutscene : UiPanel
 
     public override void Update(UiContext c)
     {
-        if (_active)
+        // The clock starts only once no dialog (e.g. the November newspaper) covers the scene.
+        if (_active && (_started || !_sh.Root.Dialogs.Pending))
         {
             if (!_started) { _started = true; _start = c.Time; }
             Elapsed = c.Time - _start;

@@ -46,6 +46,7 @@ namespace ZalveTix.DesktopUi {
         private bool _paperShown;
 
         public bool Active { get { return _current != null; } }
+        public bool Pending { get { return _current != null || _queue.Count > 0; } }  // open or still queued
         public bool PaperActive { get { return _current != null && _current.Masthead != null; } }
 
         /// <summary>
