@@ -1730,7 +1730,8 @@ public abstract class MonoGameViewportControl : ViewportHost
         if (Device == null || Effect == null || Picks.Count == 0) return;
         try
         {
-            Viewport viewport = Device.Viewport;
+            // Scene-local click: the scene's own size, not the device viewport (back buffer during Update).
+            Viewport viewport = new Viewport(0, 0, Width, Height);
             Vector3 near = viewport.Unproject(new Vector3(p.X, p.Y, 0f), Effect.Projection, Effect.View, Matrix.Identity);
             Vector3 far = viewport.Unproject(new Vector3(p.X, p.Y, 1f), Effect.Projection, Effect.View, Matrix.Identity);
             var ray = new Ray(near, Vector3.Normalize(far - near));
