@@ -112,6 +112,7 @@ namespace ZalveTix.DesktopUi
             if (Game != null) Game.CancelCalendar();
             if (screen == Game) Game.OnEnter();
             if (screen == BandEditor) BandEditor.OnEnter();
+            if (screen == Start) Start.OnEnter();
         }
 
         // ─── Schritte ────────────────────────────────────────────────────────────

@@ -16,10 +16,6 @@ internal sealed class StartScreen : UiPanel
     // kept as direct references so the layout never depends on child indices
     private readonly UiPanel _bar, _frame, _rule;
     private readonly UiLabel _slotHead;
-    /// <summary>
-    /// Tracks the visible edge so save-slot previews are read once per showing, not every frame.
-    /// </summary>
-    private bool _wasVisible;
 
     private readonly UiButton[] _slotBtn = new UiButton[3];
     private readonly string[] _slotText = new string[3];
@@ -71,6 +67,9 @@ internal sealed class StartScreen : UiPanel
         }
     }
 
+    /// <summary>Reads the save-slot previews once per showing (the shell calls it on every entry), not every frame.</summary>
+    public void OnEnter() => RefreshSlots();
+
     private void RefreshSlots()
     {
         for (int i = 0; i < 3; i++)
@@ -91,16 +90,7 @@ internal sealed class StartScreen : UiPanel
 
     public override void Update(UiContext c)
     {
-        if (!Visible)
-        {
-            _wasVisible = false;
-            return;
-        }
-        if (!_wasVisible)
-        {
-            _wasVisible = true;
-            RefreshSlots();
-        }
+        if (!Visible) return;
 
         var btn = c.Hover as UiButton;
         int i = btn != null ? _buttons.IndexOf(btn) : -1;

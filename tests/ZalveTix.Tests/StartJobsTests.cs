@@ -30,6 +30,22 @@ public class StartJobsTests
     }
 
     [Fact]
+    public void StartScreenShowsASlotSavedSinceItWasLastShown()
+    {
+        var core = NewCore(2);
+        core._gameData.PlayerName = "Dorlavo";
+        var sh = new DesktopShell(core);
+        sh.Start = new StartScreen(sh);
+        sh.Show(sh.Start);
+        core.SaveGame();
+        sh.Show(sh.Start);
+
+        var slot2 = sh.Start.Children.OfType<UiButton>().Single(b => b.Text.StartsWith("Slot 2"));
+        Assert.Contains("Dorlavo · 01/", slot2.Text);
+        Assert.True(slot2.Enabled);
+    }
+
+    [Fact]
     public void DamagedSaveIsRefusedAndNotLoaded()
     {
         var core = NewCore(3);
