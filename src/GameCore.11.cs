@@ -92,7 +92,7 @@ namespace ZalveTix
         }
 
         // Sucht eine Backup-Band: unter max(Gage, 20 €) bevorzugt, sonst die günstigste.
-        private BandInfo PickReplacementBand(int fee)
+        private BandInfo PickReplacementBand(int fee, string cancelled)
         {
             var pool = new List<BandInfo>();
             pool.AddRange(GarageBands);
@@ -105,7 +105,7 @@ namespace ZalveTix
             foreach (BandInfo s in pool)
             {
                 if (s.IsReal) continue; // Backup-Bands sind die namenlosen Lowcost-Bands
-                if (_gameData.BookedBandsList.Contains(s.Name)) continue;
+                if (_gameData.BookedBandsList.Contains(s.Name) || s.Name == cancelled) continue;
                 if (fallback == null || s.Cost < fallback.Cost) fallback = s;
                 // The cheapest eligible band is tracked as fallback before the price cap is
                 // applied, so a replacement is found even when all free bands cost more than
@@ -151,7 +151,7 @@ namespace ZalveTix
             sb.Append("Schlechte Nachrichten, {Name}: ").Append(name).Append(" sagt kurzfristig ab. ").Append(excuse).Append(" Die Gage entfällt natürlich.");
 
             // Ersatz-Slot vorhanden: eine Backup-Band springt ein.
-            BandInfo replacement = _gameData.StandbyPaid ? PickReplacementBand(fee) : null;
+            BandInfo replacement = _gameData.StandbyPaid ? PickReplacementBand(fee, name) : null;
             if (replacement != null)
             {
                 // The standby slot is used up only when a replacement was actually found; without

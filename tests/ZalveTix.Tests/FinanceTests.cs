@@ -25,6 +25,31 @@ namespace ZalveTix.Tests
             Assert.Contains("first_band", core._unlockedAchievements);
         }
 
+        // Every draw comes out 0: each booked lowcost band cancels at the monthly check.
+        private sealed class ZeroRandom : System.Random
+        {
+            protected override double Sample() => 0;
+        }
+
+        [Fact]
+        public void CancelledBandIsNeverItsOwnStandIn()
+        {
+            GameCore core = new GameCore { _gameData = new GameData(), _random = new ZeroRandom() };
+            GameData d = core._gameData;
+            // With a high fee every lowcost band is affordable and the most popular one is picked first.
+            BandInfo band = GameCore.GarageBands.Concat(GameCore.SmallBands).Concat(GameCore.MediumBands)
+                .Concat(GameCore.LargeBands).Concat(GameCore.HugeBands).Where(b => !b.IsReal)
+                .OrderByDescending(b => b.Popularity).ThenBy(b => b.Cost).First();
+            core.FinalizeBandBooking(band, null, 5000, 0, "");
+            d.StandbyPaid = true;
+
+            core.ProcessBandCancellations();
+
+            string standIn = Assert.Single(d.BookedBandsList);
+            Assert.NotEqual(band.Name, standIn);
+            Assert.False(d.StandbyPaid);
+        }
+
         [Fact]
         public void RelationshipsStartAtTenAndStayWithinRange()
         {
