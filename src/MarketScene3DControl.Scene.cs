@@ -262,13 +262,13 @@ namespace ZalveTix
                 string dn = d.Name ?? "";
                 if (GpuMesh.ShadowMode == ShadowMode.None)
                     _items.Add(new LayoutItem { Obj = d, Pos = new Vector3(startX, 0, startZ),
-                        Radius = dn.Contains("Bank") || dn.Contains("Tisch") ? 0.7f : (dn.Contains("Feuer") ? 0.5f : 0.4f) });
-                shadows.Add(new Vector4(startX, startZ, dn.Contains("Bank") || dn.Contains("Tisch") ? 0.8f : (dn.Contains("Feuer") ? 0.75f : 0.35f),
-                    dn.Contains("Bank") || dn.Contains("Tisch") ? 0.45f : (dn.Contains("Feuer") ? 0.75f : 0.35f)));
+                        Radius = dn.Contains("Bank") || dn.Contains("Tisch") ? 0.7f : (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase) ? 0.5f : 0.4f) });
+                shadows.Add(new Vector4(startX, startZ, dn.Contains("Bank") || dn.Contains("Tisch") ? 0.8f : (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase) ? 0.75f : 0.35f),
+                    dn.Contains("Bank") || dn.Contains("Tisch") ? 0.45f : (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase) ? 0.75f : 0.35f)));
                 AddPick(new Vector3(startX, 0.4f, startZ), 0.6f, dn + "\nDekoration, Stimmung +" + d.MoodBonus);
                 // Decorations are matched by name substring, first match wins. A name holding both
                 // Feuer and Bank is drawn as a fire but gets the bench radius.
-                if (dn.Contains("Feuer"))
+                if (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase))
                 {
                     _campfireLogsMesh.Draw(effect, dm);
                     // Fires are only collected here. Their flames are drawn after everything else,
