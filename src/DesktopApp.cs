@@ -282,7 +282,8 @@ namespace ZalveTix
             else if (_dragging && ms.LeftButton == ButtonState.Pressed)
             _nightStage.HostMouseMove(MouseButtons.Left, lx, ly);
             else if (_dragging && ms.LeftButton == ButtonState.Released)
-            { _nightStage.HostMouseUp(MouseButtons.Left, lx, ly); _dragging = false; }
+            { _nightStage.HostMouseUp(MouseButtons.Left, lx, ly); _dragging = false;
+              if (_nightStage.PickedText != null) _shell.Root.AddToast(_nightStage.PickedText, UiColor.TextPrimary, new Point(ms.X, ms.Y)); }
             int wheel = ms.ScrollWheelValue - _prevMouse.ScrollWheelValue;
             if (wheel != 0 && comfortClear) _nightStage.HostMouseWheel(lx, ly, wheel);
         }
@@ -323,6 +324,8 @@ namespace ZalveTix
             {
                 sc.HostMouseUp(MouseButtons.Left, lx, ly);
                 _dragging = false;
+                // Ein Klick ohne Ziehen, der ein Objekt traf, zeigt dessen Text an der Maus.
+                if (sc.PickedText != null) _shell.Root.AddToast(sc.PickedText, UiColor.TextPrimary, new Point(ms.X, ms.Y));
             }
             // Mausrad wirkt nur über der Szene.
             int wheel = ms.ScrollWheelValue - _prevMouse.ScrollWheelValue;

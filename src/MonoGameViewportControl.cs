@@ -1670,6 +1670,7 @@ public abstract class MonoGameViewportControl : ViewportHost
     protected override void OnMouseDown(MouseEventArgs e)
     {
         base.OnMouseDown(e);
+        PickedText = null;
         if (!AllowInteraction || e.Button != MouseButtons.Left) return;
         _dragging = true;
         _dragMoved = false;
