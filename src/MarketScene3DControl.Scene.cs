@@ -260,15 +260,16 @@ namespace ZalveTix
                 if (d.HasPos) { startX = d.PosX; startZ = d.PosZ; srot = d.Rot; }
                 Matrix dm = Matrix.CreateRotationY(srot) * Matrix.CreateTranslation(startX, 0, startZ);
                 string dn = d.Name ?? "";
+                bool fire = dn.Contains("feuer", StringComparison.OrdinalIgnoreCase); // Feuerschalen, Lagerfeuer-Kreis
                 if (GpuMesh.ShadowMode == ShadowMode.None)
                     _items.Add(new LayoutItem { Obj = d, Pos = new Vector3(startX, 0, startZ),
-                        Radius = dn.Contains("Bank") || dn.Contains("Tisch") ? 0.7f : (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase) ? 0.5f : 0.4f) });
-                shadows.Add(new Vector4(startX, startZ, dn.Contains("Bank") || dn.Contains("Tisch") ? 0.8f : (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase) ? 0.75f : 0.35f),
-                    dn.Contains("Bank") || dn.Contains("Tisch") ? 0.45f : (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase) ? 0.75f : 0.35f)));
+                        Radius = dn.Contains("Bank") || dn.Contains("Tisch") ? 0.7f : (fire ? 0.5f : 0.4f) });
+                shadows.Add(new Vector4(startX, startZ, dn.Contains("Bank") || dn.Contains("Tisch") ? 0.8f : (fire ? 0.75f : 0.35f),
+                    dn.Contains("Bank") || dn.Contains("Tisch") ? 0.45f : (fire ? 0.75f : 0.35f)));
                 AddPick(new Vector3(startX, 0.4f, startZ), 0.6f, dn + "\nDekoration, Stimmung +" + d.MoodBonus);
                 // Decorations are matched by name substring, first match wins. A name holding both
                 // Feuer and Bank is drawn as a fire but gets the bench radius.
-                if (dn.Contains("feuer", StringComparison.OrdinalIgnoreCase))
+                if (fire)
                 {
                     _campfireLogsMesh.Draw(effect, dm);
                     // Fires are only collected here. Their flames are drawn after everything else,
