@@ -157,6 +157,7 @@ namespace ZalveTix.DesktopUi
 
         public void LoadSlot(int slot)
         {
+            var previousSlot = Core._currentSaveSlot;
             Core._currentSaveSlot = slot;
             // Keep the current game so a failed or throwing load can put it back; the fresh
             // GameData is what LoadGame fills in.
@@ -166,7 +167,7 @@ namespace ZalveTix.DesktopUi
             // Run catches exceptions and shows a dialog, so ok stays false when LoadGame throws
             // and the snapshot is restored below.
             Run(() => ok = Core.LoadGame());
-            if (!ok) { Core._gameData = snapshot; return; }
+            if (!ok) { Core._gameData = snapshot; Core._currentSaveSlot = previousSlot; return; }
             Show(Game);
             // Older saves may have no name; the dialog is then offered without a cancel button, so
             // a name must be given.

@@ -61,6 +61,10 @@ public class StartJobsTests
         Assert.False(other.LoadGame());
         Assert.Equal(budgetBefore, other._gameData.Budget);
         Assert.Equal("Beschädigt oder nicht lesbar", other.GetSaveSlotPreview(3));
+
+        var sh = new DesktopShell(new GameCore { _gameData = new GameData(), _currentSaveSlot = 1 });
+        sh.LoadSlot(3);
+        Assert.Equal(1, sh.Core._currentSaveSlot);
     }
 
     [Fact]
