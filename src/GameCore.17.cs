@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Drawing.Drawing2D;
 
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using ZalveTix;
 
@@ -50,6 +51,8 @@ namespace ZalveTix
             /// </summary>
             public void WriteLine(object value) { _sb.Append(Convert.ToString(value)); _sb.Append('\n'); }
             public void Dispose() {
+                // Leaving the using block because of an exception keeps the previous file as it was.
+                if (Marshal.GetExceptionPointers() != IntPtr.Zero) return;
                 byte[] plain = Encoding.UTF8.GetBytes(_sb.ToString());
                 // The file is replaced in a single write of the encrypted buffer.
                 File.WriteAllBytes(_path, EncryptSaveBytes(plain));
