@@ -109,8 +109,11 @@ public class PosterWall3DControl : MonoGameViewportControl
         {
             // Nothing to do unless SetTextures ran since the last copy.
             if (!_dirtyTex) return;
+            foreach (var old in _tex)
+                if (!_pendingTex.Contains(old)) old.Dispose();
             _tex.Clear();
             _tex.AddRange(_pendingTex);
+            _pendingTex.Clear();
             _dirtyTex = false;
         }
     }
