@@ -340,7 +340,7 @@ namespace ZalveTix
             int have = national ? _gameData.NationalAwareness : _gameData.LocalAwareness;
             // The divisor 60 + have makes gains shrink as awareness grows: at 0 awareness the
             // factor is 1, at 60 it is one half.
-            double eff = SocialReachFactor() * (InsuranceCoverageRate + _gameData.Reputation / 150.0) * 60.0 / (60.0 + have);
+            double eff = SocialReachFactor() * (0.6 + _gameData.Reputation / 150.0) * 60.0 / (60.0 + have);
             // Every event grants at least 1 awareness, however small the factor.
             int gain = Math.Max(1, (int)Math.Round(bas * eff));
             if (national) _gameData.NationalAwareness += gain; else _gameData.LocalAwareness += gain;
@@ -419,9 +419,8 @@ namespace ZalveTix
                 SeasonAwareness(false, 5);
                 ChangeFollowers(Pct(5));
                 _gameData.Reputation = Math.Min(100, _gameData.Reputation + 1);
-                // The fire-damage chance in percent reuses the LoanSmallMinReputation value;
-                // changing that loan threshold also changes this risk.
-                if (_random.Next(100) < LoanSmallMinReputation)
+                // 15% chance of fire damage.
+                if (_random.Next(100) < 15)
                 {
                     // The 60 € damage is taken without a budget check and can push the budget
                     // below zero.
@@ -576,9 +575,8 @@ namespace ZalveTix
             _gameData.SocialPosted.Clear();
             RollSocialOffers();
             _gameData.SocialComments.Clear();
-            // Between one and four comments; the extra random chance in percent reuses
-            // LoanMediumMinReputation.
-            int count = 1 + (_gameData.SocialFollowers >= 100 ? 1 : 0) + (_gameData.SocialFollowers >= 500 ? 1 : 0) + (_random.Next(100) < LoanMediumMinReputation ? 1 : 0);
+            // Between one and four comments; the last one comes with a 35% chance.
+            int count = 1 + (_gameData.SocialFollowers >= 100 ? 1 : 0) + (_gameData.SocialFollowers >= 500 ? 1 : 0) + (_random.Next(100) < 35 ? 1 : 0);
             var pool = new List<SocialCommentDef>();
             foreach (SocialCommentDef d in SocialCommentPool)
             {
@@ -593,7 +591,7 @@ namespace ZalveTix
                 _gameData.SocialComments.Add(d.Key + "|" + RandomHandle(_random));
             }
             // Gelegentlich baut sich außerhalb eurer Kontrolle ein Shitstorm im Rudelnetz zusammen.
-            if (_gameData.SocialFollowers >= 80 && _random.Next(100) < LoanMediumMinReputation - 23)
+            if (_gameData.SocialFollowers >= 80 && _random.Next(100) < 12)
             {
                 List<SocialCommentDef> stormPool = new List<SocialCommentDef>();
                 foreach (SocialCommentDef d in SocialCommentPool)
@@ -822,7 +820,7 @@ namespace ZalveTix
                     int have = def.Reach == "local" ? _gameData.LocalAwareness : _gameData.NationalAwareness;
                     // Same saturating formula as season events; a viral post doubles the awareness
                     // gain as well.
-                    double eff = SocialReachFactor() * (InsuranceCoverageRate + _gameData.Reputation / 150.0) * 60.0 / (60.0 + have);
+                    double eff = SocialReachFactor() * (0.6 + _gameData.Reputation / 150.0) * 60.0 / (60.0 + have);
                     int gain = Math.Max(1, (int)Math.Round(def.Base * eff * (viral ? 2 : 1)));
                     if (def.Reach == "local") _gameData.LocalAwareness += gain; else _gameData.NationalAwareness += gain;
                     bonus = " +" + gain + (def.Reach == "local" ? " lokale" : " nationale") + " Bekanntheit.";

@@ -29,7 +29,7 @@ internal HashSet<string> _unlockedAchievements = new HashSet<string>();
         internal List<string> _recentMonthlyEventKeys = new List<string>();
         internal List<string> _recentInterviewQuestionTexts = new List<string>();
 
-        // ---- Benannte Werte (werden an vielen Stellen als reine Zahl genutzt) ----
+        // ---- Benannte Werte ----
         internal const string AppVersion = "1.3.0";
         internal const int DefaultGap = 30;
         internal const int WeeklyTimeBudgetHours = 40;

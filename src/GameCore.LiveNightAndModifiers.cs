@@ -264,7 +264,7 @@ namespace ZalveTix
                     new NightChoice
                     {
                         Label = "Gegen 20 % Provision",
-                        BudgetDelta = WeeklyTimeBudgetHours,
+                        BudgetDelta = 40,
                         ResultText = "Ein fairer Deal. Am Ende fließen ein paar Euro in die Kasse.",
                         Extra = delegate
                         {
@@ -334,8 +334,8 @@ namespace ZalveTix
             // Used hours are clamped to 0 to 40, so the scene clock runs from 8:00 at the start of
             // the week to 18:30 at 40 hours. For example, 20 hours gives 13.25, which is about
             // 13:15.
-            double hoursUsed = Math.Max(0, Math.Min(40, _gameData.TimeHoursUsedThisWeek));
-            return (float)(8.0 + 10.5 * hoursUsed / 40.0);
+            double hoursUsed = Math.Max(0, Math.Min(WeeklyTimeBudgetHours, _gameData.TimeHoursUsedThisWeek));
+            return (float)(8.0 + 10.5 * hoursUsed / WeeklyTimeBudgetHours);
         }
 
         internal bool IsVipBatchResearched(string sizeKey)
@@ -459,7 +459,7 @@ namespace ZalveTix
             int refund = (int)_gameData.PresaleRevenueCollected;
             _gameData.Budget -= refund;
             // Reputation is floored at zero.
-            _gameData.Reputation = Math.Max(0, _gameData.Reputation - LoanSmallMinReputation);
+            _gameData.Reputation = Math.Max(0, _gameData.Reputation - 15);
             string result = string.Format("\n\n💸 VORVERKAUF-RÜCKERSTATTUNG: {0} bereits verkaufte Tickets müssen erstattet werden ({1} €). Zusätzlicher Rufschaden: -15 Reputation.", _gameData.PresaleTicketsSold, refund);
             // Both counters are cleared after the message is built, so the message still reports
             // the sold count and amount, and a second call refunds nothing.
@@ -672,7 +672,7 @@ namespace ZalveTix
 
         internal int GetFireDepartmentBookingCost()
         {
-            return DoorEarliest * GetUnlockedFestivalDayNumbers().Count;
+            return 600 * GetUnlockedFestivalDayNumbers().Count;
         }
 
         internal int GetHallCapacity()
@@ -745,7 +745,7 @@ namespace ZalveTix
 
             if (currentMonth <= 8)
             {
-                if (cloudRoll < InsuranceCoverageRate)
+                if (cloudRoll < 0.6)
                 {
                     return SceneWeather.Sunny;
                 }
@@ -1090,7 +1090,7 @@ namespace ZalveTix
             {
                 if (!(product == "patches"))
                 {
-                    return new decimal(DoorEarliest, 0, 0, isNegative: false, 2);
+                    return new decimal(600, 0, 0, isNegative: false, 2);
                 }
 
                 return new decimal(300, 0, 0, isNegative: false, 2);

@@ -217,13 +217,11 @@ public partial class GameCore
             Message = "🚨 SECURITY-ENGPASS: Ein Sicherheitsdienstleister springt kurzfristig ab, Ersatz musste teurer gebucht werden. (-150 €)",
             Effect = () => _gameData.Budget -= 150
         });
-        // This subtracts the value of WeeklyTimeBudgetHours, so the change to Budget follows that
-        // member rather than a number written in this entry.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "bandbus_verspaetet",
             Message = "🚌 BANDBUS-VERSPAETUNG: Ein Bandbus bleibt liegen, die Umplanung kostet Zeit und Nerven. (-40 €)",
-            Effect = () => _gameData.Budget -= WeeklyTimeBudgetHours
+            Effect = () => _gameData.Budget -= 40
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -243,12 +241,11 @@ public partial class GameCore
             Message = "🌨️ HAGELSCHAUER: Ein kurzer, heftiger Hagelschauer beschädigt Werbebanner und Beschilderung. (-90 €)",
             Effect = () => _gameData.Budget -= 90
         });
-        // This subtracts the value of DefaultGap, so the change to Budget follows that member.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "insektenplage",
             Message = "🦟 INSEKTENPLAGE: Ein feuchter Sommer sorgt für ungewöhnlich viele Mücken auf dem Gelände, zusätzliches Repellent muss besorgt werden. (-30 €)",
-            Effect = () => _gameData.Budget -= DefaultGap
+            Effect = () => _gameData.Budget -= 30
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -552,13 +549,11 @@ public partial class GameCore
             Message = "🔨 KLEINER VANDALISMUS: Unbekannte beschädigen nachts einen Bauzaunabschnitt auf dem Gelände. Die Reparatur kostet etwas Budget.",
             Effect = () => _gameData.Budget -= 65
         });
-        // This subtracts the value of LoanLargeMinReputation, so the change to Budget follows that
-        // member.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "website_ausfall",
             Message = "💻 WEBSITE-AUSFALL: Die Festival-Website ist für einige Stunden nicht erreichbar. Ein Techniker-Notdienst kostet Budget.",
-            Effect = () => _gameData.Budget -= LoanLargeMinReputation
+            Effect = () => _gameData.Budget -= 55
         });
         // The cost applies to Budget and to CrewMorale at once. CrewMorale has no bound in any
         // entry of this pool.
@@ -652,13 +647,12 @@ public partial class GameCore
             Message = "⛺ CAMPINGPLATZ-AUSBAU: Ihr erweitert die Campingflächen leicht. Die Investition kostet, verspricht aber mehr Gäste.",
             Effect = () => { _gameData.Budget -= 90; _gameData.LocalAwareness += 3; }
         });
-        // This subtracts the value of WeeklyTimeBudgetHours from Budget before raising Reputation
-        // by 4 with no clamp.
+        // This subtracts 40 from Budget before raising Reputation by 4 with no clamp.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "merch_designer_kontakt",
             Message = "🎨 MERCH-DESIGNER: Ein freier Grafiker bietet euch ein günstiges neues Logo-Design an. Die Reputation profitiert.",
-            Effect = () => { _gameData.Budget -= WeeklyTimeBudgetHours; _gameData.Reputation += 4; }
+            Effect = () => { _gameData.Budget -= 40; _gameData.Reputation += 4; }
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -690,12 +684,11 @@ public partial class GameCore
             Message = "🛠️ HANDWERKER-RABATT: Ein befreundeter Handwerksbetrieb gewährt euch einen Nachlass auf Aufbauarbeiten. Das Budget profitiert.",
             Effect = () => _gameData.Budget += 85
         });
-        // This adds the value of LoanLargeMinReputation to Budget.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "stromvertrag_neu",
             Message = "🔌 NEUER STROMVERTRAG: Ihr wechselt zu einem günstigeren Stromanbieter für das Gelände. Das spart Budget.",
-            Effect = () => _gameData.Budget += LoanLargeMinReputation
+            Effect = () => _gameData.Budget += 55
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -835,12 +828,11 @@ public partial class GameCore
             Message = "🔋 GENERATOR-DEFEKT: Ein Ersatzgenerator fällt bei einem Testlauf aus. Die Reparatur kostet Budget.",
             Effect = () => _gameData.Budget -= 95
         });
-        // This subtracts the value of LoanMediumMinReputation from Budget.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "wassertank_leck",
             Message = "💧 WASSERTANK-LECK: Ein Wassertank auf dem Lagerplatz hat ein kleines Leck. Die Reparatur ist unkompliziert und günstig.",
-            Effect = () => _gameData.Budget -= LoanMediumMinReputation
+            Effect = () => _gameData.Budget -= 35
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -866,20 +858,18 @@ public partial class GameCore
             Message = "🚚 VERSPÄTETE LIEFERUNG: Eine Getränkelieferung verspätet sich um mehrere Tage. Die Umplanung kostet etwas Budget.",
             Effect = () => _gameData.Budget -= 45
         });
-        // This adds the value of WeeklyTimeBudgetHours to Budget.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "eisverkauf_boom",
             Message = "🍦 EISVERKAUF-BOOM: Ein Eisstand auf dem Gelände läuft in der Planungsphase-Vorschau schon gut an. Die Standgebühr bringt Budget.",
-            Effect = () => _gameData.Budget += WeeklyTimeBudgetHours
+            Effect = () => _gameData.Budget += 40
         });
-        // Budget falls by the value of LoanLargeMinReputation and LocalAwareness rises by 2, in
-        // that order.
+        // Budget falls by 55 and LocalAwareness rises by 2, in that order.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "souvenirshop_idee",
             Message = "🛍️ SOUVENIRSHOP-IDEE: Ein zusätzlicher Souvenirstand wird ins Konzept aufgenommen. Die Investition kostet, verspricht aber Umsatz.",
-            Effect = () => { _gameData.Budget -= LoanLargeMinReputation; _gameData.LocalAwareness += 2; }
+            Effect = () => { _gameData.Budget -= 55; _gameData.LocalAwareness += 2; }
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -975,7 +965,7 @@ public partial class GameCore
         {
             Key = "spendenbox_erfolg",
             Message = "🎁 SPENDENBOX-ERFOLG: Eine Spendenbox für die Vereinskasse kommt bei einer Vorab-Veranstaltung gut an. Das Budget profitiert.",
-            Effect = () => _gameData.Budget += LoanLargeMinReputation
+            Effect = () => _gameData.Budget += 55
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -993,7 +983,7 @@ public partial class GameCore
         {
             Key = "cd_verkauf_flop",
             Message = "💿 CD-VERKAUF-FLOP: Eine bestellte Charge Sampler-CDs verkauft sich kaum. Die Investition war nicht rentabel.",
-            Effect = () => _gameData.Budget -= LoanLargeMinReputation
+            Effect = () => _gameData.Budget -= 55
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1113,7 +1103,7 @@ public partial class GameCore
         {
             Key = "weingut_absage",
             Message = "🍷 WEINGUT-ABSAGE: Ein angefragtes Weingut sagt die geplante Kooperation kurzfristig ab. Die erwarteten Einnahmen fehlen.",
-            Effect = () => _gameData.Budget -= WeeklyTimeBudgetHours
+            Effect = () => _gameData.Budget -= 40
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1131,7 +1121,7 @@ public partial class GameCore
         {
             Key = "allergiker_beschwerde",
             Message = "🥜 ALLERGIKER-BESCHWERDE: Fehlende Kennzeichnung bei einer Vorveranstaltung sorgt für berechtigte Kritik. Nachbesserung kostet Budget.",
-            Effect = () => _gameData.Budget -= WeeklyTimeBudgetHours
+            Effect = () => _gameData.Budget -= 40
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1169,12 +1159,12 @@ public partial class GameCore
             Message = "🚌 SHUTTLEBUS-IDEE: Ein Shuttlebus vom Bahnhof zum Gelände wird ins Konzept aufgenommen. Das kostet, verbessert aber die Anreise.",
             Effect = () => { _gameData.Budget -= 90; _gameData.LocalAwareness += 3; }
         });
-        // Budget falls by the value of DefaultGap and Reputation rises by 2 with no clamp.
+        // Budget falls by 30 and Reputation rises by 2 with no clamp.
         list.Add(new MonthlyRandomEventOption
         {
             Key = "fahrradstellplatz_ausbau",
             Message = "🚲 FAHRRADSTELLPLATZ-AUSBAU: Zusätzliche Fahrradstellplätze werden eingerichtet. Eine kleine, aber sinnvolle Investition.",
-            Effect = () => { _gameData.Budget -= DefaultGap; _gameData.Reputation += 2; }
+            Effect = () => { _gameData.Budget -= 30; _gameData.Reputation += 2; }
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1204,7 +1194,7 @@ public partial class GameCore
         {
             Key = "terminueberschneidung",
             Message = "📅 TERMINÜBERSCHNEIDUNG: Ein anderes Event in der Region liegt terminlich nah an eurem Festival. Die Planung wird angepasst.",
-            Effect = () => _gameData.Budget -= WeeklyTimeBudgetHours
+            Effect = () => _gameData.Budget -= 40
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1246,7 +1236,7 @@ public partial class GameCore
         {
             Key = "cateringteam_beschwerde",
             Message = "🍽️ CATERINGTEAM-BESCHWERDE: Es gibt Beschwerden über die Qualität des Backstage-Caterings. Eine Nachbesserung kostet Budget.",
-            Effect = () => _gameData.Budget -= LoanLargeMinReputation
+            Effect = () => _gameData.Budget -= 55
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1324,7 +1314,7 @@ public partial class GameCore
         {
             Key = "steuerberater_hinweis",
             Message = "🧾 STEUERBERATER-HINWEIS: Der Steuerberater weist auf eine ungenutzte Abschreibungsmöglichkeit hin. Das Budget profitiert.",
-            Effect = () => _gameData.Budget += LoanLargeMinReputation
+            Effect = () => _gameData.Budget += 55
         });
         list.Add(new MonthlyRandomEventOption
         {
@@ -1372,7 +1362,7 @@ public partial class GameCore
         {
             Key = "tierschutz_hinweis",
             Message = "🦊 TIERSCHUTZ-HINWEIS: Ein Tierschutzverein weist auf mögliche Wildtierrouten am Geländerand hin. Eine kleine Anpassung kostet Budget.",
-            Effect = () => _gameData.Budget -= WeeklyTimeBudgetHours
+            Effect = () => _gameData.Budget -= 40
         });
         list.Add(new MonthlyRandomEventOption
         {

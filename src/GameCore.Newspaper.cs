@@ -1395,10 +1395,8 @@ public partial class GameCore
             });
         }
 
-        // Reuses DefaultGap as a reputation threshold, so changing that constant also moves when
-        // the praise article appears. The hard-coded 60 below is independent of it, so the two
-        // reputation articles only stack when reputation reaches both values.
-        if (_gameData.Reputation >= DefaultGap)
+        // The two reputation articles only stack when reputation reaches both 30 and 60.
+        if (_gameData.Reputation >= 30)
         {
             pool.Add(new NewspaperArticle
             {
@@ -1408,7 +1406,7 @@ public partial class GameCore
             });
         }
 
-        // Not exclusive with the DefaultGap article: a high reputation can add both praise
+        // Not exclusive with the article at reputation 30: a high reputation can add both praise
         // articles to the pool.
         if (_gameData.Reputation >= 60)
         {
@@ -1420,9 +1418,7 @@ public partial class GameCore
             });
         }
 
-        // Reuses the small-loan reputation minimum as the threshold, so changing that loan rule
-        // also changes when this article appears.
-        if (_gameData.Reputation < LoanSmallMinReputation)
+        if (_gameData.Reputation < 15)
         {
             // The doubting article is held back only during January to March of 2026, so a new
             // game does not open with a low-reputation story. From April 2026, and in every month

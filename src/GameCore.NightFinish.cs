@@ -44,14 +44,14 @@ namespace ZalveTix
 
             decimal drinkRevPerVisitor = CalculateDrinkRevenuePerVisitor(_gameData.BeerPrice, 4.0m, 1.3) +
                                          CalculateDrinkRevenuePerVisitor(_gameData.MeadPrice, 5.0m, 0.9) +
-                                         CalculateDrinkRevenuePerVisitor(_gameData.ColaPrice, 3.0m, InsuranceCoverageRate) +
+                                         CalculateDrinkRevenuePerVisitor(_gameData.ColaPrice, 3.0m, 0.6) +
                                          CalculateDrinkRevenuePerVisitor(_gameData.WaterPrice, 2.0m, 0.5) +
                                          (HasResearchUpgrade("apfelsaft") ? CalculateDrinkRevenuePerVisitor(_gameData.ApplePrice, 3.0m, 0.4) : 0m) +
                                          _gameData.EventGastroBonus;
             decimal spendPerGast = 1.0m + _gameData.CateringLevel * 0.2m;
             if (_gameData.HasAdditionalBar) spendPerGast += 0.25m;
             spendPerGast *= (decimal)ResearchGastroMultiplier(); // Regio-Getränke-Deal
-            double moodFactor = InsuranceCoverageRate + _festivalMood / 100.0 * 0.8;
+            double moodFactor = 0.6 + _festivalMood / 100.0 * 0.8;
 
             // Camping: Verhältnis von Platzpreis zu Komfort
             double campComfortRatioForRate = 1.0;
@@ -62,7 +62,7 @@ namespace ZalveTix
                 double plotPriceNew = 5.0 + GetCampsiteComfortScore() * 0.15;
                 double ratioNew = plotPriceNew > 0 ? (double)_gameData.CampingPrice / plotPriceNew : 1.0;
                 // ein günstiger Platz hebt das Verhältnis nicht über 1.0
-                campComfortRatioForRate = ratioNew <= 1.0 ? 1.0 : Math.Max(0.3, 1.0 - (ratioNew - 1.0) * InsuranceCoverageRate);
+                campComfortRatioForRate = ratioNew <= 1.0 ? 1.0 : Math.Max(0.3, 1.0 - (ratioNew - 1.0) * 0.6);
             }
 
             // Wochenend-Pass: Anteil der Nicht-Vorverkäufer, der sich für den Wochenend-Pass entscheidet (steigt mit dem Rabatt gegenüber Tagestickets, fällt bei zu teurem Camping)
@@ -154,9 +154,9 @@ namespace ZalveTix
             {
                 // Anteil der Gäste, die auf dem Campingplatz übernachten - Pass-Inhaber (inkl. Vorverkauf) häufiger als Tagesgäste, gedämpft durch das Preis/Komfort-Verhältnis
                 double campComfortRatio = campComfortRatioForRate; // gleiches Preis/Komfort-Verhältnis wie beim Wochenend-Pass oben
-                // Pass holders, including presale, camp at the InsuranceCoverageRate share and day
+                // Pass holders, including presale, camp at a 60% share and day
                 // guests at 10%. The sum is scaled by the price/comfort ratio and truncated.
-                campersPerNight = (int)(((presaleActual + newWeekendPass) * InsuranceCoverageRate + newDayTicket * 0.1) * campComfortRatio);
+                campersPerNight = (int)(((presaleActual + newWeekendPass) * 0.6 + newDayTicket * 0.1) * campComfortRatio);
                 // Campers never exceed campsite capacity.
                 campersPerNight = Math.Min(campersPerNight, campsiteCapacity);
                 campingRevenue = campersPerNight * _gameData.CampingPrice;
@@ -180,7 +180,7 @@ namespace ZalveTix
                     // A stall whose turnover stays below the minimum for its size is locked out
                     // for 12 months, counted from the absolute month. It still pays its fee for
                     // this night.
-                    decimal minTurnover = (decimal)stall.Size * (decimal)LoanMediumMinReputation; // Mindestumsatz je Standgröße
+                    decimal minTurnover = stall.Size * 35m; // Mindestumsatz je Standgröße
                     if (turnover < minTurnover)
                     {
                         // A later lock for the same stall overwrites the earlier date rather than
@@ -258,7 +258,7 @@ namespace ZalveTix
             // The mood check uses the value before parking and market effects change it further
             // down.
             if (_festivalMood >= 75) repDelta += 6;
-            else if (_festivalMood <= DefaultGap) repDelta -= 6;
+            else if (_festivalMood <= 30) repDelta -= 6;
             // The fill thresholds are truncated to whole guests. Example: capacity 1000 gives 850
             // for the bonus and 300 for the malus.
             if (actualVisitors >= (int)(capacity * 0.85)) repDelta += 5;
@@ -291,7 +291,7 @@ namespace ZalveTix
             {
                 double fillRatioNow = (double)actualVisitors / capacity;
                 if (fillRatioNow >= 0.9) neighborNightDelta -= 6;
-                else if (fillRatioNow >= InsuranceCoverageRate) neighborNightDelta -= 3;
+                else if (fillRatioNow >= 0.6) neighborNightDelta -= 3;
             }
             neighborNightDelta -= _gameData.BandUpgrades * 2;
             neighborNightDelta += _nightPlanNeighborDelta; // Zeitplan-Risiken aus der Planung
@@ -305,7 +305,7 @@ namespace ZalveTix
             _gameData.NeighborSatisfaction = Math.Max(0, Math.Min(100, _gameData.NeighborSatisfaction + neighborDelta));
 
             string neighborNote = "";
-            if (_gameData.NeighborSatisfaction < DefaultGap)
+            if (_gameData.NeighborSatisfaction < 30)
             {
                 neighborNote = $"\n\n😠 ANWOHNER VERÄRGERT: Die Nachbarschaft beschwert sich zunehmend über Lärm und Verkehr - die Gemeinde könnte künftig strengere (und teurere) Auflagen für die Hallenmiete verhängen.";
             }
@@ -408,7 +408,7 @@ namespace ZalveTix
             if (totalMarketSpaceCap > 0 && GetUsedMarketSpace() >= totalMarketSpaceCap) UnlockAchievement("market_master");
 
             // Sterne-Note aus Stimmung + Auslastung + Ruf-Bonifikation
-            double rating = _festivalMood / 100.0 * InsuranceCoverageRate + Math.Min(1.0, (double)actualVisitors / Math.Max(1, capacity)) * 0.4;
+            double rating = _festivalMood / 100.0 * 0.6 + Math.Min(1.0, (double)actualVisitors / Math.Max(1, capacity)) * 0.4;
             // Example: rating 0.7 gives 3.5. Math.Round rounds to even, so this becomes 4. The
             // result is always 1..5.
             int stars = Math.Max(1, Math.Min(5, (int)Math.Round(rating * 5.0)));

@@ -16,10 +16,8 @@ namespace ZalveTix
         internal List<MarketStallTemplate> GetMarketStallTemplatePool()
         {
             // Each call builds a new list of new template objects, so a caller may modify or
-            // remove entries without affecting later calls. Some MinReputation values reuse the
-            // shared constants LoanSmallMinReputation, DefaultGap and LoanLargeMinReputation.
-            // Changing any of those constants therefore also moves the reputation these stalls
-            // unlock at. Stalls split into IsGastro true and false. Only the smithy sets
+            // remove entries without affecting later calls.
+            // Stalls split into IsGastro true and false. Only the smithy sets
             // IsDemonstration and a DemonstrationCost, and its flavor text says it sells nothing
             // but charges a performance fee.
             return new List<MarketStallTemplate>
@@ -36,11 +34,11 @@ namespace ZalveTix
                     FlavorText = "Taschen, Gürtel und Armschienen aus echtem Leder." },
                 new MarketStallTemplate { Name = "Schmiede Eisenklang", IsGastro = false, IsDemonstration = true, Size = 2, MinReputation = 0, DemonstrationCost = 70, MoodBonus = 5, ReputationBonus = 1,
                     FlavorText = "Vorführende Schmiedekunst mit Funkenflug - verkauft nichts, kostet aber eine Auftrittsgage." },
-                new MarketStallTemplate { Name = "Drechslerei Runenholz", IsGastro = false, Size = 2, MinReputation = LoanSmallMinReputation, MoodBonus = 2, ReputationBonus = 1,
+                new MarketStallTemplate { Name = "Drechslerei Runenholz", IsGastro = false, Size = 2, MinReputation = 15, MoodBonus = 2, ReputationBonus = 1,
                     FlavorText = "Geschnitzte Trinkhörner und Runenanhänger." },
-                new MarketStallTemplate { Name = "Gewandmanufaktur Nachtfaden", IsGastro = false, Size = 3, MinReputation = DefaultGap, MoodBonus = 3, ReputationBonus = 1,
+                new MarketStallTemplate { Name = "Gewandmanufaktur Nachtfaden", IsGastro = false, Size = 3, MinReputation = 30, MoodBonus = 3, ReputationBonus = 1,
                     FlavorText = "Mittelalterliche Gewänder und Umhänge nach Maß." },
-                new MarketStallTemplate { Name = "Rüstungsschmiede Wolfsklinge", IsGastro = false, Size = 4, MinReputation = LoanLargeMinReputation, MoodBonus = 4, ReputationBonus = 2,
+                new MarketStallTemplate { Name = "Rüstungsschmiede Wolfsklinge", IsGastro = false, Size = 4, MinReputation = 55, MoodBonus = 4, ReputationBonus = 2,
                     FlavorText = "Fertige Rüstungen und Klingen für Sammler - der größte Handwerksstand weit und breit." },
                 new MarketStallTemplate { Name = "Süßwerk Honigkuchen", IsGastro = true, Size = 1, MinReputation = 0, MoodBonus = 2, ReputationBonus = 0,
                     FlavorText = "Honigkuchen und kandierte Nüsse für die Naschkatzen." },
@@ -48,30 +46,28 @@ namespace ZalveTix
                     FlavorText = "Met in allen Variationen, vom Original bis zum Kirschmet." },
                 new MarketStallTemplate { Name = "Ofenbrot-Bäckerei Kornmühle", IsGastro = true, Size = 2, MinReputation = 0, MoodBonus = 4, ReputationBonus = 0,
                     FlavorText = "Frisches Fladenbrot direkt aus dem Steinofen." },
-                new MarketStallTemplate { Name = "Kesselgulasch-Stand", IsGastro = true, Size = 2, MinReputation = LoanSmallMinReputation, MoodBonus = 4, ReputationBonus = 0,
+                new MarketStallTemplate { Name = "Kesselgulasch-Stand", IsGastro = true, Size = 2, MinReputation = 15, MoodBonus = 4, ReputationBonus = 0,
                     FlavorText = "Deftiges Gulasch aus dem großen Kupferkessel." },
-                new MarketStallTemplate { Name = "Feuerspieß-Grill", IsGastro = true, Size = 3, MinReputation = DefaultGap, MoodBonus = 6, ReputationBonus = 1,
+                new MarketStallTemplate { Name = "Feuerspieß-Grill", IsGastro = true, Size = 3, MinReputation = 30, MoodBonus = 6, ReputationBonus = 1,
                     FlavorText = "Ganze Spanferkel und Grillspieße über offenem Feuer." },
-                new MarketStallTemplate { Name = "Festbankett-Zelt", IsGastro = true, Size = 4, MinReputation = LoanLargeMinReputation, MoodBonus = 7, ReputationBonus = 2,
+                new MarketStallTemplate { Name = "Festbankett-Zelt", IsGastro = true, Size = 4, MinReputation = 55, MoodBonus = 7, ReputationBonus = 2,
                     FlavorText = "Ein ganzes Festzelt mit mehrgängigem Bankett - das Prestigeobjekt unter den Gastro-Ständen." },
             };
         }
 
         /// <summary>
-        /// A new list is built on every call, like the stall pool. Three costs come from shared
-        /// constants (WeeklyTimeBudgetHours, LoanMediumMinReputation, DefaultGap) instead of
-        /// literals. Editing those constants reprices these decorations too.
+        /// A new list is built on every call, like the stall pool.
         /// </summary>
         internal List<MarketDecorationTemplate> GetMarketDecorationTemplatePool()
         {
             return new List<MarketDecorationTemplate>
             {
-                new MarketDecorationTemplate { Name = "Feuerschalen", Size = 1, Cost = WeeklyTimeBudgetHours, MoodBonus = 3 },
+                new MarketDecorationTemplate { Name = "Feuerschalen", Size = 1, Cost = 40, MoodBonus = 3 },
                 new MarketDecorationTemplate { Name = "Bänke & Tische", Size = 2, Cost = 60, MoodBonus = 2 },
-                new MarketDecorationTemplate { Name = "Bannerfahnen", Size = 1, Cost = LoanMediumMinReputation, MoodBonus = 2 },
+                new MarketDecorationTemplate { Name = "Bannerfahnen", Size = 1, Cost = 35, MoodBonus = 2 },
                 new MarketDecorationTemplate { Name = "Strohballen-Deko", Size = 1, Cost = 25, MoodBonus = 1 },
                 new MarketDecorationTemplate { Name = "Lagerfeuer-Kreis", Size = 2, Cost = 70, MoodBonus = 4 },
-                new MarketDecorationTemplate { Name = "Blumenkränze & Girlanden", Size = 1, Cost = DefaultGap, MoodBonus = 2 },
+                new MarketDecorationTemplate { Name = "Blumenkränze & Girlanden", Size = 1, Cost = 30, MoodBonus = 2 },
             };
         }
 

@@ -111,8 +111,8 @@ namespace ZalveTix
             // LocalCampaignNames, Costs, Gains and Descriptions are parallel arrays, and entry i
             // of each describes the same campaign. All four must keep the same length and order.
             // The same rule holds for the national and international groups below.
-            LocalCampaignCosts = new int[] { DefaultGap, 80, 200 };
-            LocalCampaignGains = new int[] { 3, 7, LoanSmallMinReputation };
+            LocalCampaignCosts = new int[] { 30, 80, 200 };
+            LocalCampaignGains = new int[] { 3, 7, 15 };
             LocalCampaignDescriptions = new string[]
             {
                 "Direkt in der Nordhalbener Szene unterwegs.",
@@ -147,41 +147,41 @@ namespace ZalveTix
             GarageBands = new List<BandInfo>
             {
                 new BandInfo { Name = "Kellerprobe Chaoten", Cost = 20, Popularity = 3, ReqAwarenessType="none", GenreTag="Groove" },
-                new BandInfo { Name = "Nachbarschafts-Krachmacher", Cost = LoanMediumMinReputation, Popularity = 4, ReqAwarenessType="none", GenreTag="Groove" },
+                new BandInfo { Name = "Nachbarschafts-Krachmacher", Cost = 35, Popularity = 4, ReqAwarenessType="none", GenreTag="Groove" },
                 new BandInfo { Name = "Erstes-Konzert-Combo", Cost = 50, Popularity = 5, ReqAwarenessType="none", GenreTag="Groove" },
-                new BandInfo { Name = "Übungsraum-Veteranen", Cost = WeeklyTimeBudgetHours, Popularity = 4, ReqAwarenessType="none", GenreTag="Extreme" },
-                new BandInfo { Name = "Wohnzimmer-Wikinger", Cost = LoanLargeMinReputation, Popularity = 6, ReqAwarenessType="none", GenreTag="Folk" }
+                new BandInfo { Name = "Übungsraum-Veteranen", Cost = 40, Popularity = 4, ReqAwarenessType="none", GenreTag="Extreme" },
+                new BandInfo { Name = "Wohnzimmer-Wikinger", Cost = 55, Popularity = 6, ReqAwarenessType="none", GenreTag="Folk" }
             };
             SmallBands = new List<BandInfo>
             {
                 new BandInfo { Name = "Hinterhof Thrasher", Cost = 70, Popularity = 8, ReqAwarenessType="local", GenreTag="Extreme" },
                 new BandInfo { Name = "Garagen Doom Combo", Cost = 120, Popularity = 12, ReqAwarenessType="local", ReqAwareness=5, GenreTag="Gothic" },
-                new BandInfo { Name = "Local Punk Riot", Cost = 180, Popularity = 16, ReqAwarenessType="local", ReqAwareness=LoanSmallMinReputation, ReqReputation=10, GenreTag="Groove" },
+                new BandInfo { Name = "Local Punk Riot", Cost = 180, Popularity = 16, ReqAwarenessType="local", ReqAwareness=15, ReqReputation=10, GenreTag="Groove" },
                 new BandInfo { Name = "Dorfplatz-Krawallbrüder", Cost = 95, Popularity = 10, ReqAwarenessType="local", GenreTag="Groove" },
                 new BandInfo { Name = "Frankenwald Folk-Fetzer", Cost = 150, Popularity = 14, ReqAwarenessType="local", ReqAwareness=10, GenreTag="Folk" }
             };
             MediumBands = new List<BandInfo>
             {
-                new BandInfo { Name = "Fränkische Heavy Newcomer", Cost = 280, Popularity = 24, ReqAwarenessType="national", ReqAwareness=10, ReqReputation=LoanSmallMinReputation, GenreTag="Melodic" },
+                new BandInfo { Name = "Fränkische Heavy Newcomer", Cost = 280, Popularity = 24, ReqAwarenessType="national", ReqAwareness=10, ReqReputation=15, GenreTag="Melodic" },
                 new BandInfo { Name = "Underground Black Metal Blast", Cost = 400, Popularity = 32, ReqAwarenessType="national", ReqAwareness=20, ReqReputation=25, GenreTag="Extreme" },
-                new BandInfo { Name = "Gothic Rock Melancholia", Cost = 550, Popularity = 42, ReqAwarenessType="national", ReqAwareness=DefaultGap, ReqReputation=DefaultGap, GenreTag="Gothic" },
-                new BandInfo { Name = "Mittelgebirgs-Moshpit", Cost = 340, Popularity = 27, ReqAwarenessType="national", ReqAwareness=LoanSmallMinReputation, ReqReputation=18, GenreTag="Groove" },
+                new BandInfo { Name = "Gothic Rock Melancholia", Cost = 550, Popularity = 42, ReqAwarenessType="national", ReqAwareness=30, ReqReputation=30, GenreTag="Gothic" },
+                new BandInfo { Name = "Mittelgebirgs-Moshpit", Cost = 340, Popularity = 27, ReqAwarenessType="national", ReqAwareness=15, ReqReputation=18, GenreTag="Groove" },
                 new BandInfo { Name = "Nebelhorn Folk Metal", Cost = 480, Popularity = 36, ReqAwarenessType="national", ReqAwareness=25, ReqReputation=28, GenreTag="Folk" }
             };
             LargeBands = new List<BandInfo>
             {
-                new BandInfo { Name = "Aufstrebende Heavy-Krieger", Cost = 800, Popularity = 60, ReqAwarenessType="national", ReqAwareness=WeeklyTimeBudgetHours, ReqReputation=WeeklyTimeBudgetHours, GenreTag="Melodic" },
-                new BandInfo { Name = "Power Metal Hymnen-Bringer", Cost = 1100, Popularity = 80, ReqAwarenessType="national", ReqAwareness=LoanLargeMinReputation, ReqReputation=48, GenreTag="Melodic" },
-                new BandInfo { Name = "Death-Metal Abrissbirne", Cost = 1500, Popularity = 105, ReqAwarenessType="national", ReqAwareness=70, ReqReputation=LoanLargeMinReputation, GenreTag="Extreme" },
+                new BandInfo { Name = "Aufstrebende Heavy-Krieger", Cost = 800, Popularity = 60, ReqAwarenessType="national", ReqAwareness=40, ReqReputation=40, GenreTag="Melodic" },
+                new BandInfo { Name = "Power Metal Hymnen-Bringer", Cost = 1100, Popularity = 80, ReqAwarenessType="national", ReqAwareness=55, ReqReputation=48, GenreTag="Melodic" },
+                new BandInfo { Name = "Death-Metal Abrissbirne", Cost = 1500, Popularity = 105, ReqAwarenessType="national", ReqAwareness=70, ReqReputation=55, GenreTag="Extreme" },
                 new BandInfo { Name = "Schwarzwald Gothic Choir", Cost = 950, Popularity = 68, ReqAwarenessType="national", ReqAwareness=45, ReqReputation=42, GenreTag="Gothic" },
                 new BandInfo { Name = "Eisernes Zeitalter", Cost = 1300, Popularity = 92, ReqAwarenessType="national", ReqAwareness=60, ReqReputation=50, GenreTag="Melodic" }
             };
             HugeBands = new List<BandInfo>
             {
                 new BandInfo { Name = "Pagan-Metal Pioniere", Cost = 2200, Popularity = 150, ReqAwarenessType="international", ReqAwareness=25, ReqReputation=60, GenreTag="Folk" },
-                new BandInfo { Name = "Traditionelle NWOBHM-Legende", Cost = 3200, Popularity = 230, ReqAwarenessType="international", ReqAwareness=WeeklyTimeBudgetHours, ReqReputation=70, GenreTag="Melodic" },
-                new BandInfo { Name = "Internationale Festival-Größe", Cost = 5000, Popularity = 350, ReqAwarenessType="international", ReqAwareness=LoanLargeMinReputation, ReqReputation=80, GenreTag="Melodic" },
-                new BandInfo { Name = "Extreme-Metal Ikonen", Cost = 2800, Popularity = 190, ReqAwarenessType="international", ReqAwareness=DefaultGap, ReqReputation=65, GenreTag="Extreme" },
+                new BandInfo { Name = "Traditionelle NWOBHM-Legende", Cost = 3200, Popularity = 230, ReqAwarenessType="international", ReqAwareness=40, ReqReputation=70, GenreTag="Melodic" },
+                new BandInfo { Name = "Internationale Festival-Größe", Cost = 5000, Popularity = 350, ReqAwarenessType="international", ReqAwareness=55, ReqReputation=80, GenreTag="Melodic" },
+                new BandInfo { Name = "Extreme-Metal Ikonen", Cost = 2800, Popularity = 190, ReqAwarenessType="international", ReqAwareness=30, ReqReputation=65, GenreTag="Extreme" },
                 new BandInfo { Name = "Große Gothic-Kathedrale", Cost = 3800, Popularity = 260, ReqAwarenessType="international", ReqAwareness=45, ReqReputation=75, GenreTag="Gothic" }
             };
             // ===== ECHTE Bands aus der Szene =====
@@ -198,7 +198,7 @@ namespace ZalveTix
                 new BandInfo {
                     Name="Stuffd", Genre="Nu-Death / Groove-Death Metal", Origin="Wetzlar (Hessen)", SinceYear="",
                     SocialUrl="https://www.instagram.com/stuffd_band", LogoFileName="stuffd.png",
-                    IsReal=true, Cost=140, Popularity=LoanSmallMinReputation, ReqAwarenessType="local", ReqAwareness=10, ReqReputation=5,
+                    IsReal=true, Cost=140, Popularity=15, ReqAwarenessType="local", ReqAwareness=10, ReqReputation=5,
                     FunFact="Verbindet Death-Metal-Fundament mit viel Groove und modernen Core-Elementen.", GenreTag="Groove"
                 },
                 new BandInfo {
@@ -210,7 +210,7 @@ namespace ZalveTix
                 new BandInfo {
                     Name="Painata", Genre="Party Death Metal", Origin="Bochum (NRW)", SinceYear="2021",
                     SocialUrl="https://www.instagram.com/painata_deathparty", LogoFileName="painata.png",
-                    IsReal=true, Cost=295, Popularity=28, ReqAwarenessType="national", ReqAwareness=10, ReqReputation=LoanSmallMinReputation,
+                    IsReal=true, Cost=295, Popularity=28, ReqAwarenessType="national", ReqAwareness=10, ReqReputation=15,
                     FunFact="Bringt gute Laune in den sonst so kriegsverseuchten Death-Metal-Underground.", GenreTag="Groove"
                 },
                 new BandInfo {
@@ -222,13 +222,13 @@ namespace ZalveTix
                 new BandInfo {
                     Name="Totmann", Genre="Melodic Dark / Gothic Metal", Origin="Reichelsheim (Hessen)", SinceYear="2019",
                     SocialUrl="https://www.facebook.com/totmannofficial", LogoFileName="totmann.png",
-                    IsReal=true, Cost=625, Popularity=48, ReqAwarenessType="national", ReqAwareness=DefaultGap, ReqReputation=28,
+                    IsReal=true, Cost=625, Popularity=48, ReqAwarenessType="national", ReqAwareness=30, ReqReputation=28,
                     FunFact="Bekannt für morbide Ästhetik, kombiniert mit melodischer Schwere.", GenreTag="Gothic"
                 },
                 new BandInfo {
                     Name="Cell", Genre="NuMetal / Metalcore", Origin="Köln", SinceYear="2012",
                     SocialUrl="https://www.instagram.com/cellmetal", LogoFileName="cell.png",
-                    IsReal=true, Cost=715, Popularity=LoanLargeMinReputation, ReqAwarenessType="national", ReqAwareness=36, ReqReputation=34,
+                    IsReal=true, Cost=715, Popularity=55, ReqAwarenessType="national", ReqAwareness=36, ReqReputation=34,
                     FunFact="Das Sechser-Line-up lebt von der Symbiose aus Gesang und Shouts im direkten Wechsel.", GenreTag="Groove"
                 },
                 new BandInfo {
@@ -240,7 +240,7 @@ namespace ZalveTix
                 new BandInfo {
                     Name="Magefa", Genre="Death Metal", Origin="Frankfurt am Main", SinceYear="2014",
                     SocialUrl="https://www.instagram.com/magefametal", LogoFileName="magefa.png",
-                    IsReal=true, Cost=1960, Popularity=140, ReqAwarenessType="international", ReqAwareness=LoanSmallMinReputation, ReqReputation=LoanLargeMinReputation,
+                    IsReal=true, Cost=1960, Popularity=140, ReqAwarenessType="international", ReqAwareness=15, ReqReputation=55,
                     FunFact="Über 700.000 Spotify-Streams und schon Support-Act für Death-Metal-Legende OBITUARY.", GenreTag="Extreme"
                 },
                 new BandInfo {
@@ -270,7 +270,7 @@ namespace ZalveTix
                 new BandInfo {
                     Name="Delirium's Dawn", Genre="Melodic Death / Progressive Metal", Origin="München (Bayern)", SinceYear="2005",
                     SocialUrl="https://deliriumsdawn.de/", LogoFileName="deliriumsdawn.png",
-                    IsReal=true, Cost=730, Popularity=56, ReqAwarenessType="national", ReqAwareness=LoanMediumMinReputation, ReqReputation=LoanMediumMinReputation,
+                    IsReal=true, Cost=730, Popularity=56, ReqAwarenessType="national", ReqAwareness=35, ReqReputation=35,
                     FunFact="Vier Alben seit 2007, von 'Between Rage And Madness' bis 'Horizons' - dazwischen legte die Band um 2011/2012 eine Pause ein.", GenreTag="Melodic"
                 },
                 new BandInfo {
@@ -294,7 +294,7 @@ namespace ZalveTix
                 new BandInfo {
                     Name="Eldskål", Genre="Folk Metal (Viking/Mittelalter-Metal)", Origin="Nürnberg (Bayern)", SinceYear="2019",
                     SocialUrl="https://www.instagram.com/eldskal_band", LogoFileName="eldskal.png",
-                    IsReal=true, Cost=140, Popularity=LoanSmallMinReputation, ReqAwarenessType="local", ReqAwareness=6, ReqReputation=2,
+                    IsReal=true, Cost=140, Popularity=15, ReqAwarenessType="local", ReqAwareness=6, ReqReputation=2,
                     FunFact="Kombiniert harte Gitarrenriffs mit traditionellen Instrumenten - die Texte greifen nordische Mythologie auf und setzen sich klar gegen Rassismus und Diskriminierung ein. Die EP 'Südwärts' erschien 2026.", GenreTag="Folk"
                 }
             };
@@ -302,12 +302,12 @@ namespace ZalveTix
             BandPlayMinutes = new Dictionary<string, int>
             {
                 { "Kellerprobe Chaoten", 20 }, { "Nachbarschafts-Krachmacher", 25 }, { "Erstes-Konzert-Combo", 25 },
-                { "Hinterhof Thrasher", DefaultGap }, { "Garagen Doom Combo", LoanMediumMinReputation }, { "Local Punk Riot", LoanMediumMinReputation },
-                { "Fränkische Heavy Newcomer", WeeklyTimeBudgetHours }, { "Underground Black Metal Blast", 45 }, { "Gothic Rock Melancholia", 45 },
-                { "Aufstrebende Heavy-Krieger", LoanLargeMinReputation }, { "Power Metal Hymnen-Bringer", 60 }, { "Death-Metal Abrissbirne", 60 },
+                { "Hinterhof Thrasher", 30 }, { "Garagen Doom Combo", 35 }, { "Local Punk Riot", 35 },
+                { "Fränkische Heavy Newcomer", 40 }, { "Underground Black Metal Blast", 45 }, { "Gothic Rock Melancholia", 45 },
+                { "Aufstrebende Heavy-Krieger", 55 }, { "Power Metal Hymnen-Bringer", 60 }, { "Death-Metal Abrissbirne", 60 },
                 { "Pagan-Metal Pioniere", 75 }, { "Traditionelle NWOBHM-Legende", 90 }, { "Internationale Festival-Größe", 100 },
-                { "Whitefield", LoanMediumMinReputation }, { "Stuffd", LoanMediumMinReputation }, { "Rotting Core", WeeklyTimeBudgetHours }, { "Painata", WeeklyTimeBudgetHours },
-                { "Drud", 45 }, { "Totmann", 50 }, { "Munarheim", 70 }, { "Cell", LoanLargeMinReputation },
+                { "Whitefield", 35 }, { "Stuffd", 35 }, { "Rotting Core", 40 }, { "Painata", 40 },
+                { "Drud", 45 }, { "Totmann", 50 }, { "Munarheim", 70 }, { "Cell", 55 },
                 { "Feuerwulf", 65 }, { "Magefa", 80 }
             };
             // Umbaupause je Band (Minuten) - Zeit zum Wechseln der Backline zwischen den Sets.
@@ -315,11 +315,11 @@ namespace ZalveTix
             {
                 { "Kellerprobe Chaoten", 5 }, { "Nachbarschafts-Krachmacher", 5 }, { "Erstes-Konzert-Combo", 8 },
                 { "Hinterhof Thrasher", 10 }, { "Garagen Doom Combo", 10 }, { "Local Punk Riot", 12 },
-                { "Fränkische Heavy Newcomer", LoanSmallMinReputation }, { "Underground Black Metal Blast", 18 }, { "Gothic Rock Melancholia", 18 },
+                { "Fränkische Heavy Newcomer", 15 }, { "Underground Black Metal Blast", 18 }, { "Gothic Rock Melancholia", 18 },
                 { "Aufstrebende Heavy-Krieger", 22 }, { "Power Metal Hymnen-Bringer", 25 }, { "Death-Metal Abrissbirne", 28 },
                 { "Pagan-Metal Pioniere", 32 }, { "Traditionelle NWOBHM-Legende", 38 }, { "Internationale Festival-Größe", 42 },
-                { "Whitefield", 12 }, { "Stuffd", 12 }, { "Rotting Core", LoanSmallMinReputation }, { "Painata", LoanSmallMinReputation },
-                { "Drud", 18 }, { "Totmann", 20 }, { "Munarheim", DefaultGap }, { "Cell", 24 },
+                { "Whitefield", 12 }, { "Stuffd", 12 }, { "Rotting Core", 15 }, { "Painata", 15 },
+                { "Drud", 18 }, { "Totmann", 20 }, { "Munarheim", 30 }, { "Cell", 24 },
                 { "Feuerwulf", 28 }, { "Magefa", 32 }
             };
             // Budget-Grenzen für Panikgeld
@@ -367,7 +367,7 @@ namespace ZalveTix
                     Rep = new[] {0, 0, 0},
                     Cost = new[] {0, 0, 0},
                     Hours = new[] {1, 1, 1},
-                    Curfew = new[] { DoorLatest, StartLatestMin, 0 }
+                    Curfew = new[] { 1320, 1410, 0 }
                 },
                 new NeighborTopic
                 {
@@ -381,7 +381,7 @@ namespace ZalveTix
                     },
                     Neighbor = new[] {6, 3, -4},
                     Rep = new[] {1, 0, 0},
-                    Cost = new[] {120, WeeklyTimeBudgetHours, 0},
+                    Cost = new[] {120, 40, 0},
                     Hours = new[] {1, 1, 0}
                 },
                 new NeighborTopic
@@ -425,10 +425,10 @@ namespace ZalveTix
                 },
                 new PressOutlet { Key = "frankenwaldbote", Name = "Frankenwald-Bote", Kind = "Lokalzeitung", Tier = 0, MinRep = 0, NeedRoom = 0, Reach = "local", BaseGain = 6, Style = 0, Desc = "Die Tageszeitung der Region. Eine Seite im Lokalteil ist euch sicher." },
                 new PressOutlet { Key = "radionordwald", Name = "Radio Nordwald", Kind = "Regionalradio", Tier = 0, MinRep = 10, NeedRoom = 0, Reach = "local", BaseGain = 6, Style = 1, Desc = "Regionalsender mit Veranstaltungskalender und Live-Schalte ins Festivalgelände." },
-                new PressOutlet { Key = "wolfsblatt", Name = "Wolfsblatt", Kind = "Fanzine der Szene", Tier = 1, MinRep = LoanSmallMinReputation, NeedRoom = 0, Reach = "local", BaseGain = 5, Style = 0, Desc = "Selbst gedrucktes Heft der Szene. Klein, aber mit treuen Lesern." },
+                new PressOutlet { Key = "wolfsblatt", Name = "Wolfsblatt", Kind = "Fanzine der Szene", Tier = 1, MinRep = 15, NeedRoom = 0, Reach = "local", BaseGain = 5, Style = 0, Desc = "Selbst gedrucktes Heft der Szene. Klein, aber mit treuen Lesern." },
                 new PressOutlet { Key = "kuttenfunk", Name = "Kuttenfunk", Kind = "Metal-Podcast", Tier = 1, MinRep = 20, NeedRoom = 0, Reach = "national", BaseGain = 4, Style = 1, Desc = "Podcast zweier Metalheads, die jede Woche über Szene und Festivals plaudern." },
-                new PressOutlet { Key = "pitpixel", Name = "Pit & Pixel", Kind = "Fotografen-Kollektiv", Tier = 1, MinRep = DefaultGap, NeedRoom = 1, Reach = "national", BaseGain = 4, Style = 2, Desc = "Konzertfotografen, die ihre Bilder an viele Magazine verkaufen. Brauchen Strom und einen trockenen Platz." },
-                new PressOutlet { Key = "eisenfaust", Name = "Eisenfaust", Kind = "Printmagazin", Tier = 2, MinRep = WeeklyTimeBudgetHours, NeedRoom = 2, Reach = "national", BaseGain = 9, Style = 0, Desc = "Überregionales Heft mit Festivalspecial. Eine Titelstory bringt viele neue Gäste." },
+                new PressOutlet { Key = "pitpixel", Name = "Pit & Pixel", Kind = "Fotografen-Kollektiv", Tier = 1, MinRep = 30, NeedRoom = 1, Reach = "national", BaseGain = 4, Style = 2, Desc = "Konzertfotografen, die ihre Bilder an viele Magazine verkaufen. Brauchen Strom und einen trockenen Platz." },
+                new PressOutlet { Key = "eisenfaust", Name = "Eisenfaust", Kind = "Printmagazin", Tier = 2, MinRep = 40, NeedRoom = 2, Reach = "national", BaseGain = 9, Style = 0, Desc = "Überregionales Heft mit Festivalspecial. Eine Titelstory bringt viele neue Gäste." },
                 new PressOutlet { Key = "distortiontv", Name = "Distortion TV", Kind = "Web-Videoformat", Tier = 2, MinRep = 50, NeedRoom = 2, Reach = "national", BaseGain = 8, Style = 2, Desc = "Videoteam mit Kameras vor der Bühne. Erwartet WLAN zum Hochladen." },
                 new PressOutlet { Key = "blackenedweekly", Name = "Blackened Weekly", Kind = "Internationales Magazin", Tier = 3, MinRep = 60, NeedRoom = 2, Reach = "international", BaseGain = 8, Style = 0, Desc = "Englischsprachiges Magazin mit Lesern in ganz Europa." },
                 new PressOutlet { Key = "nordicriff", Name = "Nordic Riff Radio", Kind = "Internationales Radio", Tier = 3, MinRep = 70, NeedRoom = 3, Reach = "international", BaseGain = 8, Style = 1, Desc = "Sender aus dem Norden, der Festivals in ganz Europa vorstellt." },
@@ -498,8 +498,8 @@ namespace ZalveTix
                 P("Blick hinter die Kulissen", "Fotos vom Aufbau und der Crew. Wirkt echt und kommt bei der Region gut an.", 1, 0, "local", 4, 5, 0.1, 0, false),
                 P("Crew vorstellen", "Ein Beitrag über die Menschen, die das Festival stemmen.", 1, 0, "local", 3, 5, 0.08, 0, false),
                 P("Aufbau-Zeitraffer", "Ein kurzes Video vom Aufbau der Halle.", 2, 0, "local", 4, 6, 0.18, 0, false),
-                P("Gewinnspiel: Tickets verlosen", "Ihr verlost Karten. Das kostet 40 €, bringt aber viele neue Follower.", 2, WeeklyTimeBudgetHours, "national", 7, 10, 0.1, 0, false),
-                P("Gewinnspiel: Merch-Paket", "Ein Paket mit Shirt und Poster wird verlost.", 2, DefaultGap, "national", 6, 9, 0.1, 0, false),
+                P("Gewinnspiel: Tickets verlosen", "Ihr verlost Karten. Das kostet 40 €, bringt aber viele neue Follower.", 2, 40, "national", 7, 10, 0.1, 0, false),
+                P("Gewinnspiel: Merch-Paket", "Ein Paket mit Shirt und Poster wird verlost.", 2, 30, "national", 6, 9, 0.1, 0, false),
                 P("Gewinnspiel: Backstage-Pass", "Ein Fan darf hinter die Bühne. Das lockt viele an.", 2, 20, "national", 7, 9, 0.12, 0, false),
                 P("Gewinnspiel: VIP-Wochenende", "Ein VIP-Wochenende zu gewinnen. Teuer, aber stark.", 2, 90, "national", 9, 12, 0.08, 0, false),
                 P("Frühbucher-Aktion", "Günstige Tickets für die ersten Käufer.", 1, 0, "national", 5, 7, 0.12, 0, false),

@@ -697,9 +697,7 @@ public partial class GameCore
 		switch (kind)
 		{
 			case "click":
-				// The note length for a click comes from LoanLargeMinReputation, not from a
-				// literal duration.
-				audio = BuildMultiToneWav(new double[] { 640.0 }, LoanLargeMinReputation, 0.18);
+				audio = BuildMultiToneWav(new double[] { 640.0 }, 55, 0.18);
 				break;
 			case "success":
 				// C-Dur-Akkord aufsteigend - klare positive Rückmeldung.
@@ -823,7 +821,7 @@ public partial class GameCore
 		});
 
 		// Der hochpreisige, exklusive Stand ist eine Erfolgs-relevante Prüfung für mittelalterlichen Markt-Aufbau.
-		if (_pendingMarketOffer.MinReputation >= LoanLargeMinReputation)
+		if (_pendingMarketOffer.MinReputation >= 55)
 		{
 			UnlockAchievement("market_elite_stall");
 		}
@@ -920,7 +918,7 @@ public partial class GameCore
 		_festivalMood = Math.Max(10, Math.Min(90, 50 + (_gameData.Reputation - 50) / 2));
 		_festivalMood = Math.Max(0, Math.Min(100, _festivalMood + PerkStartMoodBonus()));
 		// Verkaufte VIP-Pakete heben die Grundstimmung - ein Punkt je zehn Pakete, gedeckelt.
-		_festivalMood = Math.Max(0, Math.Min(100, _festivalMood + Math.Min(LoanSmallMinReputation, _gameData.VIPPackagesSold / 10)));
+		_festivalMood = Math.Max(0, Math.Min(100, _festivalMood + Math.Min(15, _gameData.VIPPackagesSold / 10)));
 		// Mehrwegbecher kosten am Wochenende pauschal etwas Stimmung.
 		if (_gameData.EcoCups)
 		{
@@ -929,9 +927,9 @@ public partial class GameCore
 		// Der Komfort des Zeltplatzes wirkt sich auf die Startstimmung aus.
 		if (_gameData.CampsiteSize >= 0)
 		{
-			// The comfort score is measured relative to WeeklyTimeBudgetHours, and a quarter of
+			// The comfort score is measured relative to 40, and a quarter of
 			// the difference goes into mood. Integer division rounds this toward zero.
-			int moodBonus = (GetCampsiteComfortScore() - WeeklyTimeBudgetHours) / 4;
+			int moodBonus = (GetCampsiteComfortScore() - 40) / 4;
 			_festivalMood = Math.Max(0, Math.Min(100, _festivalMood + moodBonus));
 		}
 		_festivalCrewFatigue = 0;

@@ -48,13 +48,13 @@ internal sealed class FinancePage : MenuPage
         Head("Kredit aufnehmen");
         _loanStatus = Line(UiColor.Info, 14, true);
         _lSmall = Btn("Kleiner Kredit\n500 € · 6 x 95 € (570 € gesamt)\nVoraussetzung: Ruf ≥ 15\n4 Std.",
-            () => Core.TakeLoan(500, 95m, 6, 15, -800m, false, _lSmall),
+            () => Core.TakeLoan(500, 95m, 6, GameCore.LoanSmallMinReputation, -800m, false, _lSmall),
             false, 96);
         _lMed = Btn("Mittlerer Kredit\n1000 € · 8 x 145 € (1160 € gesamt)\nVoraussetzung: Ruf ≥ 35\n4 Std.",
-            () => Core.TakeLoan(1000, 145m, 8, 35, -400m, false, _lMed),
+            () => Core.TakeLoan(1000, 145m, 8, GameCore.LoanMediumMinReputation, -400m, false, _lMed),
             false, 96);
         _lLarge = Btn("Großer Kredit\n2000 € · 10 x 250 € (2500 € gesamt)\nVoraussetzung: Ruf ≥ 55, 1. Festival absolviert\n4 Std.",
-            () => Core.TakeLoan(2000, 250m, 10, 55, -100m, true, _lLarge),
+            () => Core.TakeLoan(2000, 250m, 10, GameCore.LoanLargeMinReputation, -100m, true, _lLarge),
             false, 96);
 
         Head("Investor");
@@ -120,9 +120,9 @@ internal sealed class FinancePage : MenuPage
             // These thresholds repeat the reputation and minimum budget passed to TakeLoan in
             // OnBuild; change both places together. A budget of -800 € still allows the small
             // loan, -801 € does not.
-            _lSmall.Enabled = D.Reputation >= 15 && D.Budget >= -800m;
-            _lMed.Enabled = D.Reputation >= 35 && D.Budget >= -400m;
-            _lLarge.Enabled = D.Reputation >= 55 && D.Budget >= -100m && hasFestival;
+            _lSmall.Enabled = D.Reputation >= GameCore.LoanSmallMinReputation && D.Budget >= -800m;
+            _lMed.Enabled = D.Reputation >= GameCore.LoanMediumMinReputation && D.Budget >= -400m;
+            _lLarge.Enabled = D.Reputation >= GameCore.LoanLargeMinReputation && D.Budget >= -100m && hasFestival;
             _loanStatus.Text = $"Kein laufender Kredit. Aktuell: {D.Reputation} Reputation, {D.Budget} € Budget"
                              + (hasFestival ? "" : " · noch kein Festival durchgeführt") + ".";
         }

@@ -385,8 +385,8 @@ namespace ZalveTix.DesktopUi
             var d = D; if (d == null) return;
             _lblDate.Text = string.Format("Datum: {0:D2} / {1}", d.CurrentMonth, d.CurrentYear);
             // A week has 40 planning hours; overbooked hours show as 0 free rather than negative.
-            int free = Math.Max(0, 40 - d.TimeHoursUsedThisWeek);
-            _lblHours.Text = string.Format("Woche {0}/4: {1}/{2} Std. verplant ({3} frei)", d.CurrentWeekInMonth, d.TimeHoursUsedThisWeek, 40, free);
+            int free = Math.Max(0, GameCore.WeeklyTimeBudgetHours - d.TimeHoursUsedThisWeek);
+            _lblHours.Text = string.Format("Woche {0}/4: {1}/{2} Std. verplant ({3} frei)", d.CurrentWeekInMonth, d.TimeHoursUsedThisWeek, GameCore.WeeklyTimeBudgetHours, free);
             _lblBudget.Text = string.Format("Budget: {0} €", d.Budget);
             _lblRep.Text = "Ruf: " + d.Reputation + "/100";
             _lblProfileName.Text = string.IsNullOrWhiteSpace(d.PlayerName) ? "" : d.PlayerName;

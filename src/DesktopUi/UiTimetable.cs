@@ -204,7 +204,7 @@ namespace ZalveTix.DesktopUi
                     {
                         // Door time is snapped to 15 minutes and held between 600 and 1320
                         // minutes, the gap kept as it was.
-                        int door = Math.Max(600, Math.Min(1320, _origDoor + Snap(dx, 15)));
+                        int door = Math.Max(GameCore.DoorEarliest, Math.Min(GameCore.DoorLatest, _origDoor + Snap(dx, 15)));
                         Core.SetDayTimes(_drag.DayNo, door, door + _origGap);
                         _moved = true;
                     }
