@@ -150,7 +150,7 @@ namespace ZalveTix
             // 0.6.
             double guestsPerMinute = 10 + _gameData.SecurityLevel * 3 + _gameData.VolunteerCount * 0.6;
             // 800 guests, security 2 and 5 volunteers give 10+6+3=19 per minute. 800/19 is 42.1,
-            // rounded up to 43, plus 25 makes 68, and step 141 rounds that up to 70.
+            // rounded up to 43, plus 25 makes 68, and rounding up to a multiple of 5 gives 70.
             int gap = (int)Math.Ceiling(GateExpectedGuests() / guestsPerMinute) + 25;
             gap = (int)Math.Ceiling(gap / 5.0) * 5;
             // Whatever the crowd or staffing, the result stays between 45 and 120 minutes.

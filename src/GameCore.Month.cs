@@ -486,7 +486,7 @@ namespace ZalveTix
         }
 
         // =====================================================================
-        // Prinzip 7/12: Logistik & Forschung - Campsite
+        // Logistik & Forschung - Campsite
         // =====================================================================
         internal int GetCampsiteCapacity()
         {
@@ -530,7 +530,7 @@ namespace ZalveTix
         }
 
         // =====================================================================
-        // Prinzip 7: Forschungs- & Entwicklungsbereich - Pool von Verbesserungen
+        // Forschungs- & Entwicklungsbereich - Pool von Verbesserungen
         // =====================================================================
         internal List<ResearchUpgradeTemplate> GetResearchUpgradePool()
         {

@@ -54,7 +54,7 @@ namespace ZalveTix
                 if (_gameData.BookedMarketStalls.Count >= 2) pool.Add(GetMarketStallDisputeProblem());
                 int parkingCapacity = GetParkingCapacity();
                 int parkingDemand = EstimateParkingDemand(_festivalNightVisitors);
-                // Parkplatz-Chaos nur bei knapper Kapazität (Hilfetext Nr. 24).
+                // Parkplatz-Chaos nur bei knapper Kapazität.
                 if (parkingCapacity < parkingDemand) pool.Add(new NightProblem
                 {
                     TitleIcon = "🚗",

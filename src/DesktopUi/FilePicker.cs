@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 namespace ZalveTix.DesktopUi
 {
     /// <summary>
-    /// Nativer Dateidialog - ohne System.Windows.Forms (PZ037, Rest von PZ035):
+    /// Nativer Dateidialog - ohne System.Windows.Forms:
     /// Windows: Windows-Bildauswahldialog über PowerShell, unter Linux zenity (bzw. kdialog),
     /// unter macOS der native Prompter von System Events. Ist kein passendes Werkzeug da,
     /// wird die Lage GESAGT, statt still ein leeres Ergebnis zu liefern.
@@ -144,7 +144,7 @@ namespace ZalveTix.DesktopUi
 
         private static string RunLinux(string title, out string error)
         {
-            // zenity (GTK, verbreitet) - fehlt es, kdialog unter ALLEN Desktops (PZ037;
+            // zenity (GTK, verbreitet) - fehlt es, kdialog unter ALLEN Desktops (
             // unter KDE ist zenity i. d. R. nicht vorhanden).
             int code; string stdout, stderr;
             try

@@ -39,7 +39,7 @@ namespace ZalveTix.DesktopUi
         /// <summary>
         /// Word-wrap a paragraph into display lines. Shared so a caller (e.g. a
         /// scrollable tooltip body) can force an exact line count - unscrollable
-        /// regions otherwise auto-grow past their rect and cover what is below (D-57 fix).
+        /// regions otherwise auto-grow past their rect and cover what is below.
         /// </summary>
         public static void WrapLines(UiContext c, string text, float size, bool bold, int maxWidth, bool wrap, List<string> into)
         {

@@ -8,7 +8,7 @@ namespace ZalveTix.DesktopUi
     /// <summary>
     /// The draggable timetable timeline. Solid blocks = bands (Spielzeit length).
     /// Thin block between bands = band change (Umbau length), draggable too
-    /// (D-38 rules 8: change length is draggable). Time ruler on top.
+    /// (change length is draggable). Time ruler on top.
     /// </summary>
     internal sealed class UiTimetable : Widget
     {
@@ -22,7 +22,7 @@ namespace ZalveTix.DesktopUi
         private const int RulerH = 18;
         private const int TrackH = 66;
         private const int RowGap = 16;   // vertical gap between the two grid rows
-        private const int RowH = 126;    // = Opening's Timetable klickfläche (reference src)
+        private const int RowH = 126;    // height of one day row (head, ruler, track, labels)
         private const int Grip = 9;
 
         private GameCore Core { get { return _sh.Core; } }
@@ -32,7 +32,7 @@ namespace ZalveTix.DesktopUi
         private sealed class Seg
         {
             public bool IsChange;
-            public bool IsGate;   // festival morning before a day's Show (ref 3.20)
+            public bool IsGate;   // festival morning before a day's Show
             public string Band;   // band change: the band it starts
             public int Day;
             public int Index;
@@ -67,8 +67,8 @@ namespace ZalveTix.DesktopUi
             _days = Core.GetScheduleByDay();
             _dayNumbers = Core.GetUnlockedFestivalDayNumbers();
             _windowMin = Core.GetFestivalWindowMinutes();
-            // The rows share one absolute clock axis so a later start shows at
-            // its later position (reference image) - both rows must fit.
+            // All rows share one scale, so the longest day must fit; each ruler starts at that
+            // day's door time.
             int span = _windowMin;
             foreach (List<string> d in _days) span = Math.Max(span, Core.DayMinutes(d));
             // A floor of 60 minutes keeps the span from being zero or tiny when the window and all
@@ -96,7 +96,7 @@ namespace ZalveTix.DesktopUi
                 // Clamps to the last known day number when there are more schedule rows than
                 // unlocked days; an empty day-number list would make this index -1.
                 int dayNo = _dayNumbers[Math.Min(d, _dayNumbers.Count - 1)];
-                // Pre-show gate: before THIS day's on-clock (ref 3.20)
+                // Pre-show gate: before THIS day's on-clock
                 int gateMin = Core.ShowStartMinutes(dayNo) - Core.DoorOpenMinutes(dayNo);
                 int gw = Math.Max(6, (int)Math.Round(gateMin * _px));
                 _segs.Add(new Seg { IsGate = true, Day = d, DayNo = dayNo,
@@ -143,7 +143,7 @@ namespace ZalveTix.DesktopUi
             Point m = c.MousePos;
             if (c.LeftPressed && c.Active == this && _mode == Mode.None)
             {
-                // Edge of a band/change = resize drag (D-38 rules 8).
+                // Edge of a band/change = resize drag.
                 for (int i = _segs.Count - 1; i >= 0; i--)
                 {
                     Seg s = _segs[i];
@@ -432,7 +432,7 @@ namespace ZalveTix.DesktopUi
                 }
                 else
                 {
-                    // Mini logo + name, like Opening's Timetable clip (note 62 A.2)
+                    // Mini logo + name
                     int tx = inner.X;
                     Texture2D lg = inner.Width >= 120 ? LogoOf(s.Band) : null;
                     if (lg != null)
