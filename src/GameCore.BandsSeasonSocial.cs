@@ -63,7 +63,7 @@ namespace ZalveTix
             Ui.RefreshMain();
         }
 
-        // Monatlicher Ausfall-Check. Lowcost-Bands springen öfter ab, reichere Beziehung schützt.
+        // Monatlicher Ausfall-Check. Populäre Bands springen öfter ab, eine gute Beziehung schützt.
         internal void ProcessBandCancellations()
         {
             if (_gameData.BookedBandsList.Count == 0) return;

@@ -20,7 +20,7 @@ public partial class GameCore
 				// before the error message is shown.
 				using (ISaveLineReader saveReader = OpenSaveSlotReader(_currentSaveSlot))
 				{
-					// The first twenty-four values are mandatory. A save shorter than this makes
+					// The first twenty-one values are mandatory. A save shorter than this makes
 					// ReadLine return null, the parse throws, and loading fails.
 					_gameData.CurrentYear = int.Parse(saveReader.ReadLine());
 					_gameData.CurrentMonth = int.Parse(saveReader.ReadLine());

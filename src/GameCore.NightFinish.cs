@@ -589,8 +589,8 @@ namespace ZalveTix
             string presaleNote = presaleActual > 0 ? $"\nDavon {presaleActual} bereits vorab bezahlte Gäste (Vorverkauf/VIP, Erlös schon verbucht)." : "";
             string actualSalesNote = newVisitors > 0 ? $"\nAn der Abendkasse: {newWeekendPass} Wochenend-Pässe, {newDayTicket} Tagestickets." : "";
             presaleNote += actualSalesNote;
-            // The remaining stock shown is read after the sales loop, but before ageing takes
-            // effect on the report numbers computed earlier.
+            // The remaining stock shown is read after ageing, which only moves stock into the old
+            // stock, so the sums are unchanged.
             string merchNote = (merchShirtsSold + merchPatchesSold + merchPostersSold) > 0 ? $"\nMerchandising-Einnahmen: {merchRevenue:F2} € ({merchShirtsSold:N0} Shirts, {merchPatchesSold:N0} Patches, {merchPostersSold:N0} Poster verkauft; davon {merchOldSoldThisFestival:N0} Altbestand; Restlager: {_gameData.MerchStockShirts + _gameData.MerchOldStockShirts:N0}/{_gameData.MerchStockPatches + _gameData.MerchOldStockPatches:N0}/{_gameData.MerchStockPosters + _gameData.MerchOldStockPosters:N0})" : "";
 
             string fatigueNote = _festivalCrewFatigue >= 60 ? " (die Crew war zum Schluss ziemlich erschöpft)" : "";

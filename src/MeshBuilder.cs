@@ -185,7 +185,7 @@ namespace ZalveTix
         }
 
         // Triangle linearly interpolating three colours across its face
-        // (colours[i] is given for vertex i). Face-normal lit.
+        // (ca, cb, cc belong to a, b, c). Face-normal lit.
         public void AddGradientTri(Vector3 a, Vector3 b, Vector3 c, Color ca, Color cb, Color cc)
         {
             Vector3 n = Vector3.Cross(c - a, b - a);

@@ -14,7 +14,8 @@ namespace ZalveTix
     {
         public VertexPositionNormalColor[] Vertices;
         /// <summary>
-        /// Indices are short, so each mesh can address at most 32767 vertices.
+        /// Indices are 16-bit (stored as short, read unsigned), so each mesh can address at most
+        /// 65536 vertices.
         /// </summary>
         public short[] Indices;
         public MaterialRange[] Ranges;

@@ -37,7 +37,7 @@ namespace ZalveTix
         public List<string> SocialComments = new List<string>(), SocialPosted = new List<string>();
         public List<string> SocialOffers = new List<string>();
         /// <summary>
-        /// Saved through the reader and writer above as one line per value.
+        /// Saved as a count line followed by one '|'-separated line per person (SaveGame / LoadGame).
         /// </summary>
         public List<CrewPerson> Stammcrew = new List<CrewPerson>();
         public int StammcrewMonth;

@@ -582,7 +582,7 @@ public abstract class MonoGameViewportControl : ViewportHost
     private void RebuildMoon()
     {
         // Phase is quantised to 32 steps, so the moon mesh is rebuilt only when the step changes.
-        // The & 31 wraps a full moon at 1.0 back to step 0.
+        // The & 31 wraps phase 1.0 (a full cycle, new moon again) back to step 0.
         int phaseKey = (int)Math.Round(MathHelper.Clamp(MoonPhase, 0f, 1f) * 32f) & 31;
         if (_moonMesh != null && phaseKey == _moonKey) return;
         _moonKey = phaseKey;
@@ -1591,8 +1591,8 @@ public abstract class MonoGameViewportControl : ViewportHost
         while (done < list.Count)
         {
             // Billboards are drawn in batches of at most BbMax quads, because the vertex and index
-            // arrays hold exactly that many. Indices are 16-bit, which limits a batch to 4*1400 =
-            // 5600 vertices.
+            // arrays hold exactly that many: 4*1400 = 5600 vertices, well within 16-bit
+            // indices.
             int batch = Math.Min(BbMax, list.Count - done);
             for (int i = 0; i < batch; i++)
             {

@@ -46,7 +46,7 @@ public class PosterWall3DControl : MonoGameViewportControl
     /// <summary>Thread-safe: set textures from any thread.</summary>
     public void SetTextures(List<Texture2D>? textures)
     {
-        // The incoming list is locked as the shared object. Textures still waiting and not yet
+        // The pending list is the lock object. Textures still waiting and not yet
         // taken are disposed here. Textures already moved to _tex are not disposed.
         lock (_pendingTex)
         {

@@ -60,7 +60,7 @@ namespace ZalveTix.DesktopUi
         public Widget Current { get { return Root.Screen; } }
         public bool InGame { get { return Root.Screen == Game && Game != null; } }
 
-        // Bildschirmnamen: Formularnamen aus der ursprünglichen App, weiterhin ansprechbar.
+        // Steuerelementnamen: Namen der Schaltflächen aus der ursprünglichen App, weiterhin ansprechbar.
         public readonly Dictionary<string, Widget> Named = new Dictionary<string, Widget>();
 
         private readonly Dictionary<string, Texture2D> _logos = new Dictionary<string, Texture2D>();
@@ -317,7 +317,7 @@ namespace ZalveTix.DesktopUi
             Widget w = target as Widget;
             if (w != null) return w;
             string name = target as string;
-            // Targets may be a Widget or a registered screen name; anything else resolves to null
+            // Targets may be a Widget or a registered widget name; anything else resolves to null
             // and is ignored.
             if (name != null && Named.TryGetValue(name, out w)) return w;
             return null;

@@ -232,15 +232,15 @@ namespace ZalveTix.DesktopUi
         void AdvanceWithCalendar(bool toMonthEnd = false)
         {
             var d = D; if (d == null) return;
-            // The last playable month is hard-coded here; in it the week is treated as 4 so
+            // The December-2025 start month has no weeks; in it the week is treated as 4 so
             // skipping and the "from" week match the month-end step AdvanceWeek takes there.
-            bool wasLast = d.CurrentYear == 2025 && d.CurrentMonth == 12;
+            bool isStartMonth = d.CurrentYear == 2025 && d.CurrentMonth == 12;
             // Setting week 4 before AdvanceWeek makes the single advance cross into the next
             // month; the hours of the skipped weeks are simply never used.
-            if (toMonthEnd && !wasLast) d.CurrentWeekInMonth = 4;
+            if (toMonthEnd && !isStartMonth) d.CurrentWeekInMonth = 4;
             // The "from" date is captured before advancing so the animation can compare it with
             // the new date; e.g. 03/2025 week 4 -> 04/2025 week 1 starts the calendar.
-            int fm = d.CurrentMonth, fy = d.CurrentYear, fw = wasLast ? 4 : d.CurrentWeekInMonth;
+            int fm = d.CurrentMonth, fy = d.CurrentYear, fw = isStartMonth ? 4 : d.CurrentWeekInMonth;
             // Running through the shell lets it handle failures of the advance; RefreshAll runs
             // afterwards either way.
             _sh.Run(() => Core.AdvanceWeek());
@@ -373,11 +373,11 @@ namespace ZalveTix.DesktopUi
         public void RefreshNextLabel()
         {
             var d = D; if (d == null) return;
-            bool last = d.CurrentYear == 2025 && d.CurrentMonth == 12;
-            // In the last month or in week 4 the button advances the month; weeks 1-3 show the
+            bool isStartMonth = d.CurrentYear == 2025 && d.CurrentMonth == 12;
+            // In the December-2025 start month or in week 4 the button advances the month; weeks 1-3 show the
             // week counter.
-            _btnNext.Text = !last && d.CurrentWeekInMonth < 4 ? "NÄCHSTE WOCHE (" + d.CurrentWeekInMonth + "/4)" : "NÄCHSTER MONAT";
-            _btnSkip.Visible = !last && d.CurrentWeekInMonth < 4;
+            _btnNext.Text = !isStartMonth && d.CurrentWeekInMonth < 4 ? "NÄCHSTE WOCHE (" + d.CurrentWeekInMonth + "/4)" : "NÄCHSTER MONAT";
+            _btnSkip.Visible = !isStartMonth && d.CurrentWeekInMonth < 4;
         }
 
         public void RefreshTop()

@@ -17,7 +17,7 @@ internal sealed class NightCutscene : UiPanel
     private int _guests;
 
     public float Elapsed;                  // Sekunden in der Sequenz
-    public Texture2D SceneTex;             // von DesktopShell mit den aktuellen 3D-Texturen gesetzt
+    public Texture2D SceneTex;             // von DesktopApp mit den aktuellen 3D-Texturen gesetzt
     /// <summary>
     /// While active, the update loop advances the clock and draws the overlay. Finish clears the
     /// flag.

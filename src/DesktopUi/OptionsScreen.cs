@@ -138,7 +138,7 @@ namespace ZalveTix.DesktopUi
             // Clamped to 0..2 so an out-of-range stored value cannot index past DiffNames.
             int d = Math.Max(0, Math.Min(2, _sh.Core._defaultDifficulty));
             _btnDiff.Text = "Schwierigkeitsgrad: " + DiffNames[d] + (_sh.Core.IsTrueMetalUnlocked() ? "" : "  (True Metal gesperrt)");
-            // Clamped to 0..3 to match QualNames; the cycle at line 41 already wraps with % 4.
+            // Clamped to 0..3 to match QualNames; the cycle in the constructor already wraps with % 4.
             _btnQuality.Text = "3D-Qualität: " + QualNames[Math.Max(0, Math.Min(3, Render3DSettings.Quality))];
             _btnDrift.Text = "Kamerafahrt: " + OnOff(Render3DSettings.CameraDrift);
             _btnSharpen.Text = "Bildschärfe: " + OnOff(Render3DSettings.Sharpen);

@@ -6,7 +6,7 @@ namespace ZalveTix.DesktopUi
 {
     /// <summary>
     /// Provides regular and bold MonoGame <see cref="SpriteFontBase"/> instances. Fonts are loaded
-    /// from a single TTF/OTF (regular) plus an optional bold one.
+    /// from a single TTF (regular) plus an optional bold one.
     /// </summary>
     internal sealed class UiFonts
     {

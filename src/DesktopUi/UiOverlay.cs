@@ -93,7 +93,7 @@ namespace ZalveTix.DesktopUi {
             _lastQueued.Logo = logo;
         }
 
-        /// <summary>A centred modal asking for one line of text — the patron names their wolf.</summary>
+        /// <summary>A centred modal asking for one line of text, e.g. the player's name.</summary>
         public void ShowInput(string title, string text, string initial, int maxLen, string okText,
                               Action<string> done, string cancelText = null, Action cancel = null) {
             var spec = new DialogSpec { Title = title ?? "", Text = text ?? "", Input = true,
@@ -352,7 +352,7 @@ namespace ZalveTix.DesktopUi {
             // Rebuild on a size change (rotate/resize), not every frame.
             if (!_built || _builtW != winW || _builtH != winH) Build(c, winW, winH);
             if (_current.Input && _inputOk != null && _inputBox != null)
-                _inputOk.Enabled = _inputBox.Text.Trim().Length > 0;   // a patron can't leave without a name
+                _inputOk.Enabled = _inputBox.Text.Trim().Length > 0;   // the name may not be empty
             // Speech: read the scene aloud once, when it first appears.
             if (!_voiceDone) {
                 // Set before calling so a throwing voice backend is not retried every frame.

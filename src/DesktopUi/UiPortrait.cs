@@ -85,16 +85,16 @@ internal sealed class UiPortrait : Widget
         Color skin, skinS, hairc, cloth, clothS;
         switch (Kind)
         {
-            case 0: // librarian
+            case 0: // mayor Konrad
                 skin = new Color(233, 190, 160); hairc = new Color(176, 176, 182); cloth = new Color(42, 52, 86); clothS = Color.White;
                 break;
-            case 1: // baker
+            case 1: // innkeeper Gerlinde
                 skin = new Color(240, 200, 170); hairc = new Color(112, 72, 46); cloth = new Color(150, 52, 52); clothS = new Color(240, 236, 226);
                 break;
-            case 2: // brewer
+            case 2: // stage builder Hubert
                 skin = new Color(225, 175, 140); hairc = new Color(96, 62, 38); cloth = new Color(60, 70, 60); clothS = new Color(240, 132, 32);
                 break;
-            default: // courier
+            default: // student Lena
                 skin = new Color(245, 208, 185); hairc = new Color(48, 36, 64); cloth = new Color(44, 144, 154); clothS = new Color(30, 110, 120);
                 break;
         }
@@ -198,13 +198,13 @@ internal sealed class UiPortrait : Widget
             Disc(c, cx + 85, cy + 105 + bob, 3, dark);
             Disc(c, cx + 117, cy + 105 + bob, 3, dark);
         }
-        // Dark hair also colours the brows. The brewer and light hair get a fixed brown.
+        // Dark hair also colours the brows. The stage builder and light hair get a fixed brown.
         c.Fill(new Rectangle(cx + 76, cy + 94 + bob, 16, 3), hairc.R < 90 && Kind != 2 ? hairc : new Color(110, 84, 62));
         c.Fill(new Rectangle(cx + 108, cy + 94 + bob, 16, 3), hairc.R < 90 && Kind != 2 ? hairc : new Color(110, 84, 62));
 
         if (Kind == 0)
         {
-            // the librarian wears round glasses
+            // the mayor wears round glasses
             var frame = new Color(40, 36, 36);
             c.Stroke(new Rectangle(cx + 74, cy + 96 + bob, 20, 16), frame, 2);
             c.Stroke(new Rectangle(cx + 106, cy + 96 + bob, 20, 16), frame, 2);
