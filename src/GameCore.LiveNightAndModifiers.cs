@@ -43,7 +43,7 @@ namespace ZalveTix
             int twoSeatsLoss = (int)Math.Round(ticketPrice * new decimal(2));
             // Follower gain for the meet & greet is drawn once, between 3 and 7. The label and the
             // follower change below both use this same value.
-            int fol = 3 + _random.Next(0, 5);
+            int followerGain = 3 + _random.Next(0, 5);
             List<NightProblem> problems = new List<NightProblem>();
             problems.Add(new NightProblem
             {
@@ -299,8 +299,8 @@ namespace ZalveTix
                         Extra = delegate
                         {
                             AdjustBandRelationship(band, 2);
-                            ChangeFollowers(fol);
-                            SocialLogAdd("Meet & Greet am Backstage-Eingang: +" + fol + " Follower.");
+                            ChangeFollowers(followerGain);
+                            SocialLogAdd("Meet & Greet am Backstage-Eingang: +" + followerGain + " Follower.");
                         }
                     },
                     new NightChoice
@@ -550,7 +550,7 @@ namespace ZalveTix
             if (_festivalMood >= 55)
             {
                 // Follower gain is 4 % via Pct, but never less than 2.
-                int fol = Math.Max(2, Pct(4.0));
+                int followerGain = Math.Max(2, Pct(4.0));
                 problems.Add(new NightProblem
                 {
                     Title = "Der Pit tobt: Foto posten?",
@@ -565,8 +565,8 @@ namespace ZalveTix
                             ResultText = "Das Foto geht sofort durch die Decke. Neue Follower strömen ins Rudelnetz.",
                             Extra = delegate
                             {
-                                ChangeFollowers(fol);
-                                SocialLogAdd("Live-Foto vom Festival: +" + fol + " Follower.");
+                                ChangeFollowers(followerGain);
+                                SocialLogAdd("Live-Foto vom Festival: +" + followerGain + " Follower.");
                             }
                         },
                         new NightChoice
@@ -616,7 +616,7 @@ namespace ZalveTix
             PressOutlet outlet = invited[_random.Next(invited.Count)];
             // The outlet key is captured for the closures. The bonus is booked per outlet, not per
             // night.
-            string ok = outlet.Key;
+            string outletKey = outlet.Key;
             // A size of -1 means not built. Size 0 already counts as a campsite or market.
             bool hasCamp = _gameData.CampsiteSize >= 0;
             bool hasMarket = _gameData.MarketAreaSize >= 0;
@@ -639,21 +639,21 @@ namespace ZalveTix
                         Label = "Bühne und Technik zeigen",
                         FatigueDelta = 2,
                         ResultText = "Die Redaktion ist beeindruckt vom Aufbau. Das dürfte sich im Bericht niederschlagen.",
-                        Extra = delegate { AddPressBonus(ok, stageBonus); }
+                        Extra = delegate { AddPressBonus(outletKey, stageBonus); }
                     },
                     new NightChoice
                     {
                         Label = "Campingplatz und Mittelaltermarkt zeigen",
                         FatigueDelta = 2,
                         ResultText = (hasCamp || hasMarket) ? "Das Drumherum gefällt: Gaukler, Zelte, Lagerfeuerstimmung." : "Ihr habt kaum etwas zu zeigen. Die Redaktion wirkt etwas ratlos.",
-                        Extra = delegate { AddPressBonus(ok, campBonus); }
+                        Extra = delegate { AddPressBonus(outletKey, campBonus); }
                     },
                     new NightChoice
                     {
                         Label = "Backstage-Gespräch mit einer Band vermitteln",
                         FatigueDelta = 3,
                         ResultText = hasBand ? "Ein offenes Gespräch mit der Band gibt dem Bericht Würze." : "Ihr habt noch keine Band da, die man sprechen könnte.",
-                        Extra = delegate { AddPressBonus(ok, hasBand ? 0.07 : 0.0); }
+                        Extra = delegate { AddPressBonus(outletKey, hasBand ? 0.07 : 0.0); }
                     }
                 }
             };
@@ -700,22 +700,22 @@ namespace ZalveTix
             // weeks usually get different rolls. For example, year 3, month 7, week 2 gives seed
             // 3*37 + 7*11 + 2*5 = 198.
             Random r = new Random(_gameData.CurrentYear * 37 + currentMonth * 11 + _gameData.CurrentWeekInMonth * 5);
-            double cloudRoll = r.NextDouble();
+            double weatherRoll = r.NextDouble();
             // December through February is winter, March to May is spring, and June to August is
             // summer. The rest is autumn.
             if (currentMonth == 12 || currentMonth <= 2)
             {
-                if (cloudRoll < 0.5)
+                if (weatherRoll < 0.5)
                 {
                     return SceneWeather.Snow;
                 }
 
-                if (cloudRoll < 0.75)
+                if (weatherRoll < 0.75)
                 {
                     return SceneWeather.Cloudy;
                 }
 
-                if (cloudRoll < 0.9)
+                if (weatherRoll < 0.9)
                 {
                     return SceneWeather.Fog;
                 }
@@ -725,17 +725,17 @@ namespace ZalveTix
 
             if (currentMonth <= 5)
             {
-                if (cloudRoll < 0.35)
+                if (weatherRoll < 0.35)
                 {
                     return SceneWeather.Sunny;
                 }
 
-                if (cloudRoll < 0.7)
+                if (weatherRoll < 0.7)
                 {
                     return SceneWeather.Cloudy;
                 }
 
-                if (cloudRoll < 0.9)
+                if (weatherRoll < 0.9)
                 {
                     return SceneWeather.Rain;
                 }
@@ -745,17 +745,17 @@ namespace ZalveTix
 
             if (currentMonth <= 8)
             {
-                if (cloudRoll < 0.6)
+                if (weatherRoll < 0.6)
                 {
                     return SceneWeather.Sunny;
                 }
 
-                if (cloudRoll < 0.85)
+                if (weatherRoll < 0.85)
                 {
                     return SceneWeather.Cloudy;
                 }
 
-                if (cloudRoll < 0.95)
+                if (weatherRoll < 0.95)
                 {
                     return SceneWeather.Rain;
                 }
@@ -763,22 +763,22 @@ namespace ZalveTix
                 return SceneWeather.Storm;
             }
 
-            if (cloudRoll < 0.25)
+            if (weatherRoll < 0.25)
             {
                 return SceneWeather.Sunny;
             }
 
-            if (cloudRoll < 0.5)
+            if (weatherRoll < 0.5)
             {
                 return SceneWeather.Cloudy;
             }
 
-            if (cloudRoll < 0.75)
+            if (weatherRoll < 0.75)
             {
                 return SceneWeather.Rain;
             }
 
-            if (cloudRoll < 0.9)
+            if (weatherRoll < 0.9)
             {
                 return SceneWeather.Fog;
             }
@@ -812,11 +812,11 @@ namespace ZalveTix
             FestivalHistoryEntry festivalHistoryEntry = null;
             // When there are several entries for the year, the last one with visitors wins.
             // Entries with zero visitors are ignored.
-            foreach (FestivalHistoryEntry festivalHistory in _gameData.FestivalHistory)
+            foreach (FestivalHistoryEntry entry in _gameData.FestivalHistory)
             {
-                if (festivalHistory.Year == _gameData.CurrentYear && festivalHistory.Visitors > 0)
+                if (entry.Year == _gameData.CurrentYear && entry.Visitors > 0)
                 {
-                    festivalHistoryEntry = festivalHistory;
+                    festivalHistoryEntry = entry;
                 }
             }
             if (festivalHistoryEntry == null)

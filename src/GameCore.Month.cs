@@ -474,9 +474,9 @@ namespace ZalveTix
                 // 45% Chance auf eine Inbox-Nachricht
                 else if (_random.NextDouble() < 0.45)
                 {
-                    List<InboxItem> event_inboxPool = GetInboxItemPool();
+                    List<InboxItem> inboxPool = GetInboxItemPool();
                     // This throws if GetInboxItemPool returns an empty list.
-                    InboxItem randomInboxEvent = event_inboxPool[_random.Next(event_inboxPool.Count)];
+                    InboxItem randomInboxEvent = inboxPool[_random.Next(inboxPool.Count)];
                     Ui.ShowInbox(randomInboxEvent);
                 }
             }
