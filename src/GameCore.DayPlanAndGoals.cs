@@ -475,7 +475,7 @@ namespace ZalveTix
         internal decimal DrinkDeliveryFee(int festivalDays)
         {
             // Lieferung kostet Geld und kommt auch dann, wenn kein Glas verkauft wird.
-            return Math.Round(35m * (decimal)Math.Max(1, festivalDays) * (decimal)CostMultiplier(), 2);
+            return Math.Round(35m * Math.Max(1, festivalDays) * (decimal)CostMultiplier(), 2);
         }
         internal string BuildDrinkMarginText(string key)
         {

@@ -432,7 +432,7 @@ namespace ZalveTix
             {
                 return 0;
             }
-            int reimbursement = (int)Math.Round((double)loss * InsuranceCoverageRate);
+            int reimbursement = (int)Math.Round(loss * InsuranceCoverageRate);
             // Rounding can turn a tiny loss into zero. In that case neither the budget nor the
             // reimbursed total changes.
             if (reimbursement <= 0)
@@ -622,7 +622,7 @@ namespace ZalveTix
             bool hasMarket = _gameData.MarketAreaSize >= 0;
             // The stage bonus grows by 0.03 per sound tech level. Level 2 gives 0.06 + 0.06 =
             // 0.12.
-            double stageBonus = 0.06 + (double)_gameData.SoundTechLevel * 0.03;
+            double stageBonus = 0.06 + _gameData.SoundTechLevel * 0.03;
             // Showing the grounds with neither campsite nor market gives a negative bonus, not
             // just zero.
             double campBonus = ((hasCamp || hasMarket) ? 0.08 : -0.04);
@@ -824,7 +824,7 @@ namespace ZalveTix
                 return 0f;
             }
             // Without a recorded maximum, the ratio counts as full, giving maximum litter.
-            float visitorRatio = ((_gameData.MaxVisitorsEver > 0) ? ((float)festivalHistoryEntry.Visitors / (float)_gameData.MaxVisitorsEver) : 1f);
+            float visitorRatio = ((_gameData.MaxVisitorsEver > 0) ? ((float)festivalHistoryEntry.Visitors / _gameData.MaxVisitorsEver) : 1f);
             // Litter ranges from 0.25 to 1.0. A festival at half the all-time maximum gives 0.25 +
             // 0.375 = 0.625.
             return 0.25f + 0.75f * Math.Max(0f, Math.Min(1f, visitorRatio));
@@ -1073,9 +1073,9 @@ namespace ZalveTix
                 t = 1.0;
             }
 
-            int red = (int)Math.Round((double)(int)a.R + ((double)(int)b.R - (double)(int)a.R) * t);
-            int green = (int)Math.Round((double)(int)a.G + ((double)(int)b.G - (double)(int)a.G) * t);
-            int blue = (int)Math.Round((double)(int)a.B + ((double)(int)b.B - (double)(int)a.B) * t);
+            int red = (int)Math.Round(a.R + (b.R - a.R) * t);
+            int green = (int)Math.Round(a.G + (b.G - a.G) * t);
+            int blue = (int)Math.Round(a.B + (b.B - a.B) * t);
             // The result is always fully opaque. The alpha of a and b is ignored.
             return Color.FromArgb(red, green, blue);
         }
@@ -1215,11 +1215,11 @@ namespace ZalveTix
             // Gastro stalls take 85 % of the visitor count and others 45 %. Size is scaled so that
             // size 2 counts as the baseline.
             double spendShare = ((!stall.IsGastro) ? 0.45 : 0.85);
-            double sizeFactor = (double)stall.Size / 2.0;
+            double sizeFactor = stall.Size / 2.0;
             // Random spread runs from 0.8 to 1.2. For example, 1000 visitors at a size-2 gastro
             // stall with traffic factor 1 gives 680 to 1020 €.
             double variance = 0.8 + _random.NextDouble() * 0.4;
-            return (decimal)Math.Round((double)finalVisitors * spendShare * sizeFactor * variance * marketFootTrafficFactor, 0);
+            return (decimal)Math.Round(finalVisitors * spendShare * sizeFactor * variance * marketFootTrafficFactor, 0);
         }
 
         internal decimal GetMerchPrice(string product)
