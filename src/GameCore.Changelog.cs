@@ -12,7 +12,7 @@ namespace ZalveTix;
 
 public partial class GameCore
 {
-    #region UI-Komponenten
+    #region Patch-Notes
     /// <summary>
     /// Returns the German patch-notes text for one version string. The match is exact, ordinal and
     /// case-sensitive, so "1.2" or " 1.2.0" will not find the "1.2.0" entry and gets the generic

@@ -452,8 +452,7 @@ namespace ZalveTix
                 }
                 else
                 {
-                    string finalMessage = eventMessage.Trim();
-                    StartFestivalNight(finalMessage, chosenEventLogo);
+                    StartFestivalNight(eventMessage.Trim(), chosenEventLogo);
                     return;
                 }
             }
