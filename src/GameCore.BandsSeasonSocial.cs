@@ -335,14 +335,14 @@ namespace ZalveTix
             return _gameData.SeasonDone.Contains(_gameData.CurrentYear + ":" + key);
         }
 
-        private void SeasonAwareness(bool national, int bas)
+        private void SeasonAwareness(bool national, int baseGain)
         {
             int have = national ? _gameData.NationalAwareness : _gameData.LocalAwareness;
             // The divisor 60 + have makes gains shrink as awareness grows: at 0 awareness the
             // factor is 1, at 60 it is one half.
             double eff = SocialReachFactor() * (0.6 + _gameData.Reputation / 150.0) * 60.0 / (60.0 + have);
             // Every event grants at least 1 awareness, however small the factor.
-            int gain = Math.Max(1, (int)Math.Round(bas * eff));
+            int gain = Math.Max(1, (int)Math.Round(baseGain * eff));
             if (national) _gameData.NationalAwareness += gain; else _gameData.LocalAwareness += gain;
         }
 
@@ -457,9 +457,9 @@ namespace ZalveTix
 
         // ---------------- Rudelnetz: Social-Media-Management ----------------
 
-        private static SocialPostDef P(string name, string desc, int hours, int cost, string reach, int bas, double fpct, double flop, int repFlop = 0, bool band = false, bool stall = false)
+        private static SocialPostDef P(string name, string desc, int hours, int cost, string reach, int baseGain, double followerPct, double flopChance, int repFlop = 0, bool band = false, bool stall = false)
         {
-            return new SocialPostDef { Name = name, Desc = desc, Hours = hours, Cost = cost, Reach = reach, Base = bas, FollowerPct = fpct, FlopChance = flop, RepOnFlop = repFlop, NeedsBand = band, NeedsStall = stall };
+            return new SocialPostDef { Name = name, Desc = desc, Hours = hours, Cost = cost, Reach = reach, Base = baseGain, FollowerPct = followerPct, FlopChance = flopChance, RepOnFlop = repFlop, NeedsBand = band, NeedsStall = stall };
         }
 
         private static string RandomHandle(Random rnd)
@@ -544,23 +544,23 @@ namespace ZalveTix
             // SocialMonth 0 marks a fresh state with no previous month to settle.
             if (_gameData.SocialMonth != 0)
             {
-                int snorkDamage = 0, madeStorm = 0;
+                int unansweredComments = 0, openStorms = 0;
                 foreach (string s in _gameData.SocialComments)
                 {
                     SocialCommentDef d;
-                    string hh;
-                    if (ParseSocialComment(s, out d, out hh))
+                    string handle;
+                    if (ParseSocialComment(s, out d, out handle))
                     {
                         // Each unanswered comment of kind 1 or 2 costs 2 followers, capped at 3 %
                         // of followers in total.
-                        if (d.Kind == 1 || d.Kind == 2) snorkDamage++;
+                        if (d.Kind == 1 || d.Kind == 2) unansweredComments++;
                     }
                     // Checked outside the parse result because def is set whenever the key is
                     // known, and a shitstorm entry counts even without a handle.
-                    if (d != null && d.Kind == 5) madeStorm++;
+                    if (d != null && d.Kind == 5) openStorms++;
                 }
-                if (snorkDamage > 0) ChangeFollowers(-Math.Min(snorkDamage * 2, Pct(3)));
-                if (madeStorm > 0)
+                if (unansweredComments > 0) ChangeFollowers(-Math.Min(unansweredComments * 2, Pct(3)));
+                if (openStorms > 0)
                 {
                     ChangeFollowers(-Pct(6));
                     _gameData.Reputation = Math.Max(0, _gameData.Reputation - (int)Math.Round(2 * RiskMultiplier()));

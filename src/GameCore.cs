@@ -161,8 +161,8 @@ public partial class GameCore
 		}
 		// The count is compared with the offered batch, so "sold out" appears only when the
 		// rounded count reaches the batch size.
-		bool sentPackages = packagesSold < batchSize;
-		string soldDetails = sentPackages
+		bool partlySold = packagesSold < batchSize;
+		string soldDetails = partlySold
 			? string.Format(" ({0} von {1} angebotenen Paketen fanden Abnehmer)", packagesSold, batchSize)
 			: " (komplett ausverkauft!)";
 		Ui.SetStatus(" VIP-Pakete: " + packagesSold.ToString() + " Stück für " + ((int)revenue).ToString() + " € verkauft." + soldDetails);
