@@ -296,12 +296,11 @@ public partial class GameCore
 						for (int i = 0; i < cdCount; i++)
 						{
 							if (saveReader.EndOfStream) break;
-							// The key is a stall name even though the variable is named bandName.
 							// The layout matches the band cooldown block above.
-							string bandName = saveReader.ReadLine();
+							string stallName = saveReader.ReadLine();
 							if (saveReader.EndOfStream) break;
 							int cooldownVal = int.Parse(saveReader.ReadLine());
-							_gameData.MarketStallCooldownUntil[bandName] = cooldownVal;
+							_gameData.MarketStallCooldownUntil[stallName] = cooldownVal;
 						}
 					}
 					if (!saveReader.EndOfStream) _gameData.TotalCharityDonations = int.Parse(saveReader.ReadLine());
@@ -481,23 +480,23 @@ public partial class GameCore
 							for (int i = 0; i < m && !saveReader.EndOfStream; i++) _gameData.SeasonDone.Add(saveReader.ReadLine());
 						}
 						{
-							int q = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
+							int chronicleCount = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
 							// This block gives four text lines per history entry, applied by index
 							// like the star ratings. A missing line becomes an empty string
 							// instead of failing the load.
-							for (int i = 0; i < q && !saveReader.EndOfStream; i++)
+							for (int i = 0; i < chronicleCount && !saveReader.EndOfStream; i++)
 							{
-								string qb = saveReader.EndOfStream ? "" : saveReader.ReadLine();
-								string qs = saveReader.EndOfStream ? "" : saveReader.ReadLine();
-								string qm = saveReader.EndOfStream ? "" : saveReader.ReadLine();
-								string qq = saveReader.EndOfStream ? "" : saveReader.ReadLine();
+								string best = saveReader.EndOfStream ? "" : saveReader.ReadLine();
+								string worst = saveReader.EndOfStream ? "" : saveReader.ReadLine();
+								string topBand = saveReader.EndOfStream ? "" : saveReader.ReadLine();
+								string quote = saveReader.EndOfStream ? "" : saveReader.ReadLine();
 								if (i < _gameData.FestivalHistory.Count)
 								{
-									FestivalHistoryEntry qh = _gameData.FestivalHistory[i];
-									qh.Best = qb;
-									qh.Worst = qs;
-									qh.TopBand = qm;
-									qh.Quote = qq;
+									FestivalHistoryEntry entry = _gameData.FestivalHistory[i];
+									entry.Best = best;
+									entry.Worst = worst;
+									entry.TopBand = topBand;
+									entry.Quote = quote;
 								}
 							}
 						}
@@ -512,16 +511,16 @@ public partial class GameCore
 						// The merch design is clamped to 0–2, so 5 loads as 2.
 						if (!saveReader.EndOfStream) _gameData.MerchDesign = Math.Max(0, Math.Min(2, int.Parse(saveReader.ReadLine())));
 						{
-							int gn = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
-							for (int i = 0; i < gn && !saveReader.EndOfStream; i++)
+							int goalCount = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
+							for (int i = 0; i < goalCount && !saveReader.EndOfStream; i++)
 							{
 								// Only the first of the three values in each goal record is
 								// unguarded. A file ending right after the count makes it parse
 								// null and fail the load.
-								int gd = int.Parse(saveReader.ReadLine());
-								int gg = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
+								int goalsDone = int.Parse(saveReader.ReadLine());
+								int goalsTotal = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
 								string gnote = saveReader.EndOfStream ? "" : saveReader.ReadLine();
-								if (i < _gameData.FestivalHistory.Count) { FestivalHistoryEntry gh = _gameData.FestivalHistory[i]; gh.GoalsDone = gd; gh.GoalsTotal = gg; gh.GoalNote = gnote; }
+								if (i < _gameData.FestivalHistory.Count) { FestivalHistoryEntry entry = _gameData.FestivalHistory[i]; entry.GoalsDone = goalsDone; entry.GoalsTotal = goalsTotal; entry.GoalNote = gnote; }
 							}
 						}
 					}
@@ -531,12 +530,12 @@ public partial class GameCore
 					// The fee table is always cleared, so a save without it leaves no fees from
 					// the previous game.
 					_gameData.BandFees.Clear();
-					int fc = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
-					for (int i = 0; i < fc && !saveReader.EndOfStream; i++)
+					int feeCount = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
+					for (int i = 0; i < feeCount && !saveReader.EndOfStream; i++)
 					{
-						string fn = saveReader.ReadLine();
-						int fv = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
-						_gameData.BandFees[fn] = fv;
+						string feeBand = saveReader.ReadLine();
+						int fee = saveReader.EndOfStream ? 0 : int.Parse(saveReader.ReadLine());
+						_gameData.BandFees[feeBand] = fee;
 					}
 					if (!saveReader.EndOfStream) _gameData.TutorialOff = bool.Parse(saveReader.ReadLine());
 					if (!saveReader.EndOfStream) _gameData.TutorialAck = int.Parse(saveReader.ReadLine());
@@ -546,8 +545,8 @@ public partial class GameCore
 						// The player name is taken only from a line prefixed "PLAYER:". The seven
 						// characters of that prefix are removed and the rest is trimmed. Any other
 						// line is read and ignored.
-						string tline = saveReader.ReadLine() ?? "";
-						if (tline.StartsWith("PLAYER:")) _gameData.PlayerName = tline.Substring(7).Trim();
+						string playerLine = saveReader.ReadLine() ?? "";
+						if (playerLine.StartsWith("PLAYER:")) _gameData.PlayerName = playerLine.Substring(7).Trim();
 					}
 				}
 				// Runs only after a successful read, once the reader is closed. If the load fails,

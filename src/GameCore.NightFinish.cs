@@ -103,11 +103,11 @@ namespace ZalveTix
             decimal gastroRevenue = actualVisitors * drinkRevPerVisitor * spendPerGast * (decimal)moodFactor * (decimal)passUsageFactor;
 
             // Getränkekosten: Einkauf pro Besucher plus Lieferkosten des Lieferanten je Festivaltag
-            decimal spendPerGastRounded = 1.0m + _gameData.CateringLevel * 0.2m + (_gameData.HasAdditionalBar ? 0.25m : 0m);
+            decimal spendPerGastBase = 1.0m + _gameData.CateringLevel * 0.2m + (_gameData.HasAdditionalBar ? 0.25m : 0m);
             // Cost uses the catering spend without the research multiplier. The gastro research
             // therefore raises revenue but not purchase cost. The delivery fee is added per
             // unlocked day after rounding.
-            decimal drinkCost = Math.Round(actualVisitors * DrinkCostPerVisitor() * spendPerGastRounded * (decimal)moodFactor * (decimal)passUsageFactor, 2) + DrinkDeliveryFee(dayCountForPass);
+            decimal drinkCost = Math.Round(actualVisitors * DrinkCostPerVisitor() * spendPerGastBase * (decimal)moodFactor * (decimal)passUsageFactor, 2) + DrinkDeliveryFee(dayCountForPass);
             // Margin in whole percent. It is 0 when there is no gastro revenue, which avoids
             // dividing by zero.
             decimal drinkMarginPercentThisFestival = gastroRevenue > 0 ? Math.Round((gastroRevenue - drinkCost) / gastroRevenue * 100, 0) : 0;
@@ -117,31 +117,31 @@ namespace ZalveTix
             decimal merchRevenue = 0;
             int merchShirtsSold = 0, merchPatchesSold = 0, merchPostersSold = 0;
             int merchOldSoldThisFestival = 0;
-            foreach (string who in new[] { "shirts", "patches", "posters" })
+            foreach (string product in new[] { "shirts", "patches", "posters" })
             {
-                decimal unitPrice = GetMerchPrice(who);
+                decimal unitPrice = GetMerchPrice(product);
                 // Demand is floored to whole units. Negative results from the factors are clamped
                 // to zero on the next line.
-                long rawSales = (long)Math.Floor(actualVisitors * MerchSellRate(who) * merchFactor * (decimal)MerchPriceFactor(who) * (decimal)MerchDesignDemandFactor(who));
+                long rawSales = (long)Math.Floor(actualVisitors * MerchSellRate(product) * merchFactor * (decimal)MerchPriceFactor(product) * (decimal)MerchDesignDemandFactor(product));
                 if (rawSales < 0) rawSales = 0;
                 // Frisch eingekaufter Bestand wird zuerst verkauft ...
-                int freshSold = (int)Math.Min(rawSales, GetMerchStock(who));
+                int freshSold = (int)Math.Min(rawSales, GetMerchStock(product));
                 // ... von der restlichen Nachfrage kommt die Hälfte als Restverkauf aus dem Altbestand zum reduzierten Preis (60%)
                 long remaining = rawSales - freshSold;
                 // Only half of the unmet demand turns to old stock. Example: demand 100, fresh
                 // stock 60 leaves 40, so at most 20 old units sell, limited by old stock.
-                int oldSold = (int)Math.Min(remaining / 2, GetMerchOldStock(who));
+                int oldSold = (int)Math.Min(remaining / 2, GetMerchOldStock(product));
                 // Stock is written back per item, so after the loop the stock fields already hold
                 // the remaining amounts used in the report.
-                SetMerchStock(who, GetMerchStock(who) - freshSold);
-                SetMerchOldStock(who, GetMerchOldStock(who) - oldSold);
+                SetMerchStock(product, GetMerchStock(product) - freshSold);
+                SetMerchOldStock(product, GetMerchOldStock(product) - oldSold);
                 _gameData.MerchUnitsSoldTotal += freshSold + oldSold;
                 // Old stock sells at 60% of the unit price.
                 merchRevenue += freshSold * unitPrice + oldSold * unitPrice * 0.6m;
                 merchOldSoldThisFestival += oldSold;
                 int soldThisFestival = freshSold + oldSold;
-                if (who == "shirts") merchShirtsSold = soldThisFestival;
-                else if (who == "patches") merchPatchesSold = soldThisFestival;
+                if (product == "shirts") merchShirtsSold = soldThisFestival;
+                else if (product == "patches") merchPatchesSold = soldThisFestival;
                 else merchPostersSold = soldThisFestival;
             }
 
@@ -495,10 +495,10 @@ namespace ZalveTix
             NightHighlight negativeMoment = null;
             // With ties the first highlight wins. A single highlight is both best and worst; the
             // sign checks further down decide what is shown.
-            foreach (NightHighlight _hl in _nightHighlights)
+            foreach (NightHighlight hl in _nightHighlights)
             {
-                if (positiveMoment == null || _hl.MoodDelta > positiveMoment.MoodDelta) positiveMoment = _hl;
-                if (negativeMoment == null || _hl.MoodDelta < negativeMoment.MoodDelta) negativeMoment = _hl;
+                if (positiveMoment == null || hl.MoodDelta > positiveMoment.MoodDelta) positiveMoment = hl;
+                if (negativeMoment == null || hl.MoodDelta < negativeMoment.MoodDelta) negativeMoment = hl;
             }
 
             string topBandName = "";

@@ -122,18 +122,18 @@ namespace ZalveTix
                     int b = int.Parse(reader.ReadLine());
                     // The timestamp comes from whichever file was found, the encrypted one taking
                     // precedence, matching what OpenSaveSlotReader opens.
-                    DateTime lw = File.GetLastWriteTime(path);
-                    string pl = "";
+                    DateTime lastWrite = File.GetLastWriteTime(path);
+                    string playerName = "";
                     string last = null;
                     while (!reader.EndOfStream)
                     {
                         last = reader.ReadLine();
                     }
-                    if (last != null && last.StartsWith("PLAYER:")) pl = last.Substring(7).Trim();
+                    if (last != null && last.StartsWith("PLAYER:")) playerName = last.Substring(7).Trim();
                     // Example: player "Ana", month 3, year 2, budget 5000 reads "Ana · 03/2 · 5000
                     // € · gespeichert am …"; without a PLAYER line the name part and its separator
                     // are omitted.
-                    return ((pl.Length > 0 ? pl + " · " : "")) + string.Format("{0:D2}/{1} · {2} € · gespeichert am {3:dd.MM.yyyy, HH:mm}", m, y, b, lw);
+                    return ((playerName.Length > 0 ? playerName + " · " : "")) + string.Format("{0:D2}/{1} · {2} € · gespeichert am {3:dd.MM.yyyy, HH:mm}", m, y, b, lastWrite);
                 }
             }
             catch
