@@ -9,9 +9,9 @@ namespace ZalveTix
         internal void ReplyToComment(int index, int choice)
         {
             if (index < 0 || index >= _gameData.SocialComments.Count) return;
-            SocialCommentDef kind;
+            SocialCommentDef comment;
             string author;
-            if (!ParseSocialComment(_gameData.SocialComments[index], out kind, out author))
+            if (!ParseSocialComment(_gameData.SocialComments[index], out comment, out author))
             {
                 // A comment that fails to parse is dropped without costing time or changing any
                 // values.
@@ -20,15 +20,15 @@ namespace ZalveTix
             }
             // Trolls can be ignored (0) or blocked (2) without spending time. For every other
             // kind, only leaving the comment unanswered (2) is free.
-            bool costsNothing = (kind.Kind == 3 && choice == 0) || (kind.Kind != 3 && choice == 2);
-            bool matters = kind.Kind == 3 && choice == 2;
+            bool costsNothing = (comment.Kind == 3 && choice == 0) || (comment.Kind != 3 && choice == 2);
+            bool blocksTroll = comment.Kind == 3 && choice == 2;
             // If no time is left, nothing changes and the comment stays in the list.
-            if (!costsNothing && !matters && !TrySpendTime(1)) return; // Zeit leise aufsparen
+            if (!costsNothing && !blocksTroll && !TrySpendTime(1)) return; // Zeit leise aufsparen
 
             int followerDelta = 0;
             int repDelta = 0;
             string result;
-            switch (kind.Kind)
+            switch (comment.Kind)
             {
                 case 0: // Lob
                     if (choice == 0) { followerDelta = Pct(1.5); result = "Eure Antwort kommt gut an."; }
@@ -625,17 +625,17 @@ namespace ZalveTix
                 if (p.Member && RoleMatchesStep(p.Role, stepKind)) pool.Add(p);
             // No matching member means no cameo, even when the 30% roll succeeded.
             if (pool.Count == 0) return "";
-            CrewPerson p2 = pool[_random.Next(pool.Count)];
-            string who = p2.Name + " (" + p2.Role + ")";
+            CrewPerson chosen = pool[_random.Next(pool.Count)];
+            string who = chosen.Name + " (" + chosen.Role + ")";
             // Loyalty lines take priority over trait lines.
-            if (p2.Loyalty >= 75) return who + " strahlt: \"Hier gehöre ich hin!\"";
-            if (p2.Loyalty < 35) return who + " wirkt müde und wortkarg. Vielleicht wäre ein Gespräch fällig.";
-            if (p2.Trait == "Spaßvogel") return who + " macht Witze, die Crew lacht.";
-            if (p2.Trait == "Perfektionist") return who + " prüft zum dritten Mal alle Kabel.";
-            if (p2.Trait == "Pechvogel") return who + " stolpert über ein Kabel, fängt sich aber elegant.";
-            if (p2.Trait == "Frühaufsteher") return who + " war schon vor allen anderen da.";
-            if (p2.Trait == "Ruhepol") return who + " bleibt ruhig, auch als es hektisch wird.";
-            if (p2.Trait == "Organisationstalent") return who + " hat eine Liste für alles.";
+            if (chosen.Loyalty >= 75) return who + " strahlt: \"Hier gehöre ich hin!\"";
+            if (chosen.Loyalty < 35) return who + " wirkt müde und wortkarg. Vielleicht wäre ein Gespräch fällig.";
+            if (chosen.Trait == "Spaßvogel") return who + " macht Witze, die Crew lacht.";
+            if (chosen.Trait == "Perfektionist") return who + " prüft zum dritten Mal alle Kabel.";
+            if (chosen.Trait == "Pechvogel") return who + " stolpert über ein Kabel, fängt sich aber elegant.";
+            if (chosen.Trait == "Frühaufsteher") return who + " war schon vor allen anderen da.";
+            if (chosen.Trait == "Ruhepol") return who + " bleibt ruhig, auch als es hektisch wird.";
+            if (chosen.Trait == "Organisationstalent") return who + " hat eine Liste für alles.";
             return who + " macht einfach zuverlässig ihre Arbeit.";
         }
 

@@ -125,9 +125,9 @@ namespace ZalveTix
             // gives 0.65 - 0.2 = 0.45 before research mitigation.
             if (step.Kind == "Einlass" && _gameData.CampsiteSize >= 0 && _dayWeather[step.Day] != null)
             {
-                bool rainy = _dayWeather[step.Day].Name.Contains("Regen") || _dayWeather[step.Day].Name.Contains("Sturm") || _dayWeather[step.Day].Name.Contains("Schnee");
+                bool badWeather = _dayWeather[step.Day].Name.Contains("Regen") || _dayWeather[step.Day].Name.Contains("Sturm") || _dayWeather[step.Day].Name.Contains("Schnee");
                 double baseChance = 0.65 - GetCampsiteComfortScore() / 250.0;
-                if (rainy && _random.NextDouble() < baseChance - ResearchCampingWeatherMitigation())
+                if (badWeather && _random.NextDouble() < baseChance - ResearchCampingWeatherMitigation())
                 {
                     NightView.Problem(GetCampingWeatherProblem(_dayWeather[step.Day]));
                     return;
