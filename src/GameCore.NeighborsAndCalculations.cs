@@ -25,7 +25,7 @@ namespace ZalveTix
         {
             // Rounds up to whole euros, so any non-empty order costs at least 1; qty 100 at unit
             // 2, Rocker, design factor 1: 100*2*0.90 = 180.
-            return (long)Math.Ceiling((decimal)qty * MerchUnitCost(product) * MerchBulkFactor(qty) * (decimal)CostMultiplier() * MerchDesignCostFactor(product));
+            return (long)Math.Ceiling(qty * MerchUnitCost(product) * MerchBulkFactor(qty) * (decimal)CostMultiplier() * MerchDesignCostFactor(product));
         }
 
         internal int GetMerchStock(string product)
@@ -65,7 +65,7 @@ namespace ZalveTix
             {
                 // Summed as long so two stocks near int.MaxValue cannot overflow before the clamp;
                 // the result is capped at 2,000,000,000.
-                long total = (long)GetMerchOldStock(product) + (long)GetMerchStock(product);
+                long total = (long)GetMerchOldStock(product) + GetMerchStock(product);
                 SetMerchOldStock(product, (int)Math.Min(total, 2000000000L));
                 // Current stock is zeroed only after it has been added to old stock, so no units
                 // are lost or counted twice.
@@ -357,7 +357,7 @@ namespace ZalveTix
                 char c = s[i];
                 // Overflow wraps in the default unchecked context; the mask then clears the sign
                 // bit so the result is never negative.
-                h = h * 31 + (int)c;
+                h = h * 31 + c;
             }
             return h & 0x7fffffff;
         }

@@ -153,10 +153,9 @@ namespace ZalveTix
             if (_gameData.CampsiteSize >= 0) // Ohne Campingplatz (CampsiteSize < 0) -> keine Camper
             {
                 // Anteil der Gäste, die auf dem Campingplatz übernachten - Pass-Inhaber (inkl. Vorverkauf) häufiger als Tagesgäste, gedämpft durch das Preis/Komfort-Verhältnis
-                double campComfortRatio = campComfortRatioForRate; // gleiches Preis/Komfort-Verhältnis wie beim Wochenend-Pass oben
                 // Pass holders, including presale, camp at a 60% share and day
                 // guests at 10%. The sum is scaled by the price/comfort ratio and truncated.
-                campersPerNight = (int)(((presaleActual + newWeekendPass) * 0.6 + newDayTicket * 0.1) * campComfortRatio);
+                campersPerNight = (int)(((presaleActual + newWeekendPass) * 0.6 + newDayTicket * 0.1) * campComfortRatioForRate); // gleiches Preis/Komfort-Verhältnis wie beim Wochenend-Pass oben
                 // Campers never exceed campsite capacity.
                 campersPerNight = Math.Min(campersPerNight, campsiteCapacity);
                 campingRevenue = campersPerNight * _gameData.CampingPrice;
@@ -201,13 +200,13 @@ namespace ZalveTix
 
             // Volunteers lower costs by 20 each. The clamp on the next line stops a large crew
             // from turning costs into income.
-            decimal totalCosts = (decimal)(_gameData.TotalBandCosts + _gameData.SecurityLevel * 60 - _gameData.VolunteerCount * 20) + gemaFees + drinkCost;
+            decimal totalCosts = (_gameData.TotalBandCosts + _gameData.SecurityLevel * 60 - _gameData.VolunteerCount * 20) + gemaFees + drinkCost;
             totalCosts = Math.Max(0, totalCosts);
 
             decimal grossProfit = baseRevenue - totalCosts;
             // The investor share is taken only from a positive gross profit; losses are not
             // shared.
-            decimal investorCut = (_gameData.InvestorSharePercent > 0 && grossProfit > 0) ? grossProfit * ((decimal)_gameData.InvestorSharePercent / 100m) : 0m;
+            decimal investorCut = (_gameData.InvestorSharePercent > 0 && grossProfit > 0) ? grossProfit * (_gameData.InvestorSharePercent / 100m) : 0m;
             decimal revenue = grossProfit - investorCut;
             // The cast to int drops the cents, truncating toward zero for both profit and loss.
             _gameData.Budget += (int)revenue;
@@ -530,14 +529,14 @@ namespace ZalveTix
             repItemsNote += campingSection;
 
             // Steuern: Gewinn plus Vorverkaufs-/VIP-Erlöse, abzgl. Versicherungsprämie als Betriebsausgabe und abzgl. Verlustvortrag
-            decimal taxableProfit = revenue + _gameData.PresaleRevenueCollected + _gameData.VIPRevenueCollected - (decimal)_gameData.InsurancePremiumPaidThisYear;
+            decimal taxableProfit = revenue + _gameData.PresaleRevenueCollected + _gameData.VIPRevenueCollected - _gameData.InsurancePremiumPaidThisYear;
             if (taxableProfit > 0)
             {
                 // The loss carry-forward can at most cancel the profit. Example: profit 1000 €
                 // with 300 € carried gives 19% of 700 €, so tax is 133 €.
                 decimal usedCarryForward = Math.Min(_gameData.TaxLossCarryForward, taxableProfit);
                 _gameData.TaxLossCarryForward -= usedCarryForward;
-                decimal tax = Math.Round((taxableProfit - usedCarryForward) * 0.19m, 2);
+                decimal tax = Math.Round((taxableProfit - usedCarryForward) * TaxRate, 2);
                 // Tax is only accrued here and is paid later.
                 _gameData.OpenTaxLiability += tax;
                 taxNote = $"\n\n🧾 STEUERN\nSteuerpflichtiger Gewinn: {taxableProfit:F2} €{(usedCarryForward > 0 ? $" (nach Verlustvortrag von {usedCarryForward:F2} €)" : "")}\nSteuer (19%): {tax:F2} € - fällig zum Jahreswechsel (oder vorher im Finanzmenü).";
