@@ -137,8 +137,8 @@ namespace ZalveTix
             // Shadows count as on only when the scene asks for them, a shadow texture exists and
             // the shader can sample it; ShadowOn and the bound texture are both derived from this
             // one flag so they never disagree.
-            bool sok = SceneFrame.ShadowOn && SceneFrame.ShadowTexture != null && _shadowMap != null;
-            F(_shadowOn, sok ? 1f : 0f);
+            bool shadowsOn = SceneFrame.ShadowOn && SceneFrame.ShadowTexture != null && _shadowMap != null;
+            F(_shadowOn, shadowsOn ? 1f : 0f);
             F(_shadowStrength, SceneFrame.ShadowStrength);
             F(_shadowTexel, SceneFrame.ShadowTexel);
             if (_shadowVP != null) _shadowVP.SetValue(SceneFrame.ShadowViewProj);
@@ -146,7 +146,7 @@ namespace ZalveTix
             {
                 // With shadows off the dummy texel is bound, so no stale or disposed shadow map
                 // from an earlier frame stays attached.
-                Texture2D tex = sok ? SceneFrame.ShadowTexture : _dummyShadow;
+                Texture2D tex = shadowsOn ? SceneFrame.ShadowTexture : _dummyShadow;
                 if (tex != null) _shadowMap.SetValue(tex);
             }
         }

@@ -71,9 +71,9 @@ namespace ZalveTix
                         byte[] raw; int stride; int aw; int ah;
                         LoadAtlasPixels(st, out raw, out stride, out aw, out ah);
 
-                        for (int line = 1; line < 15; line++)
+                        for (int material = 1; material < 15; material++)
                         {
-                            int idx = line - 1;
+                            int idx = material - 1;
                             // Cells fill rows of four: material 6 has index 5 and starts at x
                             // 1024, y 1024.
                             int x0 = (idx % Columns) * Cell;
@@ -116,7 +116,7 @@ namespace ZalveTix
                                 chain.Add(down);
                                 sz = ns;
                             }
-                            stored[line] = chain.ToArray();
+                            stored[material] = chain.ToArray();
                         }
                     }
                     // Published only after every cell is built, so Get never sees a partly filled

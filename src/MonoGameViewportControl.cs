@@ -324,7 +324,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     private float ComputeShadowStrength()
     {
-        float d = Weather switch
+        float strength = Weather switch
         {
             SceneWeather.Cloudy => 0.17f,
             SceneWeather.Rain => 0.09f,
@@ -333,8 +333,8 @@ public abstract class MonoGameViewportControl : ViewportHost
             SceneWeather.Snow => 0.2f,
             _ => 0.42f
         };
-        if (IsNight) d = Weather == SceneWeather.Sunny ? 0.2f : 0.07f;
-        return d;
+        if (IsNight) strength = Weather == SceneWeather.Sunny ? 0.2f : 0.07f;
+        return strength;
     }
 
     protected readonly List<Billboard> FxAlpha = new();
@@ -1008,13 +1008,13 @@ public abstract class MonoGameViewportControl : ViewportHost
                 Vector3 pos = apex + dir * (speed * (1f - (float)Math.Pow(1f - Math.Min(since, 1f), 2d)) * 0.9f) + new Vector3(0f, -0.5f * since * since, 0f);
                 FxAdd.Add(new Billboard(pos, 0.16f, 0.16f, new Color(color.R, color.G, color.B, (int)(230f * fade)), false));
             }
-            AddPointLightSafe(apex, color, fade);
+            AddBurstGlow(apex, color, fade);
         }
     }
 
-    private void AddPointLightSafe(Vector3 pos, Color c, float k)
+    private void AddBurstGlow(Vector3 pos, Color color, float fade)
     {
-        AddGlow(pos, 3.2f * k + 0.5f, new Color(c.R, c.G, c.B, (int)(110f * k)));
+        AddGlow(pos, 3.2f * fade + 0.5f, new Color(color.R, color.G, color.B, (int)(110f * fade)));
     }
 
     protected void DrawTexturedQuad(Texture2D? tex, float w, float h, Matrix world, Vector3 tint)

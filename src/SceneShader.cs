@@ -86,7 +86,7 @@ namespace ZalveTix
                 Failed.Add(device);
                 return null;
             }
-            string first = "";
+            string failures = "";
             if (_bytes2 != null)
             {
                 try
@@ -96,7 +96,7 @@ namespace ZalveTix
                     _status = "aktiv (Version 2)";
                     return li;
                 }
-                catch (Exception ex) { first = "Version 2 nicht ladbar (" + Short(ex) + "), "; }
+                catch (Exception ex) { failures = "Version 2 nicht ladbar (" + Short(ex) + "), "; }
             }
             if (_bytes1 != null)
             {
@@ -104,13 +104,13 @@ namespace ZalveTix
                 {
                     li = new LitEffect(device, new Effect(device, _bytes1));
                     PerDevice[device] = li;
-                    _status = first + "aktiv (Version 1)";
+                    _status = failures + "aktiv (Version 1)";
                     return li;
                 }
-                catch (Exception ex) { first += "Laden fehlgeschlagen: " + Short(ex); }
+                catch (Exception ex) { failures += "Laden fehlgeschlagen: " + Short(ex); }
             }
             Failed.Add(device);
-            _status = "aus (" + first + ")";
+            _status = "aus (" + failures + ")";
             return null;
         }
 
