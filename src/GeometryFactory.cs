@@ -94,7 +94,7 @@ public static class GeometryFactory
         builder.AddTriangle(rightBack, ridgeBack, leftBack, gable);
         builder.AddTriangle(leftFront, ridgeFront, rightFront, gable);
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         builder.TileScale = 1f;
         // The door shadow sits 0.006 behind the back gable's plane so the two do not share a
         // plane.
@@ -132,7 +132,7 @@ public static class GeometryFactory
     public static MeshData BuildMarketStall(Color roofColor, Color stripeColor, Color baseColor, float widthScale, bool isGastro)
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         float width = 1.15f * widthScale;
         float depth = 0.9f;
         float postHeight = 0.62f;
@@ -142,9 +142,9 @@ public static class GeometryFactory
         Color lampGlow = new Color(255, 224, 140);
 
         builder.AddBox(new Vector3(0f, 0.025f, 0f), new Vector3(width + 0.1f, 0.05f, depth + 0.1f), new Color(120, 104, 84));
-        builder.Material = 5;
+        builder.Material = Mat.Plaster;
         builder.AddBox(new Vector3(0f, postHeight * 0.5f + 0.05f, -depth / 2f + 0.015f), new Vector3(width, postHeight, 0.03f), baseColor);
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         foreach (float sideX in new float[] { -1f, 1f })
         {
             foreach (float sideZ in new float[] { -1f, 1f })
@@ -173,7 +173,7 @@ public static class GeometryFactory
             builder.AddBox(new Vector3((x0 + x1) * 0.5f, awningLow - 0.035f, awningFrontZ), new Vector3((x1 - x0) * 0.98f, 0.07f, 0.02f), color);
         }
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         builder.TileScale = 1f;
         builder.AddBox(new Vector3(0f, 0.26f, depth / 2f - 0.14f), new Vector3(width * 0.96f, 0.42f, 0.24f), counterWood);
         builder.AddBox(new Vector3(0f, 0.485f, depth / 2f - 0.14f), new Vector3(width * 1f, 0.03f, 0.28f), stripeColor);
@@ -251,7 +251,7 @@ public static class GeometryFactory
             }
         }
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         builder.AddBox(new Vector3(width * 0.28f, 0.2f, depth / 2f + 0.07f), new Vector3(0.26f, 0.3f, 0.025f), new Color(40, 46, 44));
         for (int line = 0; line < 3; line++)
         {
@@ -287,7 +287,7 @@ public static class GeometryFactory
     public static MeshData BuildFence(float length, Color wood)
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color brace = MeshBuilder.Shade(wood, 0.8f);
         // There is one post per 0.7 of length plus one, with at least two. For length 2.1 that
         // gives 4 posts 0.7 apart. A shorter length still gets posts at both ends, and postCount -
@@ -544,7 +544,7 @@ public static class GeometryFactory
     public static MeshData BuildBenchTable()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color wood = new Color(120, 82, 46);
         builder.AddBox(new Vector3(0f, 0.38f, 0f), new Vector3(0.9f, 0.05f, 0.45f), wood);
         builder.AddBox(new Vector3(-0.35f, 0.19f, 0f), new Vector3(0.06f, 0.38f, 0.4f), wood);
@@ -772,11 +772,11 @@ public static class GeometryFactory
 
     public static MeshData BuildBarrel()
     {
-        MeshBuilder builder = new MeshBuilder { Material = 4 };
+        MeshBuilder builder = new MeshBuilder { Material = Mat.Wood };
         Color wood = new Color(120, 82, 46);
         Color hoop = new Color(52, 50, 54);
         builder.AddCylinder(Vector3.Zero, 0.3f, 0.12f, 10, wood, MeshBuilder.Shade(wood, 0.85f), true);
-        builder.Material = 10;
+        builder.Material = Mat.Iron;
         builder.AddCylinder(new Vector3(0f, 0.06f, 0f), 0.025f, 0.125f, 10, hoop, hoop, false);
         builder.AddCylinder(new Vector3(0f, 0.21f, 0f), 0.025f, 0.125f, 10, hoop, hoop, false);
         return builder.Build();
@@ -785,7 +785,7 @@ public static class GeometryFactory
     public static MeshData BuildCrates()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color wood = new Color(150, 110, 64);
         Color strap = new Color(96, 68, 40);
         builder.AddBox(new Vector3(0f, 0.1f, 0f), new Vector3(0.26f, 0.2f, 0.26f), wood);
@@ -861,12 +861,12 @@ public static class GeometryFactory
         float wallHeight = height - plinth;
 
         builder.AddBox(new Vector3(0f, plinth * 0.5f, 0f), new Vector3(width + 0.14f, plinth, depth + 0.14f), stone);
-        builder.Material = 5;
+        builder.Material = Mat.Plaster;
         builder.AddBox(new Vector3(0f, plinth + wallHeight * 0.5f, 0f), new Vector3(width, wallHeight, depth), wallColor);
         builder.Material = 0;
         builder.AddBox(new Vector3(0f, height - 0.04f, 0f), new Vector3(width + 0.06f, 0.08f, depth + 0.06f), trim);
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         float halfWidth = width * 0.5f;
         float halfDepth = depth * 0.5f;
         foreach (float sideX in new float[] { -1f, 1f })
@@ -903,7 +903,7 @@ public static class GeometryFactory
         Color ridgeColor = new Color(roofColor.R * 2 / 3, roofColor.G * 2 / 3, roofColor.B * 2 / 3);
         builder.AddBox(new Vector3(0f, height + roofRise + 0.025f, 0f), new Vector3(0.09f, 0.06f, depth + overhang * 2f), ridgeColor);
 
-        builder.Material = 5;
+        builder.Material = Mat.Plaster;
         // The gable triangles sit 0.005 outside the wall faces and are wound in opposite orders,
         // so each faces outward.
         builder.AddTriangle(new Vector3(-width / 2f, height, depth / 2f + 0.005f), new Vector3(0f, height + roofRise, depth / 2f + 0.005f), new Vector3(width / 2f, height, depth / 2f + 0.005f), wallColor);
@@ -918,7 +918,7 @@ public static class GeometryFactory
         builder.AddBox(new Vector3(width * 0.26f, height + roofRise * 0.7f, -depth * 0.12f), new Vector3(0.2f, 0.5f, 0.2f), new Color(96, 84, 80));
         builder.AddBox(new Vector3(width * 0.26f, height + roofRise * 0.7f + 0.27f, -depth * 0.12f), new Vector3(0.26f, 0.05f, 0.26f), stone);
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         float doorY = plinth + 0.36f;
         builder.AddBox(new Vector3(0f, doorY, halfDepth + 0.02f), new Vector3(0.52f, 0.72f, 0.05f), timber);
         builder.AddBox(new Vector3(0f, plinth + 0.76f, halfDepth + 0.03f), new Vector3(0.66f, 0.07f, 0.07f), trim);
@@ -976,7 +976,7 @@ public static class GeometryFactory
             builder.AddBox(new Vector3(-halfWidth - 0.03f, windowY, z), new Vector3(0.04f, 0.3f, 0.26f), windowGlow);
         }
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         // beamCount + 1 timber posts run from edge to edge, because the loop is inclusive. Any
         // within 0.45 of the centre are dropped so the door stays clear. For width 3: 3 gaps of
         // 1.0, posts at -1.5, -0.5, 0.5 and 1.5.
@@ -996,7 +996,7 @@ public static class GeometryFactory
         builder.AddBox(new Vector3(0f, plinth + wallHeight * 0.32f, halfDepth + 0.005f), new Vector3(width, 0.06f, 0.02f), timber);
         builder.AddBox(new Vector3(0f, plinth + wallHeight * 0.32f, -halfDepth - 0.005f), new Vector3(width, 0.06f, 0.02f), timber);
 
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color barrelWood = new Color(120, 82, 46);
         Color hoop = new Color(52, 50, 54);
         builder.AddCylinder(new Vector3(-0.72f, 0f, halfDepth + 0.26f), 0.28f, 0.1f, 10, barrelWood, barrelWood, true);
@@ -1142,7 +1142,7 @@ public static class GeometryFactory
     public static MeshData BuildLampPost()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 10;
+        builder.Material = Mat.Iron;
         Color iron = new Color(44, 42, 46);
         Color glow = new Color(255, 224, 140);
         builder.AddCylinder(Vector3.Zero, 0.06f, 0.07f, 8, iron, iron, true);
@@ -1164,7 +1164,7 @@ public static class GeometryFactory
 
     public static MeshData BuildStagePlatform(float width, float depth)
     {
-        MeshBuilder builder = new MeshBuilder { Material = 4 };
+        MeshBuilder builder = new MeshBuilder { Material = Mat.Wood };
         Color deck = new Color(66, 48, 40);
         Color edge = new Color(150, 20, 24);
         builder.AddBox(new Vector3(0f, 0.15f, 0f), new Vector3(width, 0.3f, depth), deck);
@@ -1602,7 +1602,7 @@ public static class GeometryFactory
     public static MeshData BuildMerchStand()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color wood = new Color(96, 66, 42);
         Color red = new Color(170, 28, 32);
         Color cream = new Color(238, 228, 206);
@@ -1998,7 +1998,7 @@ public static class GeometryFactory
     public static MeshData BuildSignpost(float yawHall, float yawCamp, float yawParking)
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color post = new Color(120, 86, 56);
         Color cap = new Color(70, 52, 38);
         builder.AddBox(new Vector3(0f, 0.34f, 0f), new Vector3(0.07f, 0.68f, 0.07f), post);
@@ -2026,7 +2026,7 @@ public static class GeometryFactory
     public static MeshData BuildStageTierLed()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 10;
+        builder.Material = Mat.Iron;
         Color screen = new Color(26, 26, 32);
         Color frame = new Color(110, 110, 120);
         foreach (float x in new float[] { -4.35f, 4.35f })
@@ -2044,7 +2044,7 @@ public static class GeometryFactory
     public static MeshData BuildStageTierTruss()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 10;
+        builder.Material = Mat.Iron;
         Color truss = new Color(70, 70, 78);
         Color dark = new Color(24, 24, 28);
         foreach (float x in new float[] { -3.45f, 3.45f })
@@ -2071,7 +2071,7 @@ public static class GeometryFactory
     public static MeshData BuildStageTierTowers()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 10;
+        builder.Material = Mat.Iron;
         Color dark = new Color(40, 40, 46);
         Color red = new Color(150, 24, 28);
         Color metal = new Color(110, 110, 120);
@@ -2102,7 +2102,7 @@ public static class GeometryFactory
     public static MeshData BuildGateArch()
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         Color wood = new Color(84, 58, 40);
         Color gold = new Color(222, 178, 64);
         Color banner = new Color(150, 22, 28);
@@ -2118,7 +2118,7 @@ public static class GeometryFactory
         builder.Material = 0;
         builder.AddBox(new Vector3(0f, 1.6f, 0.045f), new Vector3(2.5f, 0.03f, 0.02f), gold);
         builder.AddBox(new Vector3(0f, 1.12f, 0.045f), new Vector3(2.5f, 0.03f, 0.02f), gold);
-        builder.Material = 4;
+        builder.Material = Mat.Wood;
         foreach (float x in new float[] { -2.5f, 2.5f })
         {
             builder.AddBox(new Vector3(x, 0.3f, 0f), new Vector3(0.8f, 0.6f, 0.6f), wood);
@@ -2131,7 +2131,7 @@ public static class GeometryFactory
     public static MeshData BuildQueueBarriers(float z0, float z1, float[] xs)
     {
         MeshBuilder builder = new MeshBuilder();
-        builder.Material = 10;
+        builder.Material = Mat.Iron;
         Color post = new Color(60, 60, 66);
         Color tape = new Color(170, 28, 34);
         // One post per 0.9 plus one, with at least two. If z1 < z0 the count drops to 2, and the
@@ -2158,7 +2158,7 @@ public static class GeometryFactory
 
     public static MeshData BuildBusBanner(Color board)
     {
-        MeshBuilder builder = new MeshBuilder { Material = 10 };
+        MeshBuilder builder = new MeshBuilder { Material = Mat.Iron };
         Color pole = new Color(50, 50, 56);
         builder.AddBox(new Vector3(-0.3f, 0.2f, 0f), new Vector3(0.03f, 0.4f, 0.03f), pole);
         builder.AddBox(new Vector3(0.3f, 0.2f, 0f), new Vector3(0.03f, 0.4f, 0.03f), pole);

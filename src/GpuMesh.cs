@@ -29,7 +29,7 @@ namespace ZalveTix
             return this;
         }
 
-        public static bool ShadowPass => ShadowMode != 0;
+        public static bool ShadowPass => ShadowMode != ZalveTix.ShadowMode.None;
 
         /// <summary>Schwere des Wiegens im Wind, 0 = steht still.</summary>
         public float WindAmp;
@@ -196,10 +196,10 @@ namespace ZalveTix
             if (_primitiveCount <= 0) return;
             // Shadow passes draw only casters and return before the lit path, so no texture or
             // material state is set.
-            if (ShadowMode != 0)
+            if (ShadowMode != ZalveTix.ShadowMode.None)
             {
                 if (!CastShadow) return;
-                if (ShadowMode == 2) DrawDepth(world);
+                if (ShadowMode == ZalveTix.ShadowMode.Depth) DrawDepth(world);
                 else DrawShadow(effect, world);
                 return;
             }

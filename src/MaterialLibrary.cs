@@ -64,14 +64,14 @@ namespace ZalveTix
                 try
                 {
                     Assembly asm = typeof(MaterialLibrary).Assembly;
-                    Color[][][] stored = new Color[15][][];
+                    Color[][][] stored = new Color[MaterialCount][][];
                     using (Stream st = asm.GetManifestResourceStream(ResAtlas))
                     {
                         if (st == null) { _failed = true; return; }
                         byte[] raw; int stride; int aw; int ah;
                         LoadAtlasPixels(st, out raw, out stride, out aw, out ah);
 
-                        for (int material = 1; material < 15; material++)
+                        for (int material = 1; material < MaterialCount; material++)
                         {
                             int idx = material - 1;
                             // Cells fill rows of four: material 6 has index 5 and starts at x
@@ -134,7 +134,7 @@ namespace ZalveTix
             Texture2D[] set;
             if (!PerDevice.TryGetValue(device, out set))
             {
-                set = new Texture2D[15];
+                set = new Texture2D[MaterialCount];
                 PerDevice[device] = set;
             }
             // Out-of-range ids are treated as white rather than throwing.

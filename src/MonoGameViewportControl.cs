@@ -858,7 +858,7 @@ public abstract class MonoGameViewportControl : ViewportHost
     protected Vector3 SeasonTint(float variation)
     {
         // Season tint is skipped in shadow passes and when Month is unset (below 1).
-        if (Month < 1 || GpuMesh.ShadowMode != 0) return Vector3.One;
+        if (Month < 1 || GpuMesh.ShadowMode != ShadowMode.None) return Vector3.One;
         switch (Month)
         {
             case 3:
@@ -885,9 +885,9 @@ public abstract class MonoGameViewportControl : ViewportHost
     {
         if (m == null) return;
         Vector3 tint = SeasonTint(Hash(pos.X * 3.1f + pos.Z * 1.7f));
-        if (GpuMesh.ShadowMode == 0) Effect.DiffuseColor = tint;
+        if (GpuMesh.ShadowMode == ShadowMode.None) Effect.DiffuseColor = tint;
         DrawCity(m, pos, yaw, metres);
-        if (GpuMesh.ShadowMode == 0) Effect.DiffuseColor = Vector3.One;
+        if (GpuMesh.ShadowMode == ShadowMode.None) Effect.DiffuseColor = Vector3.One;
     }
 
     protected void DrawTintedPerson(int index, Vector3 pos, float yaw, float t, int pose, Vector3 tint, float scale = 1f)
@@ -911,7 +911,7 @@ public abstract class MonoGameViewportControl : ViewportHost
         else
             heading += (float)Math.Sin(t * 0.9f + index * 2.1f) * 0.45f;
 
-        bool colourPass = GpuMesh.ShadowMode == 0;
+        bool colourPass = GpuMesh.ShadowMode == ShadowMode.None;
         if (colourPass) Effect.DiffuseColor = tint;
         person.Frame(clip, frame).Draw(Effect, Matrix.CreateScale(0.225f * scale) * Matrix.CreateRotationY(heading) * Matrix.CreateTranslation(pos));
         if (colourPass) Effect.DiffuseColor = Vector3.One;
@@ -937,7 +937,7 @@ public abstract class MonoGameViewportControl : ViewportHost
             DrawCity(City("dumpster"), dumpsterPos, 0.3f, 1f);
 
         int workers = 2 + (int)(level * 3f);
-        bool colourPass = GpuMesh.ShadowMode == 0;
+        bool colourPass = GpuMesh.ShadowMode == ShadowMode.None;
         for (int i = 0; i < workers; i++)
         {
             float u = Hash(seed * 1.9f + i * 4.7f + 2f);
@@ -958,7 +958,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     protected void DrawFireworks(Vector3 center, float spread, float height, float t, float cycle, float duration, int bursts)
     {
-        if (Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != 0) return;
+        if (Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != ShadowMode.None) return;
 
         // Within each cycle, bursts launch staggered over 90 percent of the gaps between them.
         float local = t % cycle;
@@ -1019,7 +1019,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     protected void DrawTexturedQuad(Texture2D? tex, float w, float h, Matrix world, Vector3 tint)
     {
-        if (tex == null || GpuMesh.ShadowMode != 0) return;
+        if (tex == null || GpuMesh.ShadowMode != ShadowMode.None) return;
 
         if (_quadFx == null)
         {
@@ -1108,7 +1108,7 @@ public abstract class MonoGameViewportControl : ViewportHost
     protected void AddSparks(Vector3 origin, float t, int count, float height)
     {
         float effectScale = Render3DSettings.EffectScale;
-        if (effectScale <= 0f || GpuMesh.ShadowMode != 0) return;
+        if (effectScale <= 0f || GpuMesh.ShadowMode != ShadowMode.None) return;
 
         count = Math.Max(3, (int)(count * Math.Max(0.5f, effectScale)));
         for (int i = 0; i < count; i++)
@@ -1129,7 +1129,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     protected void AddCarDust(Vector3 pos, float yaw, float t)
     {
-        if (Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != 0) return;
+        if (Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != ShadowMode.None) return;
         if (Weather == SceneWeather.Rain || Weather == SceneWeather.Storm || Weather == SceneWeather.Snow) return;
 
         var forward = new Vector3((float)Math.Sin(yaw), 0f, (float)Math.Cos(yaw));
@@ -1144,7 +1144,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     protected void AddGlow(Vector3 pos, float size, Color color)
     {
-        if (Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != 0) return;
+        if (Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != ShadowMode.None) return;
 
         FxAdd.Add(new Billboard(pos, size, size, color, false));
         if (IsNight)
@@ -1156,7 +1156,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     protected void AddPick(Vector3 center, float radius, string text)
     {
-        if (string.IsNullOrEmpty(text) || GpuMesh.ShadowMode != 0) return;
+        if (string.IsNullOrEmpty(text) || GpuMesh.ShadowMode != ShadowMode.None) return;
         Picks.Add(new PickItem { Center = center, Radius = radius, Text = text });
     }
 
@@ -1294,7 +1294,7 @@ public abstract class MonoGameViewportControl : ViewportHost
     protected void AddLightString(Vector3 start, Vector3 end, float sag, int n, float t, float seed)
     {
         float dusk = DuskFactor;
-        if (dusk < 0.04f || Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != 0) return;
+        if (dusk < 0.04f || Render3DSettings.EffectScale <= 0f || GpuMesh.ShadowMode != ShadowMode.None) return;
 
         Color[] bulbs =
         {
@@ -1312,7 +1312,7 @@ public abstract class MonoGameViewportControl : ViewportHost
 
     protected void DrawUmbrella(int index, Vector3 pos, float yaw, float size)
     {
-        if (GpuMesh.ShadowMode != 0) return;
+        if (GpuMesh.ShadowMode != ShadowMode.None) return;
 
         if (_umbrellaMeshes == null)
         {
@@ -1393,7 +1393,7 @@ public abstract class MonoGameViewportControl : ViewportHost
                 heading += (float)Math.Sin(t * 0.9f + index * 2.1f) * 0.2f;
             }
 
-            bool colourPass = GpuMesh.ShadowMode == 0;
+            bool colourPass = GpuMesh.ShadowMode == ShadowMode.None;
             bool raining = Weather == SceneWeather.Rain || Weather == SceneWeather.Storm;
             if (colourPass) Effect.DiffuseColor = PersonTint(index);
             person.Frame(clip, frame).Draw(Effect, Matrix.CreateScale(modelScale) * Matrix.CreateRotationY(heading) * Matrix.CreateTranslation(at));
@@ -1435,7 +1435,7 @@ public abstract class MonoGameViewportControl : ViewportHost
         }
 
         // Visible breath in snowy weather.
-        if (Weather == SceneWeather.Snow && Render3DSettings.EffectScale > 0f && GpuMesh.ShadowMode == 0)
+        if (Weather == SceneWeather.Snow && Render3DSettings.EffectScale > 0f && GpuMesh.ShadowMode == ShadowMode.None)
         {
             float life = Frac(t * 0.45f + index * 0.37f);
             var facing = new Vector3((float)-Math.Sin(yaw), 0f, (float)-Math.Cos(yaw));
@@ -1966,7 +1966,7 @@ public abstract class MonoGameViewportControl : ViewportHost
     {
         // The pending list is capped at 64 entries, and shadow passes add no lights, so repeated
         // DrawScene calls do not count a light twice.
-        if (GpuMesh.ShadowMode != 0 || _lightsPending.Count >= 64) return;
+        if (GpuMesh.ShadowMode != ShadowMode.None || _lightsPending.Count >= 64) return;
         float brightness = (color.X + color.Y + color.Z) / 3f;
         _lightsPending.Add(new PLight { Pos = pos, Col = color, Radius = radius, Score = brightness * radius });
     }
@@ -1984,7 +1984,7 @@ public abstract class MonoGameViewportControl : ViewportHost
         _lightsActive.Sort((p, q) => q.Score.CompareTo(p.Score));
         // The light budget depends on quality: 16, 8 or none. Because the list is sorted by score
         // first, the brightest and widest lights are the ones kept.
-        int budget = Render3DSettings.Quality >= 2 ? 16 : Render3DSettings.Quality == 1 ? 8 : 0;
+        int budget = Render3DSettings.Quality >= 2 ? SceneFrame.MaxLights : Render3DSettings.Quality == 1 ? 8 : 0;
         int count = Math.Min(budget, _lightsActive.Count);
         for (int i = 0; i < count; i++)
         {
@@ -2072,7 +2072,7 @@ public abstract class MonoGameViewportControl : ViewportHost
             lit.UseDepthTechnique(true);
             // ShadowMode is nonzero only while a shadow pass runs. The finally block always resets
             // it to 0, because helpers skip colour-only work whenever it is nonzero.
-            GpuMesh.ShadowMode = 2;
+            GpuMesh.ShadowMode = ShadowMode.Depth;
             DrawScene(Device, Effect, now, 0f);
             return true;
         }
@@ -2086,7 +2086,7 @@ public abstract class MonoGameViewportControl : ViewportHost
         }
         finally
         {
-            GpuMesh.ShadowMode = 0;
+            GpuMesh.ShadowMode = ShadowMode.None;
             try
             {
                 lit.UseDepthTechnique(false);
@@ -2221,12 +2221,12 @@ public abstract class MonoGameViewportControl : ViewportHost
             // assuming GpuMesh tests the stencil in ShadowMode 1.
             Device.Clear(ClearOptions.Stencil, Color.Black, 1f, 0);
             Effect.FogEnabled = false;
-            GpuMesh.ShadowMode = 1;
+            GpuMesh.ShadowMode = ShadowMode.Projected;
             DrawScene(Device, Effect, now, 0f);
         }
         finally
         {
-            GpuMesh.ShadowMode = 0;
+            GpuMesh.ShadowMode = ShadowMode.None;
             Device.BlendState = BlendState.Opaque;
             Device.DepthStencilState = DepthStencilState.Default;
             // The shadow pass may change these effect flags, so they are put back to the scene
