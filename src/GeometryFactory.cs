@@ -157,7 +157,7 @@ public static class GeometryFactory
         builder.TileScale = 0.5f;
         // The number of awning stripes follows the width at about 0.16 each, with at least 4. For
         // widthScale 1: width 1.15, 1.15 / 0.16 = 7.19, so 7 stripes.
-        int awningStripes = Math.Max(4, (int)Math.Round((double)(width / 0.16f)));
+        int awningStripes = Math.Max(4, (int)Math.Round(width / 0.16f));
         float awningFrontZ = depth / 2f + 0.12f;
         float awningBackZ = -depth / 2f;
         float awningLow = postHeight + 0.05f;
@@ -215,7 +215,7 @@ public static class GeometryFactory
         Color[] buntingColors = new Color[] { new Color(200, 48, 52), new Color(236, 196, 70), new Color(60, 110, 200), new Color(80, 170, 96) };
         // Bunting flags come at about 0.17 each, with at least 5. For width 1.15 that gives
         // round(6.76) = 7.
-        int flagCount = Math.Max(5, (int)Math.Round((double)(width / 0.17f)));
+        int flagCount = Math.Max(5, (int)Math.Round(width / 0.17f));
         float buntingY = awningLow - 0.07f;
         for (int flag = 0; flag < flagCount; flag++)
         {
@@ -586,8 +586,8 @@ public static class GeometryFactory
             float x1 = 0.03f + flagWidth * (segment + 1) / segments;
             // Neighbouring strips share their edge z values, so the waving flag has no gaps
             // between strips.
-            float z0 = (float)Math.Sin((double)(segment * 1.2f)) * 0.02f;
-            float z1 = (float)Math.Sin((double)((segment + 1) * 1.2f)) * 0.02f;
+            float z0 = (float)Math.Sin(segment * 1.2f) * 0.02f;
+            float z1 = (float)Math.Sin((segment + 1) * 1.2f) * 0.02f;
             Vector3 topLeft = new Vector3(x0, top, z0);
             Vector3 bottomLeft = new Vector3(x0, bottom, z0);
             Vector3 topRight = new Vector3(x1, top, z1);
@@ -672,8 +672,8 @@ public static class GeometryFactory
         // The cell count is rounded up and the cell size then stretched, so the grid covers the
         // area exactly. For width 2.0: ceil(2 / 0.45) = 5 cells of 0.4 each. Max(1, ...) keeps one
         // cell when width or depth is zero, so the division below never divides by zero.
-        int cellsX = Math.Max(1, (int)Math.Ceiling((double)(width / cellSize)));
-        int cellsZ = Math.Max(1, (int)Math.Ceiling((double)(depth / cellSize)));
+        int cellsX = Math.Max(1, (int)Math.Ceiling(width / cellSize));
+        int cellsZ = Math.Max(1, (int)Math.Ceiling(depth / cellSize));
         float cellWidth = width / cellsX;
         float cellDepth = depth / cellsZ;
         for (int cellX = 0; cellX < cellsX; cellX++)
@@ -1749,7 +1749,7 @@ public static class GeometryFactory
         {
             // The two sine terms keep the shore radius between 0.84 and 1.16 times rx or rz. The
             // seed shifts their phase so different ponds get different outlines.
-            float wobble = 1f + 0.1f * (float)Math.Sin((double)(angle * 3f + seed)) + 0.06f * (float)Math.Sin((double)(angle * 5f + seed * 2f));
+            float wobble = 1f + 0.1f * (float)Math.Sin(angle * 3f + seed) + 0.06f * (float)Math.Sin(angle * 5f + seed * 2f);
             return new Vector3((float)Math.Cos(angle) * rx * wobble * scale, 0f, (float)Math.Sin(angle) * rz * wobble * scale);
         };
         Vector3 bankLift = new Vector3(0f, 0.012f, 0f);

@@ -30,7 +30,7 @@ namespace ZalveTix
             int r = (int)MathHelper.Clamp(c.R * factor, 0, 255);
             int g = (int)MathHelper.Clamp(c.G * factor, 0, 255);
             int b = (int)MathHelper.Clamp(c.B * factor, 0, 255);
-            return new Color(r, g, b, (int)c.A);
+            return new Color(r, g, b, c.A);
         }
 
         private static float Hash01(Vector3 p)
