@@ -163,8 +163,7 @@ namespace ZalveTix
             {
                 _lastView = viewM;
                 _haveView = true;
-                Matrix inv = Matrix.Invert(viewM);
-                _eyePos = inv.Translation;
+                _eyePos = Matrix.Invert(viewM).Translation;
             }
             // Normals need the inverse transpose so non-uniform scaling keeps them perpendicular;
             // for pure rotation plus translation it equals the rotation part of the world.
