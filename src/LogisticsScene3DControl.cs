@@ -229,19 +229,19 @@ namespace ZalveTix
         }
 
         // Gecachte Festivalhallen-Mesh je Ausbaustufe — baut nur beim ersten Aufruf pro Stufe, danach reine Wiederverwendung.
-        private GpuMesh GetHallMesh(GraphicsDevice device, int hallScale)
+        private GpuMesh GetHallMesh(GraphicsDevice device, int hallStage)
         {
             GpuMesh mesh;
             // Meshes stay in the cache for the life of the control. Only the stages 0..2 passed by
             // DrawScene are ever built, so at most three entries exist.
-            if (_hallMeshCache.TryGetValue(hallScale, out mesh)) return mesh;
-            // The size grows linearly with the stage. For example, at stage 2 this value is 3.2 +
-            // 1.4 = 4.6 and hw is 2.2 + 1.0 = 3.2.
-            float hh = 3.2f + hallScale * 0.7f;
-            float hh2 = 1.8f + hallScale * 0.5f;
-            float hw = 2.2f + hallScale * 0.5f;
-            mesh = new GpuMesh(device, GeometryFactory.BuildHallBuilding(hh, hw, hh2, new Color(150, 20, 24), new Color(70, 50, 48))).Caster();
-            _hallMeshCache[hallScale] = mesh;
+            if (_hallMeshCache.TryGetValue(hallStage, out mesh)) return mesh;
+            // The size grows linearly with the stage. For example, at stage 2 the width is 3.2 +
+            // 1.4 = 4.6 and the depth is 2.2 + 1.0 = 3.2.
+            float hallW = 3.2f + hallStage * 0.7f;
+            float hallH = 1.8f + hallStage * 0.5f;
+            float hallD = 2.2f + hallStage * 0.5f;
+            mesh = new GpuMesh(device, GeometryFactory.BuildHallBuilding(hallW, hallD, hallH, new Color(150, 20, 24), new Color(70, 50, 48))).Caster();
+            _hallMeshCache[hallStage] = mesh;
             return mesh;
         }
 
@@ -331,37 +331,37 @@ namespace ZalveTix
             }
 
             // Festivalhalle: eigene Mesh je Ausbaustufe.
-            int hallScale = HallSize <= 0 ? 0 : (HallSize == 1 ? 1 : 2);
+            int hallStage = HallSize <= 0 ? 0 : (HallSize == 1 ? 1 : 2);
             // These local sizes also place the shadow, the pick radius, the smoke, the banner, the
             // window glows and the security gate positions further down.
-            float hw = 3.2f + hallScale * 0.7f; float hh = 2.2f + hallScale * 0.5f; float hh2 = 1.8f + hallScale * 0.5f;
+            float hallW = 3.2f + hallStage * 0.7f; float hallD = 2.2f + hallStage * 0.5f; float hallH = 1.8f + hallStage * 0.5f;
             Vector3 hallPos = new Vector3(-3.2f, 0f, -1.0f);
             if (HallSize >= 0)
             {
-                GetHallMesh(device, hallScale).Draw(effect, Matrix.CreateTranslation(hallPos));
-                shadows.Add(new Vector4(hallPos.X, hallPos.Z, hw * 0.6f, hh * 0.62f));
+                GetHallMesh(device, hallStage).Draw(effect, Matrix.CreateTranslation(hallPos));
+                shadows.Add(new Vector4(hallPos.X, hallPos.Z, hallW * 0.6f, hallD * 0.62f));
                 // The pick radius follows the larger footprint side, so a bigger hall stays
                 // clickable over its whole size.
-                AddPick(hallPos + new Vector3(0f, hh2 * 0.5f, 0f), Math.Max(hw, hh) * 0.6f, ex.HallInfo ?? "Festivalhalle");
-                AddSmoke(hallPos + new Vector3(hw * 0.26f, hh2 + hh2 * 0.32f * 0.7f + 0.3f, -hh * 0.12f), t, 9, 1.6f, 0.3f, new Color(190, 190, 196, 100), 0.1f);
+                AddPick(hallPos + new Vector3(0f, hallH * 0.5f, 0f), Math.Max(hallW, hallD) * 0.6f, ex.HallInfo ?? "Festivalhalle");
+                AddSmoke(hallPos + new Vector3(hallW * 0.26f, hallH + hallH * 0.32f * 0.7f + 0.3f, -hallD * 0.12f), t, 9, 1.6f, 0.3f, new Color(190, 190, 196, 100), 0.1f);
                 float wave = (float)Math.Sin(t * 2.4f) * 0.25f;
-                _bannerMesh.Draw(effect, Matrix.CreateScale(0.8f) * Matrix.CreateRotationY(wave) * Matrix.CreateTranslation(hallPos + new Vector3(-hw * 0.4f, hh2 + hh2 * 0.32f * 0.45f - 0.1f, -hh * 0.3f)));
+                _bannerMesh.Draw(effect, Matrix.CreateScale(0.8f) * Matrix.CreateRotationY(wave) * Matrix.CreateTranslation(hallPos + new Vector3(-hallW * 0.4f, hallH + hallH * 0.32f * 0.45f - 0.1f, -hallD * 0.3f)));
                 if (night)
                 {
-                    float gy = 0.12f + (hh2 - 0.12f) * 0.62f;
+                    float gy = 0.12f + (hallH - 0.12f) * 0.62f;
                     // The number of window glows follows the hall width, at least one. For
-                    // example, hw 3.2 gives 3 glows at x -1.07, 0 and 1.07.
-                    int gn = Math.Max(1, (int)(hw / 1.05f));
+                    // example, hallW 3.2 gives 3 glows at x -1.07, 0 and 1.07.
+                    int gn = Math.Max(1, (int)(hallW / 1.05f));
                     for (int g = 0; g < gn; g++)
                     {
-                        float gx = -hw * 0.5f + (g + 0.5f) * (hw / gn);
+                        float gx = -hallW * 0.5f + (g + 0.5f) * (hallW / gn);
                         // Windows within 0.55 of the centre are skipped, because the door glows at
                         // ±0.42 are drawn there instead.
                         if (Math.Abs(gx) < 0.55f) continue;
-                        AddGlow(hallPos + new Vector3(gx, gy, hh * 0.5f + 0.1f), 0.95f, new Color(255, 200, 100, 190));
+                        AddGlow(hallPos + new Vector3(gx, gy, hallD * 0.5f + 0.1f), 0.95f, new Color(255, 200, 100, 190));
                     }
-                    AddGlow(hallPos + new Vector3(-0.42f, 0.67f, hh * 0.5f + 0.1f), 0.6f, new Color(255, 200, 110, 200));
-                    AddGlow(hallPos + new Vector3(0.42f, 0.67f, hh * 0.5f + 0.1f), 0.6f, new Color(255, 200, 110, 200));
+                    AddGlow(hallPos + new Vector3(-0.42f, 0.67f, hallD * 0.5f + 0.1f), 0.6f, new Color(255, 200, 110, 200));
+                    AddGlow(hallPos + new Vector3(0.42f, 0.67f, hallD * 0.5f + 0.1f), 0.6f, new Color(255, 200, 110, 200));
                 }
             }
 
@@ -434,16 +434,16 @@ namespace ZalveTix
                 // 4.75, and rows step forward by 0.62 from z -2.05.
                 float rx = 2.5f;
                 float rz = -2.05f;
-                bool ok = false;
-                // `ok` also ends the outer loop, because `break` only leaves the inner one. Rows
+                bool full = false;
+                // `full` also ends the outer loop, because `break` only leaves the inner one. Rows
                 // fall at z -2.05, -1.43, -0.81 and -0.19; the next would be 0.43, so at most four
                 // rows are drawn.
-                for (int k = 0; k < 4 && !ok; k++)
-                    for (int i = 0; i < sn[k] && !ok; i++)
+                for (int k = 0; k < 4 && !full; k++)
+                    for (int i = 0; i < sn[k] && !full; i++)
                     {
                         if (rx + sw[k] > 4.75f) { rx = 2.5f; rz += 0.62f; }
                         // Keine weitere Reihe, sobald sie nach vorn über z=0 hinausragen würde.
-                        if (rz > 0f) { ok = true; break; }
+                        if (rz > 0f) { full = true; break; }
                         Vector3 cp = new Vector3(rx + sw[k] * 0.5f, 0f, rz);
                         sm[k].Draw(effect, Matrix.CreateTranslation(cp));
                         shadows.Add(new Vector4(cp.X, cp.Z, sw[k] * 0.55f, 0.30f));
@@ -483,8 +483,8 @@ namespace ZalveTix
                 _turbineTowerMesh.Draw(effect, Matrix.CreateTranslation(powerPos));
                 // The angle grows linearly with time: 2.8 rad/s in storm, 0.5 in fog, otherwise
                 // 1.3.
-                float wind = t * (Weather == SceneWeather.Storm ? 2.8f : (Weather == SceneWeather.Fog ? 0.5f : 1.3f));
-                _turbineRotorMesh.Draw(effect, Matrix.CreateRotationZ(wind) * Matrix.CreateTranslation(powerPos + new Vector3(0f, 2.0f, 0.24f)));
+                float rotorAngle = t * (Weather == SceneWeather.Storm ? 2.8f : (Weather == SceneWeather.Fog ? 0.5f : 1.3f));
+                _turbineRotorMesh.Draw(effect, Matrix.CreateRotationZ(rotorAngle) * Matrix.CreateTranslation(powerPos + new Vector3(0f, 2.0f, 0.24f)));
                 shadows.Add(new Vector4(powerPos.X, powerPos.Z, 0.25f, 0.25f));
                 _solarMesh.Draw(effect, Matrix.CreateTranslation(2.5f, 0f, -2.9f));
                 AddPick(powerPos + new Vector3(0f, 1f, 0), 0.9f, ex.PowerInfo ?? "Ökostrom");
@@ -494,21 +494,21 @@ namespace ZalveTix
             {
                 // The gate guards stand 0.75 in front of the hall front, so they move with the
                 // hall stage.
-                float gateFrontZ = hallPos.Z + hh * 0.5f + 0.75f;
-                Vector3[] sp2 = new[] { new Vector3(hallPos.X - 0.65f, 0f, gateFrontZ), new Vector3(hallPos.X + 0.65f, 0f, gateFrontZ), new Vector3(-1.3f, 0f, 0.55f), new Vector3(2.2f, 0f, -0.10f), new Vector3(3.0f, 0f, 1.55f), new Vector3(-1.9f, 0f, 2.15f) };
+                float gateFrontZ = hallPos.Z + hallD * 0.5f + 0.75f;
+                Vector3[] guardSpots = new[] { new Vector3(hallPos.X - 0.65f, 0f, gateFrontZ), new Vector3(hallPos.X + 0.65f, 0f, gateFrontZ), new Vector3(-1.3f, 0f, 0.55f), new Vector3(2.2f, 0f, -0.10f), new Vector3(3.0f, 0f, 1.55f), new Vector3(-1.9f, 0f, 2.15f) };
                 // Guards number 1 + 2 per security level, capped at the six positions. Level 1
                 // gives 3, level 2 gives 5, and level 3 or more gives 6.
-                int gn = Math.Min(sp2.Length, 1 + ex.Security * 2);
+                int gn = Math.Min(guardSpots.Length, 1 + ex.Security * 2);
                 for (int i = 0; i < gn; i++)
                 {
                     float face = (float)Math.Sin(t * 0.6f + i * 1.7f) * 0.5f;
                     CityModel guard = City("swat");
                     // The city model is scaled to 0.225 to match the fallback guard mesh. Both get
                     // a half turn so they face the camera.
-                    if (guard != null) guard.Static.Draw(effect, Matrix.CreateScale(0.225f) * Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(sp2[i]));
-                    else _guardMesh.Draw(effect, Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(sp2[i]));
-                    shadows.Add(new Vector4(sp2[i].X, sp2[i].Z, 0.12f, 0.1f));
-                    AddPick(sp2[i] + new Vector3(0, 0.25f, 0), 0.3f, ex.SecurityInfo ?? "Security");
+                    if (guard != null) guard.Static.Draw(effect, Matrix.CreateScale(0.225f) * Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(guardSpots[i]));
+                    else _guardMesh.Draw(effect, Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(guardSpots[i]));
+                    shadows.Add(new Vector4(guardSpots[i].X, guardSpots[i].Z, 0.12f, 0.1f));
+                    AddPick(guardSpots[i] + new Vector3(0, 0.25f, 0), 0.3f, ex.SecurityInfo ?? "Security");
                 }
             }
 
@@ -640,12 +640,12 @@ namespace ZalveTix
             for (int k = 0; k < 3; k++)
             {
                 Vector3[] tpath = (k % 2 == 0) ? routeXa : routeXb;
-                float span = (k % 2 == 0) ? 1.0f : 0.8f;
+                float speed = (k % 2 == 0) ? 1.0f : 0.8f;
                 // Fixed phase offsets spread the three cars along the route so they do not
                 // overlap.
                 float phase = k == 0 ? 0f : k == 1 ? 3f : 7f;
                 float tyaw;
-                Vector3 tp = MonoGameViewportControl.PathSample(tpath, t * span + phase, out tyaw);
+                Vector3 tp = MonoGameViewportControl.PathSample(tpath, t * speed + phase, out tyaw);
                 string[] tmodels = { "car_sedan", "car_suv", "van" };
                 CityModel tObj = City(tmodels[k % tmodels.Length]);
                 if (tObj != null) DrawCity(tObj, tp, tyaw, 1f);
@@ -684,12 +684,12 @@ namespace ZalveTix
             {
                 // Walkers are dealt round-robin onto the three routes.
                 Vector3[] path = i % 3 == 0 ? fromTentsW : (i % 3 == 1 ? fromParkW : centreRouteW);
-                int phase;
+                int pose;
                 // Adding i * 0.9 staggers walkers along their route, and the speed varies with i %
                 // 4.
-                float start = WalkerProgress(i, t, 0.32f + (i % 4) * 0.04f, out phase) + i * 0.9f;
-                Vector3 wp = MonoGameViewportControl.PathSample(path, start, out float syaw);
-                DrawWalker(i, wp, syaw, t, 1f, phase);
+                float dist = WalkerProgress(i, t, 0.32f + (i % 4) * 0.04f, out pose) + i * 0.9f;
+                Vector3 wp = MonoGameViewportControl.PathSample(path, dist, out float syaw);
+                DrawWalker(i, wp, syaw, t, 1f, pose);
             }
 
             // Warteschlangen vor Sanitäranlagen und Merch-Stand bei regem Besuch.

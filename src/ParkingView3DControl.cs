@@ -169,7 +169,7 @@ public class ParkingView3DControl : MonoGameViewportControl
         for (int r = 0; r < rows; r++) DrawGround(slots[r], Matrix.Identity);
 
         string[] cars = { "car_sedan", "car_sports", "car_suv", "car_sedan2", "car_sports2", "pickup", "van", "car_sedan" };
-        var cols3 = new Vector3[]
+        var tints = new Vector3[]
         {
             new(1, 1, 1), new(0.85f, 0.9f, 1.05f), new(1f, 0.88f, 0.8f), new(0.8f, 1f, 0.85f),
             new(0.95f, 0.8f, 0.85f), new(0.75f, 0.75f, 0.8f)
@@ -193,7 +193,7 @@ public class ParkingView3DControl : MonoGameViewportControl
                 if (m == null) continue;
                 Vector3 at = new(startX + c * 1.1f + (Hash(key * 5.1f) - 0.5f) * 0.05f, 0f, -3.2f + r * 1.6f);
                 if (dimTint)
-                    Effect.DiffuseColor = ParkingWasOverflowing ? new Vector3(1.0f, 0.66f, 0.62f) : cols3[key % cols3.Length];
+                    Effect.DiffuseColor = ParkingWasOverflowing ? new Vector3(1.0f, 0.66f, 0.62f) : tints[key % tints.Length];
                 DrawCity(m, at, (Hash(key * 3.7f) - 0.5f) * 0.12f, 1f);
                 if (dimTint) Effect.DiffuseColor = Vector3.One;
                 shadows.Add(new Vector4(at.X, at.Z, 0.3f, 0.55f));
@@ -266,9 +266,9 @@ public class ParkingView3DControl : MonoGameViewportControl
         // A few people walking between the rows
         for (int i = 0; i < 4; i++)
         {
-            float row = Frac(t * 0.03f + i * 0.27f);
+            float progress = Frac(t * 0.03f + i * 0.27f);
             int sx = i % 2 == 0 ? -1 : 1;
-            float wx = sx < 0 ? -4.4f + row * 8.8f : 4.4f - row * 8.8f;
+            float wx = sx < 0 ? -4.4f + progress * 8.8f : 4.4f - progress * 8.8f;
             // Walkers move along the gaps just behind each row. Max(1, ...) keeps the modulo from
             // dividing by zero when there is only one row.
             DrawWalker(900 + i, new Vector3(wx, 0, -3.2f + (i % System.Math.Max(1, rows - 1)) * 1.6f + 0.75f),
