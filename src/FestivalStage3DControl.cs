@@ -360,7 +360,7 @@ namespace ZalveTix
             // feste Bühnenplätze der Band-Modelle
             float[] bandX = { 0.0f, 1.45f, 0.05f, -1.45f, 2.45f, -0.75f, 0.8f, -2.35f };
             float[] bandZ = { 0.5f, 0.1f, -0.8f, 0.1f, -0.62f, 0f, 0f, 0f };
-            float[] bandY = { 1f, 1f, 0.25f, 1f, 0.4f, 1f, 1f, 1f };
+            float[] bandMotion = { 1f, 1f, 0.25f, 1f, 0.4f, 1f, 1f, 1f };
             float[] bandRate = { 0.7f, 1.1f, 2.0f, 1.1f, 0.8f, 1.1f, 1.1f, 1.1f };
             for (int i = 0; i < count; i++)
             {
@@ -371,20 +371,20 @@ namespace ZalveTix
                 // round. For example, i = 9 uses spot 1 at x = 1.45 + 0.4 = 1.85.
                 float x = cityBand ? bandX[bi] + (i >= band.Length ? 0.4f * (i / band.Length) : 0f) // zweite Welle
                                    : MathHelper.Lerp(-spread / 2f, spread / 2f, xf);
-                float px = cityBand ? bandZ[bi] : -0.40f;
-                float scaleAmp = cityBand ? bandY[bi] : 1f; // Schlagzeug und Keys bewegen sich weniger
-                float swayZ = (float)Math.Sin(t * tempo + i * 1.7) * amp * scaleAmp;
+                float pz = cityBand ? bandZ[bi] : -0.40f;
+                float scaleAmp = cityBand ? bandMotion[bi] : 1f; // Schlagzeug und Keys bewegen sich weniger
+                float bobY = (float)Math.Sin(t * tempo + i * 1.7) * amp * scaleAmp;
                 float swayRot = (float)Math.Sin(t * tempo * 0.5f + i * 2.1f) * (0.02f + mood / 100f * 0.06f) * scaleAmp;
                 float headBop = (float)Math.Sin(t * tempo + i * 0.9f)
                     * (0.015f + mood / 100f * 0.05f) * scaleAmp;
                 // From mood 60 the nod amplitude jumps to 0.07 and grows to 0.17 at mood 100.
-                // Drums and keys are damped by their bandY factor.
+                // Drums and keys are damped by their bandMotion factor.
                 if (mood >= 60 && cityBand)   // ab Stimmung 60: kräftiges Kopfnicken
                     headBop = (float)Math.Sin(t * (tempo * 0.9f) + i * 0.12f)
                         * (0.07f + (mood - 60) / 40f * 0.10f) * scaleAmp;
                 Matrix world = Matrix.CreateRotationZ(swayRot)
                     * Matrix.CreateRotationX(headBop)
-                    * Matrix.CreateTranslation(x, 0.30f + swayZ, px);
+                    * Matrix.CreateTranslation(x, 0.30f + bobY, pz);
                 CityModel m = City(!cityBand ? "mus" + (i % 4 + 1) : band[bi]);
                 if (m != null)
                 {
@@ -431,13 +431,13 @@ namespace ZalveTix
                 return x * x * (3f - 2f * x);
             };
             // Bewegungsfenster nur, wenn die Menge überwiegend aus einzelnen Besuchern besteht
-            bool surfRain = realPeople >= n * 0.7f && GpuMesh.ShadowMode == 0;
-            float surfPhase = t % 60f;
+            bool crowdMoves = realPeople >= n * 0.7f && GpuMesh.ShadowMode == 0;
+            float roundPhase = t % 60f;
             // Rundgang einiger Besucher, alle 60 s bei hoher Stimmung
-            float surfWindow = mood >= 80 && surfRain ? smooth((surfPhase - 8f) / 2.5f) * (1f - smooth((surfPhase - 24f) / 2.5f)) : 0f;
+            float roundMix = mood >= 80 && crowdMoves ? smooth((roundPhase - 8f) / 2.5f) * (1f - smooth((roundPhase - 24f) / 2.5f)) : 0f;
             // Auseinanderlaufen der Menge, zeitversetzt zum Rundgang
             float wanderLife = t % 60f - 36f;
-            bool wanderAct = mood >= 70 && surfRain && wanderLife >= 0f && wanderLife < 14f;
+            bool wanderAct = mood >= 70 && crowdMoves && wanderLife >= 0f && wanderLife < 14f;
             float wanderMix = 0f;
             bool wanderPhaseOut = false;
             bool wanderStayIn = false;
@@ -471,33 +471,33 @@ namespace ZalveTix
                 float hx = (Frac(p * 0.6180339f + 0.13f) - 0.5f) * rowW[layer] * 0.95f;
                 float hz = rowZ[layer] + Frac(p * 0.7548776f + 0.31f) * rowD[layer];
                 CityModel pcm = GetCityPerson(p);
-                float sx = Hash(p * 5.7f), sph = Hash(p * 9.1f) * 6.2832f;
-                bool act = sx < 0.25f + mood / 100f * 0.60f
+                float personRand = Hash(p * 5.7f), sph = Hash(p * 9.1f) * 6.2832f;
+                bool act = personRand < 0.25f + mood / 100f * 0.60f
                     || (mood >= 60 && (float)Math.Sin(t * 0.9f - hx * 0.8f) > 0.82f);   // Welle durch die Menge
                 float jumpPhase = Math.Abs((float)Math.Sin(t * (jumpSpeed * 0.5f) + sph)) * jump * 1.3f;
-                if (mood >= 75 && sx > 0.72f) jumpPhase = Math.Abs((float)Math.Sin(t * (jumpSpeed * 0.8f) + sph)) * jump * 3f; // Tobende
-                int act7; int aFrame = 0;
+                if (mood >= 75 && personRand > 0.72f) jumpPhase = Math.Abs((float)Math.Sin(t * (jumpSpeed * 0.8f) + sph)) * jump * 3f; // Tobende
+                int clip; int aFrame = 0;
                 if (act)
                 {
-                    act7 = pcm.Clip("act");
-                    aFrame = (int)Math.Floor(Frac(t * (0.45f + mood / 100f * 0.5f) + sx) * pcm.FrameCount(act7));
+                    clip = pcm.Clip("act");
+                    aFrame = (int)Math.Floor(Frac(t * (0.45f + mood / 100f * 0.5f) + personRand) * pcm.FrameCount(clip));
                 }
-                else act7 = pcm.Clip("idle");
+                else clip = pcm.Clip("idle");
                 float peopleTurn = (Hash(p * 2.3f) - 0.5f) * 0.7f;   // nicht alle schauen in eine Richtung
                 float peoplePitch = 0f;
-                float zScale;
-                if (surfWindow > 0.02f && Hash(p * 8.3f) < 0.16f)
+                float personScale;
+                if (roundMix > 0.02f && Hash(p * 8.3f) < 0.16f)
                 {
                     // einige Besucher laufen eine Runde vor der Bühne
                     float ang = t * 1.15f + Hash(p * 6.1f) * 6.2832f;
                     float wStrength = 0.6f + 0.4f * Hash(p * 4.4f);
-                    hx = MathHelper.Lerp(hx, (float)Math.Cos(ang) * 1.90f * wStrength, surfWindow);
-                    hz = MathHelper.Lerp(hz, 3.9f + (float)Math.Sin(ang) * 0.95f * wStrength, surfWindow);
-                    if (surfWindow > 0.6f)   // ab dann wirklich gehen
+                    hx = MathHelper.Lerp(hx, (float)Math.Cos(ang) * 1.90f * wStrength, roundMix);
+                    hz = MathHelper.Lerp(hz, 3.9f + (float)Math.Sin(ang) * 0.95f * wStrength, roundMix);
+                    if (roundMix > 0.6f)   // ab dann wirklich gehen
                     {
-                        act7 = pcm.Clip("walk");
-                        if (act7 < 0) act7 = pcm.Clip("idle");
-                        aFrame = (int)Math.Floor(Frac(t * 1.5f + sx) * pcm.FrameCount(act7));
+                        clip = pcm.Clip("walk");
+                        if (clip < 0) clip = pcm.Clip("idle");
+                        aFrame = (int)Math.Floor(Frac(t * 1.5f + personRand) * pcm.FrameCount(clip));
                         // Faces the person along the ellipse of radius 1.90 by 0.95 they are
                         // walking.
                         peopleTurn = (float)Math.Atan2(Math.Sin(ang) * 1.90f, -Math.Cos(ang) * 0.95f);
@@ -512,53 +512,53 @@ namespace ZalveTix
                     hx = hx + signX * wanderMix * 1.15f;
                     if (wanderPhaseOut)
                     {
-                        act7 = pcm.Clip("walk");
-                        if (act7 < 0) act7 = pcm.Clip("idle");
-                        aFrame = (int)Math.Floor(Frac(t * (wanderBack ? 2.0f : 1.0f) + sx) * pcm.FrameCount(act7));
+                        clip = pcm.Clip("walk");
+                        if (clip < 0) clip = pcm.Clip("idle");
+                        aFrame = (int)Math.Floor(Frac(t * (wanderBack ? 2.0f : 1.0f) + personRand) * pcm.FrameCount(clip));
                         peopleTurn = wanderBack ? signX * (MathF.PI / 2f) : -signX * (MathF.PI / 2f);
                     }
                     else if (wanderStayIn)
                     {
-                        act7 = pcm.Clip("act");
-                        if (act7 < 0) act7 = pcm.Clip("idle");
-                        aFrame = (int)Math.Floor(Frac(t * 0.9f + sx) * pcm.FrameCount(act7));
+                        clip = pcm.Clip("act");
+                        if (clip < 0) clip = pcm.Clip("idle");
+                        aFrame = (int)Math.Floor(Frac(t * 0.9f + personRand) * pcm.FrameCount(clip));
                         jumpPhase = Math.Abs((float)Math.Sin((wanderLife - 10.6f) * 7f + sph)) * 0.11f;
                     }
                 }
                 // manche nicken im Takt
-                else if (act && mood >= 55 && sx > 0.45f)
+                else if (act && mood >= 55 && personRand > 0.45f)
                     peoplePitch = (float)Math.Sin(t * 3.4f) * 0.11f;
-                zScale = 0.45f * (0.92f + 0.20f * Hash(p * 3.7f));
-                bool ptnt = GpuMesh.ShadowMode == 0;  // im Schattenpass keine Einfärbung
+                personScale = 0.45f * (0.92f + 0.20f * Hash(p * 3.7f));
+                bool colourPass = GpuMesh.ShadowMode == 0;  // im Schattenpass keine Einfärbung
                 // The tint is set per person and reset to white afterwards, not to the previous
                 // diffuse colour.
-                if (ptnt) effect.DiffuseColor = PersonTint(p + 31);
-                pcm.Frame(act7, aFrame).Draw(effect, Matrix.CreateScale(zScale)
+                if (colourPass) effect.DiffuseColor = PersonTint(p + 31);
+                pcm.Frame(clip, aFrame).Draw(effect, Matrix.CreateScale(personScale)
                     * Matrix.CreateRotationX(peoplePitch)            // erst nicken
                     * Matrix.CreateRotationY(peopleTurn)            // dann drehen
                     * Matrix.CreateTranslation(hx, jumpPhase, hz));
-                if (ptnt) effect.DiffuseColor = Vector3.One;
+                if (colourPass) effect.DiffuseColor = Vector3.One;
                 if (act && Render3DSettings.EffectScale > 0f && GpuMesh.ShadowMode == 0 && Hash(p * 13.7f) < 0.6f)  // Handylichter und Leuchtstäbe
                 {
                     float pe = Hash(p * 4.9f);
                     Color em = pe < 0.55f ? new Color(255, 248, 225, 150) : pe < 0.70f ? new Color(90, 255, 130, 170) : pe < 0.85f ? new Color(255, 90, 200, 170) : new Color(90, 200, 255, 170);
                     float ts = pe < 0.55f ? 0.05f : 0.075f;
                     if (Finale) { em = new Color(255, 205, 100, 200); ts = 0.06f * (0.8f + 0.7f * Math.Abs((float)Math.Sin(t * 37f + p * 1.7f))); }
-                    // zScale / 0.45 undoes the base scale, leaving the per-person size factor
+                    // personScale / 0.45 undoes the base scale, leaving the per-person size factor
                     // (0.92 to 1.12). Times 0.98 this gives roughly head height.
-                    FxAdd.Add(new Billboard(new Vector3(hx + 0.04f, zScale / 0.45f * 0.98f + jumpPhase, hz - 0.07f), ts, ts, em));  // auf Kopfhöhe
+                    FxAdd.Add(new Billboard(new Vector3(hx + 0.04f, personScale / 0.45f * 0.98f + jumpPhase, hz - 0.07f), ts, ts, em));  // auf Kopfhöhe
                 }
             }
 
             if (Render3DSettings.EffectScale > 0f && GpuMesh.ShadowMode == 0)
             {
                 // Staubwölkchen beim Rundgang
-                if (surfWindow > 0.3f)
+                if (roundMix > 0.3f)
                     for (int dst = 0; dst < 6; dst++)
                     {
                         float dphase = t * 0.9f + dst * 1.05f;
                         FxAlpha.Add(new Billboard(new Vector3((float)Math.Cos(dphase) * 1.8f, 0.25f, 3.9f
-                            + (float)Math.Sin(dphase) * 0.9f), 1.1f, 0.5f, new Color(170, 160, 140, (int)(46f * surfWindow))));
+                            + (float)Math.Sin(dphase) * 0.9f), 1.1f, 0.5f, new Color(170, 160, 140, (int)(46f * roundMix))));
                     }
                 // Staub, wenn die Menge zurückkehrt
                 if (wanderStayIn && wanderLife > 10.4f)
@@ -667,25 +667,24 @@ namespace ZalveTix
                     });
                 // Konfetti-Regen über der Crowd ab Stimmung 65, dauerhaft ab 80
                 {
-                    // Despite its name, this value drives the confetti. From mood 65 to 79 it
-                    // pulses with sin(0.25 t), roughly 25 s per cycle, and is on while the sine is
-                    // positive. From mood 80 it is always 1.
-                    float laser = mood >= 80 ? 1f : (mood >= 65 ? MathHelper.Clamp((float)Math.Sin(t * 0.25f) * 3f, 0f, 1f) : 0f);
-                    if (laser > 0.02f)
+                    // From mood 65 to 79 `confetti` pulses with sin(0.25 t), roughly 25 s per cycle,
+                    // and is on while the sine is positive. From mood 80 it is always 1.
+                    float confetti = mood >= 80 ? 1f : (mood >= 65 ? MathHelper.Clamp((float)Math.Sin(t * 0.25f) * 3f, 0f, 1f) : 0f);
+                    if (confetti > 0.02f)
                     {
-                        Color[] lc = { new Color(255, 80, 90), new Color(255, 210, 80), new Color(90, 200, 255),
+                        Color[] confettiColors = { new Color(255, 80, 90), new Color(255, 210, 80), new Color(90, 200, 255),
                             new Color(120, 255, 140), new Color(230, 120, 255), new Color(255, 255, 255) };
-                        int rays = Render3DSettings.Quality >= 3 ? 170 : (Render3DSettings.Quality >= 2 ? 90 : (Render3DSettings.Quality == 1 ? 60 : 30));
-                        for (int i = 0; i < rays; i++)
+                        int flakes = Render3DSettings.Quality >= 3 ? 170 : (Render3DSettings.Quality >= 2 ? 90 : (Render3DSettings.Quality == 1 ? 60 : 30));
+                        for (int i = 0; i < flakes; i++)
                         {
                             float life = Frac(t * 0.28f + Hash(i * 1.7f));
                             float x = (Hash(i * 3.3f) - 0.5f) * 8.5f + (float)Math.Sin(t * 2.0f + i) * 0.15f;
                             float z = 1.2f + Hash(i * 5.1f) * 5.5f;
                             float y = 3.9f - life * 3.7f;
-                            Color c = lc[i % lc.Length];
+                            Color c = confettiColors[i % confettiColors.Length];
                             // Each flake fades in over the first eighth of its fall and out over
                             // the last sixth.
-                            float fade = laser * Math.Min(1f, life * 8f) * Math.Min(1f, (1f - life) * 6f);
+                            float fade = confetti * Math.Min(1f, life * 8f) * Math.Min(1f, (1f - life) * 6f);
                             FxAlpha.Add(new Billboard(new Vector3(x, y, z), 0.05f, 0.03f,
                                 new Color(c.R, c.G, c.B, (int)(235f * fade))));
                         }

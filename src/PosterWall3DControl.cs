@@ -143,27 +143,26 @@ public class PosterWall3DControl : MonoGameViewportControl
         {
             // The board wall switches to two lines of posters above 6 of them, and the corkboard
             // above 3. The && binds before the ||.
-            int cols = n > 6 && Style == 0 || n > 3 && Style == 1 ? 2 : 1;
-            // Confusingly, "rows" is the number of posters per horizontal line and "cols" is the
-            // number of lines. For example, 7 posters in 2 lines gives 4 per line.
-            int rows = (int)Math.Ceiling(n / (float)cols);
-            float cell = areaW * 0.96f / rows;
-            float cellH = areaH * 0.92f / cols;
+            int lines = n > 6 && Style == 0 || n > 3 && Style == 1 ? 2 : 1;
+            // For example, 7 posters in 2 lines gives 4 per line.
+            int perLine = (int)Math.Ceiling(n / (float)lines);
+            float cell = areaW * 0.96f / perLine;
+            float cellH = areaH * 0.92f / lines;
             for (int i = 0; i < n; i++)
             {
                 if (_tex[i] == null) continue;
-                int c = i / rows, r = i % rows;
-                // The last line may be short, e.g. 3 of 4. colOff then shifts it by half the
+                int line = i / perLine, slot = i % perLine;
+                // The last line may be short, e.g. 3 of 4. lineOff then shifts it by half the
                 // missing cells so it stays centred.
-                int inCol = c == cols - 1 ? n - c * rows : rows;
-                float colOff = (rows - inCol) * cell * 0.5f;
-                float cx = -areaW * 0.48f + colOff + (r + 0.5f) * cell;
-                float cy = cols == 1 ? 0.1f : areaH * 0.46f - (c + 0.5f) * cellH + 0.05f;
-                float aspect2 = (float)_tex[i].Width / _tex[i].Height;
+                int inLine = line == lines - 1 ? n - line * perLine : perLine;
+                float lineOff = (perLine - inLine) * cell * 0.5f;
+                float cx = -areaW * 0.48f + lineOff + (slot + 0.5f) * cell;
+                float cy = lines == 1 ? 0.1f : areaH * 0.46f - (line + 0.5f) * cellH + 0.05f;
+                float posterAspect = (float)_tex[i].Width / _tex[i].Height;
                 // The poster is fitted inside 90% of its cell by whichever limit, height or width,
                 // is tighter. Its aspect ratio is kept.
-                float h = MathF.Min(cellH * 0.9f, cell * 0.9f / aspect2);
-                float w = h * aspect2;
+                float h = MathF.Min(cellH * 0.9f, cell * 0.9f / posterAspect);
+                float w = h * posterAspect;
                 // A fixed per-poster tilt of up to about ±2.6°, plus a slow wobble. The shadow
                 // quad uses the same rotation so it stays aligned.
                 float roll = (Hash(i * 3.7f + 1f) - 0.5f) * 0.09f;
