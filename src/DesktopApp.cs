@@ -275,9 +275,9 @@ namespace ZalveTix
             _nightStage.ResizeHost(r.Width, r.Height);
             // Clicks and wheel reach the scene only when no widget is hovered, no modal is open
             // and no bar is being dragged.
-            bool comfortClear = _shell.Root.Ctx.Hover == null && !_shell.Root.ModalActive && !_shell.Root.BarDragging;
+            bool sceneFree = _shell.Root.Ctx.Hover == null && !_shell.Root.ModalActive && !_shell.Root.BarDragging;
             int lx = ms.X - r.X, ly = ms.Y - r.Y;
-            if (ms.LeftButton == ButtonState.Pressed && _prevMouse.LeftButton == ButtonState.Released && comfortClear)
+            if (ms.LeftButton == ButtonState.Pressed && _prevMouse.LeftButton == ButtonState.Released && sceneFree)
             { _nightStage.HostMouseDown(MouseButtons.Left, lx, ly); _dragging = true; }
             else if (_dragging && ms.LeftButton == ButtonState.Pressed)
             _nightStage.HostMouseMove(MouseButtons.Left, lx, ly);
@@ -285,7 +285,7 @@ namespace ZalveTix
             { _nightStage.HostMouseUp(MouseButtons.Left, lx, ly); _dragging = false;
               if (_nightStage.PickedText != null) _shell.Root.AddToast(_nightStage.PickedText, UiColor.TextPrimary, new Point(ms.X, ms.Y)); }
             int wheel = ms.ScrollWheelValue - _prevMouse.ScrollWheelValue;
-            if (wheel != 0 && comfortClear) _nightStage.HostMouseWheel(lx, ly, wheel);
+            if (wheel != 0 && sceneFree) _nightStage.HostMouseWheel(lx, ly, wheel);
         }
 
         private void UpdateScene(KeyboardState ks, MouseState ms)
@@ -296,11 +296,11 @@ namespace ZalveTix
             // Alles an Eingaben nur wirksam, wenn die Maus wirklich über der 3D-Szene liegt.
             bool overScene = r.Contains(ms.X, ms.Y) && _shell.Root.Ctx.Hover == null
                 && !_shell.Root.ModalActive && !_shell.Root.BarDragging && !_shell.Game.CardContains(ms.X, ms.Y);
-            bool textFoc = UiTextBox.Focused != null;
+            bool textFocused = UiTextBox.Focused != null;
             // N and W are ignored while a text box has focus so typing those letters does not
             // toggle night or weather.
-            if (!textFoc && Pressed(ks, Keys.N)) _night = !_night;
-            if (!textFoc && Pressed(ks, Keys.W)) _weatherIndex = (_weatherIndex + 1) % Weathers.Length;
+            if (!textFocused && Pressed(ks, Keys.N)) _night = !_night;
+            if (!textFocused && Pressed(ks, Keys.W)) _weatherIndex = (_weatherIndex + 1) % Weathers.Length;
             _camp.Night = _night;
             _camp.Weather = Weathers[_weatherIndex];
 
@@ -548,13 +548,13 @@ namespace ZalveTix
         /// der UI-Code setzt die Einstellung je nach Einblendphase.</summary>
         private void RenderIntro()
         {
-            IntroScreen iv = _shell.Intro;
-            if (iv == null || !iv.Running) return;
+            IntroScreen intro = _shell.Intro;
+            if (intro == null || !intro.Running) return;
             int w = Math.Max(320, GraphicsDevice.PresentationParameters.BackBufferWidth);
             int h = Math.Max(240, GraphicsDevice.PresentationParameters.BackBufferHeight);
             Rectangle r = new Rectangle(0, 0, w, h);
-            float t = iv.Elapsed;
-            if (iv.Shot == 0 && _gate != null)
+            float t = intro.Elapsed;
+            if (intro.Shot == 0 && _gate != null)
             {
                 _gate.BandCount = 4;
                 // An array of four null entries matches BandCount; the gate gets no band logos in
@@ -563,8 +563,8 @@ namespace ZalveTix
                 _gate.GateLogo = _shell.Logo;
                 _gate.CrowdSize = 34;
                 _gate.Month = 11;
-                _gate.CutTime = iv.GateTime;
-                iv.SceneTex = RenderScene(_gate, r);
+                _gate.CutTime = intro.GateTime;
+                intro.SceneTex = RenderScene(_gate, r);
             }
             else if (_stage != null)
             {
@@ -572,9 +572,9 @@ namespace ZalveTix
                 // The light theme changes every 1.8 s, cycling through four fixed values; e.g. t =
                 // 4.0 gives index 2 and theme 5.
                 _stage.LightTheme = new int[] { 1, 2, 5, 4 }[(int)(t / 1.8f) % 4];
-                iv.SceneTex = RenderScene(_stage, r);
+                intro.SceneTex = RenderScene(_stage, r);
             }
-            else iv.SceneTex = null;
+            else intro.SceneTex = null;
         }
 
         protected override void Draw(GameTime gameTime)

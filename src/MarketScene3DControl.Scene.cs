@@ -100,7 +100,7 @@ namespace ZalveTix
             if (GpuMesh.ShadowMode == ShadowMode.None)
             {
                 _items.Clear();
-                _lview = effect.View; _lproj = effect.Projection;
+                _lastView = effect.View; _lastProj = effect.Projection;
             }
             // The ground is drawn first and the path after it, so the path lies on top of the
             // meadow.
@@ -173,7 +173,7 @@ namespace ZalveTix
                 float sx = startX, sz = startZ;
                 // Turns stall-local x/z by srot into world coordinates. Local +z points toward the
                 // front of the stall.
-                Func<float, float, Vector3> SW = (lx, lz) => new Vector3(sx + lx * cS + lz * sS, 0, sz - lx * sS + lz * cS);
+                Func<float, float, Vector3> toWorld = (lx, lz) => new Vector3(sx + lx * cS + lz * sS, 0, sz - lx * sS + lz * cS);
                 if (GpuMesh.ShadowMode == ShadowMode.None)
                     _items.Add(new LayoutItem { Obj = s, Pos = new Vector3(startX, 0, startZ),
                         Radius = 0.7f + Math.Min(2, Math.Max(0, s.Size)) * 0.1f });
@@ -200,9 +200,9 @@ namespace ZalveTix
                     for (int w = 0; w < 3; w++)
                     {
                         string mdl = pal[(i * 3 + w) % pal.Length];
-                        float s1 = (s.IsDemonstration ? 0.55f : 0.4f), s2 = (w - 1) * s1;
-                        Vector3 wl = SW(s2 * k, 0.12f * k);
-                        DrawCity(City(mdl), new Vector3(wl.X, 0.8f * k, wl.Z),
+                        float goodsGap = (s.IsDemonstration ? 0.55f : 0.4f), goodsX = (w - 1) * goodsGap;
+                        Vector3 goodsPos = toWorld(goodsX * k, 0.12f * k);
+                        DrawCity(City(mdl), new Vector3(goodsPos.X, 0.8f * k, goodsPos.Z),
                             (Hash(i * 5.3f + w) - 0.5f) * 1.5f + srot, scl);
                     }
                 }
@@ -225,7 +225,7 @@ namespace ZalveTix
                 // zweiten Stand ein zweiter
                 int crowd = VisitorLevel > 0.2f ? (VisitorLevel > 0.55f && i % 2 == 0 ? 2 : 1) : 0;
                 for (int w = 0; w < crowd; w++)
-                    DrawWalker(200 + i * 3 + w, SW(w == 0 ? -0.18f : 0.12f, 0.86f + w * 0.2f),
+                    DrawWalker(200 + i * 3 + w, toWorld(w == 0 ? -0.18f : 0.12f, 0.86f + w * 0.2f),
                         srot, t, 0.9f, 1);
                 // Krimskrams neben dem Stand - bei den mittleren Ständen der ersten Reihe und
                 // bei allen hinteren Reihen
@@ -235,17 +235,17 @@ namespace ZalveTix
                     string[] junk = s.IsGastro
                         ? new string[] { "barrel", "mug", "bucket", "stool", "barrel_apples", "crate" }
                         : new string[] { "barrel_apples", "farmcrate_apple", "crate", "farmcrate_carrot", "barrel", "bag" };
-                    string jm = junk[i % junk.Length];
+                    string junkModel = junk[i % junk.Length];
                     // abwechselnd links und rechts vom Stand
-                    float jj = wide * 0.62f * (i % 2 == 0 ? 1f : -1f);
-                    Vector3 jpl = SW(jj, 0.55f);
-                    DrawCity(City(jm), jpl, (Hash(i * 3.1f) - 0.5f) * 1.2f + srot, 1.6f);
+                    float sideOffset = wide * 0.62f * (i % 2 == 0 ? 1f : -1f);
+                    Vector3 junkPos = toWorld(sideOffset, 0.55f);
+                    DrawCity(City(junkModel), junkPos, (Hash(i * 3.1f) - 0.5f) * 1.2f + srot, 1.6f);
                     // auf die Apfelkiste kommt eine Karottenkiste
-                    if (jm == "farmcrate_apple")
-                        DrawCity(City("farmcrate_carrot"), new Vector3(jpl.X, 0.06f, jpl.Z), 0.7f + srot, 1.6f);
+                    if (junkModel == "farmcrate_apple")
+                        DrawCity(City("farmcrate_carrot"), new Vector3(junkPos.X, 0.06f, junkPos.Z), 0.7f + srot, 1.6f);
                     // Gastro-Stände bekommen einen Hocker dazu, falls nicht schon einer steht
-                    if (s.IsGastro && jm != "stool")
-                        DrawCity(City("stool"), SW(jj + 0.3f, 0.7f), 0.4f + srot, 1.6f);
+                    if (s.IsGastro && junkModel != "stool")
+                        DrawCity(City("stool"), toWorld(sideOffset + 0.3f, 0.7f), 0.4f + srot, 1.6f);
                 }
                 i++;
             }

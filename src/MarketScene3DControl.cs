@@ -35,7 +35,7 @@ namespace ZalveTix
         private object _grab;
         private Vector2 _grabOff;
         private float _grabX0, _grabZ0;
-        private Matrix _lview = Matrix.Identity, _lproj = Matrix.Identity;
+        private Matrix _lastView = Matrix.Identity, _lastProj = Matrix.Identity;
 
         // Grenzen der bebaubaren Fläche je Flächengröße (0 klein, 1 mittel, 2 groß)
         private static void LayoutBounds(int size, out float x0, out float x1, out float z0, out float z1)
@@ -123,8 +123,8 @@ namespace ZalveTix
             // Width and height are kept at least 1 so a minimized control still gives a valid
             // viewport.
             Viewport vp = new Viewport(0, 0, Math.Max(1, ClientSize.Width), Math.Max(1, ClientSize.Height));
-            Vector3 near = vp.Unproject(new Vector3(mx, my, 0f), _lproj, _lview, Matrix.Identity);
-            Vector3 far = vp.Unproject(new Vector3(mx, my, 1f), _lproj, _lview, Matrix.Identity);
+            Vector3 near = vp.Unproject(new Vector3(mx, my, 0f), _lastProj, _lastView, Matrix.Identity);
+            Vector3 far = vp.Unproject(new Vector3(mx, my, 1f), _lastProj, _lastView, Matrix.Identity);
             Vector3 d = far - near;
             // A ray almost parallel to the ground never meets y = 0 at a usable distance.
             if (Math.Abs(d.Y) < 1e-6f) return false;
@@ -148,8 +148,8 @@ namespace ZalveTix
             float bestD = float.MaxValue;
             foreach (LayoutItem it in _items)
             {
-                Vector3 scr = vp.Project(it.Pos + new Vector3(0f, 0.45f, 0f), _lproj, _lview, Matrix.Identity);
-                Vector3 edge = vp.Project(it.Pos + new Vector3(it.Radius, 0.45f, 0f), _lproj, _lview, Matrix.Identity);
+                Vector3 scr = vp.Project(it.Pos + new Vector3(0f, 0.45f, 0f), _lastProj, _lastView, Matrix.Identity);
+                Vector3 edge = vp.Project(it.Pos + new Vector3(it.Radius, 0.45f, 0f), _lastProj, _lastView, Matrix.Identity);
                 // The pick radius is the projected radius plus 10%, and never below 18 pixels, so
                 // small or distant objects can still be grabbed.
                 float r = Math.Max(18f, Math.Abs(edge.X - scr.X) * 1.1f);

@@ -259,7 +259,7 @@ public class FestivalGate3DControl : MonoGameViewportControl
         _busFallback = new GpuMesh(device, GeometryFactory.BuildShuttleBus());
         _banners = new GpuMesh[4];
         // Only four banner colours exist; shuttles beyond four reuse them in turn (i % 4).
-        for (int i = 0; i < 4; i++) _banners[i] = new GpuMesh(device, GeometryFactory.BuildBusBanner(BoardColors[i]));
+        for (int i = 0; i < 4; i++) _banners[i] = new GpuMesh(device, GeometryFactory.BuildBusBanner(BannerColors[i]));
         _built = true;
     }
 
@@ -397,7 +397,7 @@ public class FestivalGate3DControl : MonoGameViewportControl
 
     // ---------------------------------------------------------------- the reel
 
-    private static readonly Color[] BoardColors = { new Color(120, 24, 32), new Color(30, 56, 120), new Color(30, 90, 60), new Color(90, 40, 110) };
+    private static readonly Color[] BannerColors = { new Color(120, 24, 32), new Color(30, 56, 120), new Color(30, 90, 60), new Color(90, 40, 110) };
 
     /// <summary>Shuttles per rank: up to six in one rank, beyond that split over two.</summary>
     private static int PerRow(int bc) => bc <= 6 ? bc : (bc + 1) / 2;
@@ -437,12 +437,12 @@ public class FestivalGate3DControl : MonoGameViewportControl
             else _busFallback.Draw(_fx, Matrix.CreateRotationY(yaw) * Matrix.CreateTranslation(pos));
             _banners[i % 4].Draw(effect, Matrix.CreateTranslation(pos + new Vector3(0, 0.5f, 0)));  // its own banner
             // The band's logo on the banner.
-            if (BandLogos != null && i < BandLogos.Length && BandLogos[i] is { } bug)
+            if (BandLogos != null && i < BandLogos.Length && BandLogos[i] is { } logo)
             {
-                float aspect = (float)bug.Width / Math.Max(1, bug.Height);
+                float aspect = (float)logo.Width / Math.Max(1, logo.Height);
                 float h = 0.44f, w = h * aspect;
                 if (w > 0.78f) { w = 0.78f; h = w / aspect; }
-                DrawTexturedQuad(bug, w, h, Matrix.CreateTranslation(pos.X, 1.0f, pos.Z + 0.022f), new Vector3(0.95f));   // just in front of the banner face
+                DrawTexturedQuad(logo, w, h, Matrix.CreateTranslation(pos.X, 1.0f, pos.Z + 0.022f), new Vector3(0.95f));   // just in front of the banner face
             }
 
             if (fxOn)
