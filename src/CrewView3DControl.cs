@@ -18,10 +18,10 @@ namespace ZalveTix
         private GpuMesh _room;
         private bool _built;
         /// <summary>
-        /// Room coordinates are authored in metres, and K scales them into the world; it has the
-        /// same value as CityPack.MetreScale.
+        /// Room coordinates are authored in metres, and K scales them into the world; it is the
+        /// pack scale CityPack.MetreScale.
         /// </summary>
-        private const float K = 0.225f;
+        private const float K = CityPack.MetreScale;
 
         public CrewView3DControl()
         {
@@ -60,18 +60,18 @@ namespace ZalveTix
             var mb = new MeshBuilder();
 
             // Boden und Waende
-            mb.Material = 4;
+            mb.Material = Mat.Wood;
             // Floor tiles are stretched to 1.4 units.
             mb.TileScale = 1.4f;
             mb.AddBox(new Vector3(0f, -0.05f, 0f), new Vector3(14f, 0.1f, 9.5f), new Color(128, 96, 68));
-            mb.Material = 5;
+            mb.Material = Mat.Plaster;
             mb.TileScale = 1f;
             mb.AddBox(new Vector3(0f, 1.6f, -4.7f), new Vector3(14f, 3.2f, 0.2f), new Color(206, 196, 176));
             mb.AddBox(new Vector3(-7.1f, 1.6f, 0f), new Vector3(0.2f, 3.2f, 9.5f), new Color(196, 186, 166));
             mb.AddBox(new Vector3(7.1f, 1.6f, 0f), new Vector3(0.2f, 3.2f, 9.5f), new Color(196, 186, 166));
 
             // Deckenbalken
-            mb.Material = 4;
+            mb.Material = Mat.Wood;
             for (int i = 0; i < 5; i++)
                 mb.AddBox(new Vector3(-6f + i * 3f, 3.15f, -2f), new Vector3(0.25f, 0.25f, 5f), new Color(84, 60, 42));
 
@@ -83,7 +83,7 @@ namespace ZalveTix
             foreach (float x in new[] { -5.5f, -3.7f })
                 foreach (float z in new[] { -3.35f, -2.65f })
                     mb.AddBox(new Vector3(x, 0.36f, z), new Vector3(0.08f, 0.72f, 0.08f), darkWood);
-            mb.Material = 10;
+            mb.Material = Mat.Iron;
             mb.AddBox(new Vector3(-4.9f, 0.84f, -3.05f), new Vector3(0.5f, 0.02f, 0.34f), new Color(60, 62, 70));
             mb.AddBox(new Vector3(-4.9f, 1f, -3.22f), new Vector3(0.5f, 0.3f, 0.02f), new Color(40, 44, 54));
             mb.AddBox(new Vector3(-4.1f, 0.82f, -2.9f), new Vector3(0.22f, 0.07f, 0.16f), new Color(20, 20, 24));
@@ -92,13 +92,13 @@ namespace ZalveTix
                 mb.AddBox(new Vector3(-4.35f + i * 0.04f, 0.8f + i * 0.02f, -3.12f), new Vector3(0.3f, 0.02f, 0.4f), new Color(236, 230, 214));
 
             // Regal
-            mb.Material = 4;
+            mb.Material = Mat.Wood;
             mb.AddBox(new Vector3(-6.5f, 1.2f, -4.4f), new Vector3(1f, 2.4f, 0.4f), darkWood);
             for (int i = 0; i < 4; i++)
                 mb.AddBox(new Vector3(-6.5f, 0.35f + i * 0.55f, -4.18f), new Vector3(0.9f, 0.04f, 0.05f), wood);
 
             // Technik-Pult mit Reglern und Boxen
-            mb.Material = 10;
+            mb.Material = Mat.Iron;
             mb.AddBox(new Vector3(-1.5f, 0.78f, -3f), new Vector3(2f, 0.12f, 0.9f), new Color(34, 36, 42));
             for (int i = 0; i < 16; i++)
                 mb.AddBox(new Vector3(-2.35f + i * 0.11f, 0.86f, -3.1f), new Vector3(0.04f, 0.05f, 0.04f), new Color(210, 210, 214));
@@ -125,7 +125,7 @@ namespace ZalveTix
                     new Vector3(0.7f, 0.55f + i % 2 * 0.1f, 0.03f), posters[i]);
 
             // PR-Tisch mit Megafon
-            mb.Material = 4;
+            mb.Material = Mat.Wood;
             mb.AddBox(new Vector3(1.9f, 0.75f, -3f), new Vector3(1.8f, 0.07f, 0.9f), wood);
             foreach (float x in new[] { 1.1f, 2.7f })
                 foreach (float z in new[] { -3.35f, -2.65f })
@@ -135,7 +135,7 @@ namespace ZalveTix
             mb.AddLimb(new Vector3(2.2f, 0.82f, -2.9f), new Vector3(2.55f, 0.95f, -2.9f), 0.04f, 0.14f, 10, new Color(220, 60, 50), true);
 
             // Tisch und Kisten der Freiwilligen
-            mb.Material = 4;
+            mb.Material = Mat.Wood;
             mb.AddBox(new Vector3(5.2f, 0.75f, -3.2f), new Vector3(2f, 0.07f, 0.9f), wood);
             foreach (float x in new[] { 4.3f, 6.1f })
                 foreach (float z in new[] { -3.55f, -2.85f })

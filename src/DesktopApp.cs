@@ -245,7 +245,7 @@ namespace ZalveTix
                 {
                     UpdateScene(ks, ms);
                 }
-                else if (_shell.Current == (Widget)_shell.Night && _shell.Night.PhotoMode
+                else if (_shell.Current == _shell.Night && _shell.Night.PhotoMode
                     && _nightStage != null && !_shell.Night.Cut.Active)
                 {
                     UpdateNightScene(ms);
@@ -580,7 +580,7 @@ namespace ZalveTix
         protected override void Draw(GameTime gameTime)
         {
             // Außerhalb des Intros die Bühne auf ihr Grundlicht zurücksetzen.
-            if (_stage != null && _shell != null && _shell.Current != (Widget)_shell.Intro
+            if (_stage != null && _shell != null && _shell.Current != _shell.Intro
                 && (_stage.Finale || _stage.LightTheme != 5))
             {
                 _stage.Finale = false;
@@ -616,13 +616,13 @@ namespace ZalveTix
                     // swallowed above.
                     sceneTex = RenderScene(sc, _shell.Game.SceneRect);
                 }
-                else if (_shell.Current == (Widget)_shell.Start)
+                else if (_shell.Current == _shell.Start)
                 {
                     // Startmenü-Hintergrund: Bühne + Lagerfeuer.
                     stageTex = RenderScene(_stage, _shell.Start.StageRect);
                     fireTex = RenderScene(_fire, _shell.Start.FireRect);
                 }
-                else if (_shell.Current == (Widget)_shell.Intro)
+                else if (_shell.Current == _shell.Intro)
                 {
                     RenderIntro();
                 }
@@ -631,7 +631,7 @@ namespace ZalveTix
                 RenderExtras();
 
                 // Szenen in ihre Flächen schreiben.
-                if (_shell.Current == (Widget)_shell.Night)
+                if (_shell.Current == _shell.Night)
                 {
                     if (_shell.Night.Cut.Active && _gate != null)
                         _shell.Night.Cut.SceneTex = RenderScene(_gate, _shell.Night.Cut.SceneRect);

@@ -700,7 +700,7 @@ namespace ZalveTix
                 float pyroPeriod = 5.0f;
                 float pyroLife = t % pyroPeriod;
                 // Flames burn during the first second of every 5 s and are off otherwise.
-                float env = pyroLife < 1.0f ? (float)Math.Sin(pyroLife / 1.0f * Math.PI) : 0f;
+                float env = pyroLife < 1.0f ? (float)Math.Sin(pyroLife * Math.PI) : 0f;
                 if (env > 0.02f)
                 {
                     DrawGlowing(() =>

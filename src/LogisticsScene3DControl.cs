@@ -460,9 +460,8 @@ namespace ZalveTix
                 int restockN = ex.MerchStock <= 0 ? 0 : (int)MathHelper.Clamp((float)Math.Round(Math.Log10(ex.MerchStock + 1) * 1.1), 1f, 6f);
                 for (int s = 0; s < restockN; s++)
                 {
-                    // Crates stand in two columns (s % 2), and each pair steps 0.2 back in z. The
-                    // height term is always 0.
-                    Vector3 sp = new Vector3(3.95f + (s % 2) * 0.22f, (s / 2) * 0.000f, 0.62f + (s / 2) * 0.2f);
+                    // Crates stand in two columns (s % 2), and each pair steps 0.2 back in z.
+                    Vector3 sp = new Vector3(3.95f + (s % 2) * 0.22f, 0f, 0.62f + (s / 2) * 0.2f);
                     _crateMesh.Draw(effect, Matrix.CreateScale(0.8f) * Matrix.CreateRotationY(0.2f * s) * Matrix.CreateTranslation(sp));
                 }
                 AddPick(merchPos + new Vector3(0f, 0.4f, 0f), 0.7f, ex.MerchInfo ?? "Merch-Stand");
@@ -505,7 +504,7 @@ namespace ZalveTix
                     CityModel guard = City("swat");
                     // The city model is scaled to 0.225 to match the fallback guard mesh. Both get
                     // a half turn so they face the camera.
-                    if (guard != null) guard.Static.Draw(effect, Matrix.CreateScale(0.225f) * Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(guardSpots[i]));
+                    if (guard != null) guard.Static.Draw(effect, Matrix.CreateScale(CityPack.MetreScale) * Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(guardSpots[i]));
                     else _guardMesh.Draw(effect, Matrix.CreateRotationY(face + 3.14159f) * Matrix.CreateTranslation(guardSpots[i]));
                     shadows.Add(new Vector4(guardSpots[i].X, guardSpots[i].Z, 0.12f, 0.1f));
                     AddPick(guardSpots[i] + new Vector3(0, 0.25f, 0), 0.3f, ex.SecurityInfo ?? "Security");
@@ -579,9 +578,9 @@ namespace ZalveTix
                 DrawCity(City("poster"), new Vector3(3.6f, 0f, -4.05f), 0f, 1f);
             }
 
-            DrawCity(City("atm"), new Vector3(-0.95f, 0f, 0.5f), 3.1415927f, 1f);
+            DrawCity(City("atm"), new Vector3(-0.95f, 0f, 0.5f), MathHelper.Pi, 1f);
             DrawCity(City("trashcan"), new Vector3(2.2f, 0f, 0.35f), 0.2f, 1f);
-            DrawCity(City("mailbox"), new Vector3(-1.5f, 0f, 0.5f), 3.1415927f, 1f);
+            DrawCity(City("mailbox"), new Vector3(-1.5f, 0f, 0.5f), MathHelper.Pi, 1f);
             DrawCity(City("stopsign"), new Vector3(5.75f, 0f, 5.7f), -MathHelper.PiOver2, 1f);
             if (slots > 0) DrawCity(City("motorcycle"), new Vector3(3.85f, 0f, 3.2f), 0.3f, 1f);
             DrawCity(City("trashcan"), new Vector3(-2f, 0f, 1.45f), 0f, 1f);
@@ -592,11 +591,11 @@ namespace ZalveTix
             DrawCity(City("dumpster"), new Vector3(5.25f, 0f, -1.6f), -MathHelper.PiOver2, 1f);
             DrawCity(City("trashbag"), new Vector3(4.85f, 0f, -1.25f), 0.3f, 1f);
             DrawCity(City("trashbag"), new Vector3(4.75f, 0f, -1.55f), 1.2f, 1f);
-            if (ex.GreenPower) DrawCity(City("powerbox"), new Vector3(4.9f, 0f, 0.95f), 3.1415927f, 1f);
+            if (ex.GreenPower) DrawCity(City("powerbox"), new Vector3(4.9f, 0f, 0.95f), MathHelper.Pi, 1f);
 
             if (ex.TravelSupport)
             {
-                DrawCity(City("busstop"), new Vector3(-5.5f, 0f, 4.25f), 3.1415927f, 1f);
+                DrawCity(City("busstop"), new Vector3(-5.5f, 0f, 4.25f), MathHelper.Pi, 1f);
                 DrawCity(City("busstopsign"), new Vector3(-4.9f, 0f, 4.4f), 0f, 1f);
             }
             if (ex.Marshals && slots > 0)
@@ -612,8 +611,8 @@ namespace ZalveTix
                 CityModel marshal = City("worker");
                 if (marshal != null)
                 {
-                    marshal.Static.Draw(effect, Matrix.CreateScale(0.225f) * Matrix.CreateRotationY(0.4f) * Matrix.CreateTranslation(-5.15f, 0f, 3.7f));
-                    marshal.Static.Draw(effect, Matrix.CreateScale(0.225f) * Matrix.CreateRotationY(-0.5f) * Matrix.CreateTranslation(3.6f, 0f, 3.75f));
+                    marshal.Static.Draw(effect, Matrix.CreateScale(CityPack.MetreScale) * Matrix.CreateRotationY(0.4f) * Matrix.CreateTranslation(-5.15f, 0f, 3.7f));
+                    marshal.Static.Draw(effect, Matrix.CreateScale(CityPack.MetreScale) * Matrix.CreateRotationY(-0.5f) * Matrix.CreateTranslation(3.6f, 0f, 3.75f));
                 }
                 else
                 {

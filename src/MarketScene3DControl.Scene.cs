@@ -190,7 +190,7 @@ namespace ZalveTix
                     DrawCity(stallM, new Vector3(startX, 0, startZ), srot, scl);
                     // Sichtbare Ware auf dem Tisch: drei Modelle aus der Palette des Standes,
                     // Bienenbart und Wollhalla haben eigene Paletten.
-                    float k = 0.225f * scl;
+                    float k = CityPack.MetreScale * scl;
                     string[] pal = new string[] { "farmcrate_apple", "mug", "bag", "potion1", "scroll", "pot", "chalice", "farmcrate_carrot" };
                     string nm = s.Name ?? "";
                     if (nm.IndexOf("Bienenbart", StringComparison.OrdinalIgnoreCase) >= 0) pal = new string[] { "pot", "potion1", "pot", "mug", "pot", "potion1" };

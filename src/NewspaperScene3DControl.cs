@@ -86,7 +86,7 @@ public class NewspaperScene3DControl : MonoGameViewportControl
             float tilt = (k == 0 ? 0.07f : -0.05f) * e;
             // The pages underneath fan out further as the sheet settles, reaching their full tilt
             // of 0.07 and -0.05 rad on landing.
-            _sheet.Draw(effect, Matrix.CreateScale(PaperW * 1f, 1f, PaperH * 1f)
+            _sheet.Draw(effect, Matrix.CreateScale(PaperW, 1f, PaperH)
                                 * Matrix.CreateRotationY(tilt)
                                 * Matrix.CreateTranslation(0.06f * (k == 0 ? 1 : -1), -0.004f - k * 0.008f, 0.05f));
         }
@@ -198,7 +198,7 @@ public class FestivalGate3DControl : MonoGameViewportControl
     protected override void CameraOverride(float now)
     {
         // Shot-list seconds; a wider bus rank slides the early shots sideways.
-        float t = MathHelper.Clamp(CutTime, 0f, 24f);
+        float t = MathHelper.Clamp(CutTime, 0f, Duration);
         // Each shuttle beyond four in a rank widens the lot by one 2.3-unit stop, so the early
         // shots are pulled 1.15 units further left per extra stop; with 8 bands the rank holds 4
         // and there is no slide, with 6 bands it is 2 × 1.15 = 2.3 units.
@@ -307,7 +307,7 @@ public class FestivalGate3DControl : MonoGameViewportControl
         // Tint only in the colour pass; the shadow pass draws the same mesh untinted.
         bool normal = GpuMesh.ShadowMode == 0;
         if (normal) _fx.DiffuseColor = tint;
-        model.Frame(clip, frame).Draw(_fx, Matrix.CreateScale(0.225f * scale) * Matrix.CreateRotationY(yaw) * Matrix.CreateTranslation(pos));
+        model.Frame(clip, frame).Draw(_fx, Matrix.CreateScale(CityPack.MetreScale * scale) * Matrix.CreateRotationY(yaw) * Matrix.CreateTranslation(pos));
         // Resets the shared effect so later meshes are not drawn in this person's tint.
         if (normal) _fx.DiffuseColor = Vector3.One;
     }
@@ -508,7 +508,7 @@ public class FestivalGate3DControl : MonoGameViewportControl
             pos.X += (Hash(i * 4.7f) - 0.5f) * 0.3f;   // widen the file at the gate — no single-file conga
             // Fades in over the first 0.6 units and out over the last 0.7, so the wrap back to the
             // start is not seen.
-            float alpha = 1f * Math.Min(1f, Math.Min(d / 0.6f, (len - d) / 0.7f)) * (0.92f + 0.2f * Hash(i * 3.71f));
+            float alpha = Math.Min(1f, Math.Min(d / 0.6f, (len - d) / 0.7f)) * (0.92f + 0.2f * Hash(i * 3.71f));
             Person(i + 5, pos, heading, d * 2.2f + seed, walk: true, PersonTint(i), alpha);
         }
         // two stewards standing by the barriers
