@@ -3,7 +3,8 @@ using System;
 namespace ZalveTix.DesktopUi;
 
 /// <summary>
-/// Longer German help/instruction texts used by the desktop UI.
+/// Longer German help/instruction text. Nothing references it at present: InfoScreen keeps
+/// its own identical inline copy of the guide.
 /// </summary>
 internal static class DesktopTexts
 {

@@ -22,7 +22,7 @@ abstract class MenuPage
 
     /// <summary>Welche Szene die Seite zeigt.</summary>
     public virtual SceneKind Scene => SceneKind.Camp;
-    /// <summary>Szenen-Bookkeeping beim (Wieder-)Betreten.</summary>
+    /// <summary>Überträgt die Seitendaten an ihre 3D-Szene (auch laufend, ca. alle 0,3 s).</summary>
     public virtual void PushScene() { }
     /// <summary>Live-Korrektur eines Widget-Texts.</summary>
     public virtual void SetText(string key, string text) { }
