@@ -8,12 +8,6 @@ namespace ZalveTix.DesktopUi
     // Spiel im Band-Booking auftauchen.
     internal sealed class BandEditorScreen : UiPanel
     {
-        /// <summary>
-        /// Cap on player-made bands. Only new bands check it, so existing bands can still be edited
-        /// at the cap.
-        /// </summary>
-        const int MaxBands = 20;
-
         readonly DesktopShell _sh;
         readonly UiLabel _title;
         readonly UiButton _btnBack;
@@ -116,7 +110,7 @@ namespace ZalveTix.DesktopUi
                 "eigene Bands, es gibt keine Biografie.", 14, UiColor.TextMuted, false)
                 { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 40) });
 
-            Section("DEINE BANDS (" + CustomBandStore.Items.Count + " von " + MaxBands + ")", true);
+            Section("DEINE BANDS (" + CustomBandStore.Items.Count + " von " + CustomBandStore.MaxBands + ")", true);
             if (CustomBandStore.Items.Count == 0)
                 _scroll.Add(new UiLabel("Noch keine eigene Band angelegt.", 15, UiColor.TextSecondary, false)
                     { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 24) });
@@ -134,7 +128,7 @@ namespace ZalveTix.DesktopUi
 
             Section(_editing == null ? "NEUE BAND" : "BAND BEARBEITEN", true);
 
-            _nameBox = _scroll.Add(new UiTextBox { Text = _name, MaxLen = 40, Placeholder = "Name der Band", Local = new Rectangle(0, 0, 100, 50) });
+            _nameBox = _scroll.Add(new UiTextBox { Text = _name, MaxLen = CustomBandStore.MaxNameLength, Placeholder = "Name der Band", Local = new Rectangle(0, 0, 100, 50) });
             _nameBox.Submit = () => Save();
 
             UiRow r1 = _scroll.Add(new UiRow(48));
@@ -187,7 +181,7 @@ namespace ZalveTix.DesktopUi
             _prevLogo.Text = (_logo.Length == 0) ? "Kein Logo gewählt"
                 : ((_prevLogo.Icon != null) ? "Vorschau des Logos im Spiel" : "Logo konnte nicht geladen werden");
             // Editing is always allowed. Creating is allowed only while fewer than MaxBands exist.
-            _btnSave.Enabled = (_editing != null) || CustomBandStore.Items.Count < MaxBands;
+            _btnSave.Enabled = (_editing != null) || CustomBandStore.Items.Count < CustomBandStore.MaxBands;
         }
 
         // The logo under construction is only worth keeping once it belongs to a band
@@ -284,9 +278,9 @@ namespace ZalveTix.DesktopUi
             {
                 // Rechecked here because Enter in the name box calls Save even while the button is
                 // disabled.
-                if (CustomBandStore.Items.Count >= MaxBands)
+                if (CustomBandStore.Items.Count >= CustomBandStore.MaxBands)
                 {
-                    Msg("Mehr als " + MaxBands + " eigene Bands passen nicht in die Listen.", UiColor.Gold);
+                    Msg("Mehr als " + CustomBandStore.MaxBands + " eigene Bands passen nicht in die Listen.", UiColor.Gold);
                     return;
                 }
                 CustomBandStore.Items.Add(new CustomBand { Name = name, Tag = _tag, Level = _level, Logo = _logo });

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 
 namespace ZalveTix.DesktopUi;
 
@@ -57,7 +56,7 @@ internal sealed class EconomyPage : MenuPage
             if (_apple != null) D.ApplePrice = _apple.Value;
             Sh.SetStatus(" Preise aktualisiert!");
             Sh.Game.RefreshAll();
-            Sh.PurchaseFeedback(save, "Gespeichert", Color.FromArgb(120, 180, 232));
+            Sh.PurchaseFeedback(save, "Gespeichert", Theme.Info);
         });
     }
 

@@ -144,11 +144,11 @@ internal sealed class FinancePage : MenuPage
         }
 
         // Only used in the text shown here; the actual reimbursement is not computed on this page.
-        int dmgCap = 60;
+        int coveragePct = (int)Math.Round(GameCore.InsuranceCoverageRate * 100);
         if (D.HasEventInsurance)
         {
             _insStatus.Text = $"Aktiv für dieses Jahr (Prämie gezahlt: {D.InsurancePremiumPaidThisYear} €). "
-                + $"Erstattet {dmgCap}% von Schäden bei Monatsereignissen und Zwischenfall-Kosten am Festivalabend. "
+                + $"Erstattet {coveragePct}% von Schäden bei Monatsereignissen und Zwischenfall-Kosten am Festivalabend. "
                 + "Nicht versichert: Bußgelder und Gebühren.\n"
                 + $"Bisher erstattet: {D.TotalInsuranceReimbursed} € (Prämien insgesamt: {D.TotalInsurancePremiums} €).";
             _insBuy.Enabled = false;
@@ -161,7 +161,7 @@ internal sealed class FinancePage : MenuPage
             bool hasHall = D.SelectedHallSize >= 0;
             string premiumStr = hasHall ? $"{Core.GetInsurancePremium()} € Prämie" : "Prämie hängt von der Hallengröße ab - zuerst Halle mieten";
             _insStatus.Text = $"Keine Versicherung für dieses Jahr ({premiumStr}). "
-                + $"Sie erstattet {dmgCap}% von Schäden und Zwischenfall-Kosten. Muss jedes Jahr neu (bis Oktober) abgeschlossen werden und ist steuerlich absetzbar.\n"
+                + $"Sie erstattet {coveragePct}% von Schäden und Zwischenfall-Kosten. Muss jedes Jahr neu (bis Oktober) abgeschlossen werden und ist steuerlich absetzbar.\n"
                 + $"Bisher erstattet: {D.TotalInsuranceReimbursed} € (Prämien insgesamt: {D.TotalInsurancePremiums} €).";
             // Insurance can be bought through October, month 10 inclusive, and not once the
             // festival has been cancelled this year.

@@ -155,7 +155,7 @@ namespace ZalveTix.DesktopUi
             _lblLineup = _top.Add(new UiLabel("", 14f, UiColor.Info) { Align = UiAlign.Right, Wrap = true, Local = new Rectangle(770, 8, 400, 48) });
 
             // sidebar: category buttons + next
-            _side = Add(new UiPanel { Fill = UiColor.BgSidebar, GradientBottom = new Color(15, 15, 18), BlockInput = true });
+            _side = Add(new UiPanel { Fill = UiColor.BgSidebar, GradientBottom = UiColor.BgDark, BlockInput = true });
             foreach (var cat in Cats)
             {
                 // Copies the loop variable so each lambda captures its own category.
@@ -597,7 +597,7 @@ namespace ZalveTix.DesktopUi
             row.Add(new UiButton("+", () => { _campPrice = Math.Min(100m, _campPrice + 0.5m); RefreshCampsite(); }) { Size = 22f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Local = new Rectangle(186, 2, 44, 40) });
             var mini = row.Add(new UiButton("Preis speichern", null) { Size = 14f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Local = new Rectangle(244, 2, 190, 40) });
             // The stored price changes only here; the +/- buttons change just the preview.
-            mini.Click = () => { D.CampingPrice = _campPrice; _sh.SetStatus(" Camping-Preis aktualisiert!"); RefreshAll(); _sh.PurchaseFeedback(mini, "Gespeichert", System.Drawing.Color.FromArgb(120, 180, 232)); };
+            mini.Click = () => { D.CampingPrice = _campPrice; _sh.SetStatus(" Camping-Preis aktualisiert!"); RefreshAll(); _sh.PurchaseFeedback(mini, "Gespeichert", Theme.Info); };
             _lblCampStatus = sc.Add(new UiLabel("", 15f, UiColor.Info, true) { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 24) });
 
             sc.Add(new UiLabel("Komfort-Ausstattung (nur für dieses Festivaljahr)", 18f, UiColor.TextPrimary, true) { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 26) });

@@ -132,7 +132,7 @@ internal sealed class NightCutscene : UiPanel
             Elapsed = c.Time - _start;
             // The sequence ends after 24 seconds or on Space or Escape. The gate clock is still
             // set once more with the final Elapsed value.
-            if (Elapsed >= 24f || c.KeyPressed(Keys.Space) || c.KeyPressed(Keys.Escape)) Finish();
+            if (Elapsed >= FestivalGate3DControl.Duration || c.KeyPressed(Keys.Space) || c.KeyPressed(Keys.Escape)) Finish();
             if (_sh.GateScene != null) _sh.GateScene.CutTime = Elapsed;
         }
         base.Update(c);
@@ -202,7 +202,7 @@ internal sealed class NightCutscene : UiPanel
         Centered(c, l2, new Rectangle(tr.X, tr.Y + tr.Height / 2 - 2, tr.Width, tr.Height / 2), 16, false, new Color(215, 205, 190, al));
 
         // Aufblenden zu Beginn, Abblenden am Ende der Sequenz.
-        float inA = Math.Min(Clamp01(t / 0.9f), Clamp01((24f - t) / 1.0f));
+        float inA = Math.Min(Clamp01(t / 0.9f), Clamp01((FestivalGate3DControl.Duration - t) / 1.0f));
         c.Fill(new Rectangle(b.X, b.Y, b.Width, b.Height), new Color(0, 0, 0, (int)(255 * (1f - inA))));
     }
 }

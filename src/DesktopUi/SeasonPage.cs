@@ -49,13 +49,11 @@ namespace ZalveTix.DesktopUi
         {
             // vor dem ersten Aufbau gibt es noch nichts zu aktualisieren
             if (S == null || _sum == null) return;
-            // Index 0 is empty so month numbers 1-12 index directly.
-            string[] mn = { "", "Januar", "Februar", "März", "April", "Mai", "Juni", "Juli", "August", "September", "Oktober", "November", "Dezember" };
             int done = 0;
             foreach (SeasonEventDef se in GameCore.SeasonEvents) if (Core.SeasonEventDone(se.Key)) done++;
             // The month is clamped to 1-12, so an out-of-range value still shows a name instead of
             // throwing.
-            _sum.Set(0, "Jetzt", mn[Math.Max(1, Math.Min(12, D.CurrentMonth))] + " " + D.CurrentYear, UiColor.Info);
+            _sum.Set(0, "Jetzt", GameCore.GermanMonthNames[Math.Max(1, Math.Min(12, D.CurrentMonth))] + " " + D.CurrentYear, UiColor.Info);
             _sum.Set(1, "Dieses Jahr erledigt", done + " / " + GameCore.SeasonEvents.Length, UiColor.Info);
             _sum.Set(2, "Budget", D.Budget.ToString("N0") + " €", UiColor.Info);
             _sum.Set(3, "Follower", D.SocialFollowers.ToString(), UiColor.Info);

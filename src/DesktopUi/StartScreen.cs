@@ -38,7 +38,7 @@ internal sealed class StartScreen : UiPanel
         _title = Add(new UiLabel("TYCOON", 46, UiColor.TextPrimary, true) { Align = UiAlign.Center, VCenter = true });
         _sub = Add(new UiLabel("Der Metal-Festival-Manager", 19, UiColor.Accent) { Align = UiAlign.Center, VCenter = true });
         _hint = Add(new UiLabel("", 14, UiColor.TextMuted) { Align = UiAlign.Center });
-        _footer = Add(new UiLabel("ZalveTix 1.3.0  |  Desktop-Oberfläche (Vorschau)", 13, UiColor.TextMuted) { Align = UiAlign.Right });
+        _footer = Add(new UiLabel("ZalveTix " + GameCore.AppVersion + "  |  Desktop-Oberfläche (Vorschau)", 13, UiColor.TextMuted) { Align = UiAlign.Right });
 
         AddBtn("Neues Spiel starten", true, () => _sh.NewGame(),
             "Gründe deine eigene Dorlavo und starte im Januar mit 1.000 € Budget.");
