@@ -189,9 +189,9 @@ namespace ZalveTix.DesktopUi
             // The discount share grows 5 % per booking-agent level plus a quarter of each
             // relationship point above 50, capped at 40 %; level 2 with relationship 90 gives 0.10
             // + 0.20 = 0.30.
-            double floorFrac = D.BookingAgentLevel * 0.05;
+            double agentShare = D.BookingAgentLevel * 0.05;
             double relShare = Math.Max(0.0, (relationship - 50) / 200.0);
-            double share = Math.Min(0.40, floorFrac + relShare);
+            double share = Math.Min(0.40, agentShare + relShare);
             double prior = Core.GetBandPriceMarkup(band.Name);
             // The asking price stacks the band's markup from earlier failed talks on top of the
             // year modifier, and the fair floor is that price minus the share; a 1000 € band with

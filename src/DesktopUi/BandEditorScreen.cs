@@ -25,7 +25,7 @@ namespace ZalveTix.DesktopUi
         int _tag;
         int _level = 1;
         /// <summary>
-        /// Holds the note returned by ImportLogo, which is loaded through the "custom:" key. An
+        /// Holds the logo file name returned by ImportLogo, which is loaded through the "custom:" key. An
         /// empty string means no logo.
         /// </summary>
         string _logo = "";             // leer = kein eigenes Logo
@@ -205,15 +205,15 @@ namespace ZalveTix.DesktopUi
         {
             base.Update(c);
             // The pick finishes asynchronously and is polled every frame. A non-null path is the
-            // chosen file, otherwise picked carries a message, and both null means nothing was
+            // chosen file, otherwise pickError carries a message, and both null means nothing was
             // chosen.
-            if (!FilePicker.TryTake(out string path, out string picked)) return;
+            if (!FilePicker.TryTake(out string path, out string pickError)) return;
             Stash();
             if (path != null)
             {
                 string err;
-                string note = CustomBandStore.ImportLogo(path, out err);
-                if (note == null)
+                string logoName = CustomBandStore.ImportLogo(path, out err);
+                if (logoName == null)
                 {
                     _msg = err;
                     _msgColor = UiColor.Gold;
@@ -223,14 +223,14 @@ namespace ZalveTix.DesktopUi
                     // The earlier pending copy is deleted before the new one replaces it, so no
                     // unowned copy is left behind.
                     DiscardPendingLogo();
-                    _logo = note;
+                    _logo = logoName;
                     _msg = "Logo übernommen. Mit „" + ((_editing == null) ? "Band anlegen" : "Änderungen speichern") + "“ wird es gespeichert.";
                     _msgColor = UiColor.Success;
                 }
             }
-            else if (picked != null)
+            else if (pickError != null)
             {
-                _msg = picked;
+                _msg = pickError;
                 _msgColor = UiColor.Gold;
             }
             else

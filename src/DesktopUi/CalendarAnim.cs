@@ -14,8 +14,8 @@ namespace ZalveTix.DesktopUi
         bool _started;
         float _start;
         float _dur;
-        int _om, _oy, _ow, _nm, _ny, _nw;
-        bool _month;
+        int _oldMonth, _oldYear, _oldWeek, _newMonth, _newYear, _newWeek;
+        bool _monthChange;
         float _t;
 
         public bool Active { get { return _active; } }
@@ -30,11 +30,11 @@ namespace ZalveTix.DesktopUi
         public void Start(int om, int oy, int ow, int nm, int ny, int nw)
         {
             // Week values are clamped to 1..4 because each page draws exactly four week rows.
-            _om = om; _oy = oy; _ow = Math.Max(1, Math.Min(4, ow));
-            _nm = nm; _ny = ny; _nw = Math.Max(1, Math.Min(4, nw));
+            _oldMonth = om; _oldYear = oy; _oldWeek = Math.Max(1, Math.Min(4, ow));
+            _newMonth = nm; _newYear = ny; _newWeek = Math.Max(1, Math.Min(4, nw));
             // A change of month or year selects the longer page-flip sequence.
-            _month = (om != nm || oy != ny);
-            _dur = _month ? 2.2f : 1.3f;
+            _monthChange = (om != nm || oy != ny);
+            _dur = _monthChange ? 2.2f : 1.3f;
             _active = true;
             _started = false;
             Visible = true;
@@ -149,28 +149,28 @@ namespace ZalveTix.DesktopUi
             Rectangle card = new Rectangle(
                 Bounds.X + (Bounds.Width - W) / 2,
                 Bounds.Y + (Bounds.Height - H) / 2 - 10, W, H);
-            if (!_month)
+            if (!_monthChange)
             {
                 // Within a month, the old week is crossed out until t reaches 0.45. From 0.5 the
                 // new week pulses.
                 float pulse = Seg(t, 0.12f, 0.45f);
                 if (t < 0.5f)
-                    Page(c, card, 1f, _om, _oy, _ow, pulse, 0f, true);
+                    Page(c, card, 1f, _oldMonth, _oldYear, _oldWeek, pulse, 0f, true);
                 else
-                    Page(c, card, 1f, _nm, _ny, _nw, 0f, Seg(t, 0.5f, 0.9f), true);
+                    Page(c, card, 1f, _newMonth, _newYear, _newWeek, 0f, Seg(t, 0.5f, 0.9f), true);
             }
             else
             {
                 // Month change: week 4 of the old page is crossed out, then the page folds away.
                 // The new page unfolds with no mark (0), and its week pulses last.
                 if (t < 0.3f)
-                    Page(c, card, 1f, _om, _oy, 4, Seg(t, 0.05f, 0.28f), 0f, true);
+                    Page(c, card, 1f, _oldMonth, _oldYear, 4, Seg(t, 0.05f, 0.28f), 0f, true);
                 else if (t < 0.55f)
-                    Page(c, card, 1f - Seg(t, 0.3f, 0.55f), _om_or(), _oy, 4, 1f, 0f, true);
+                    Page(c, card, 1f - Seg(t, 0.3f, 0.55f), _oldMonth, _oldYear, 4, 1f, 0f, true);
                 else if (t < 0.8f)
-                    Page(c, card, Seg(t, 0.55f, 0.8f), _nm, _ny, 0, 0f, 0f, true);
+                    Page(c, card, Seg(t, 0.55f, 0.8f), _newMonth, _newYear, 0, 0f, 0f, true);
                 else
-                    Page(c, card, 1f, _nm, _ny, _nw, 0f, Seg(t, 0.8f, 0.97f), true);
+                    Page(c, card, 1f, _newMonth, _newYear, _newWeek, 0f, Seg(t, 0.8f, 0.97f), true);
             }
             // The skip hint appears only after 30 % of the run.
             if (t > 0.3f)
@@ -180,11 +180,6 @@ namespace ZalveTix.DesktopUi
                 c.Text(hint, Bounds.X + (Bounds.Width - m.X) / 2f, card.Bottom + 18,
                     13, false, new Color(200, 200, 200, 160));
             }
-        }
-
-        int _om_or()
-        {
-            return _om;
         }
     }
 }

@@ -282,29 +282,29 @@ namespace ZalveTix.DesktopUi
             _lblLineup.Local = new Rectangle(770, 8, Math.Max(200, w - 790), 48);
 
             _side.Local = new Rectangle(0, TopH, SideW, h - TopH - StatusH);
-            int sh = _side.Local.Height;
-            _btnNext.Local = new Rectangle(20, sh - 72, 170, 60);
-            _btnSkip.Local = new Rectangle(20, sh - 110, 170, 32);
+            int sideH = _side.Local.Height;
+            _btnNext.Local = new Rectangle(20, sideH - 72, 170, 60);
+            _btnSkip.Local = new Rectangle(20, sideH - 110, 170, 32);
             // category buttons: fill the side bar
             int catTop = 12, catSpacing = 8;
             // Splits the sidebar height minus about 146 px reserved for the skip and next buttons
             // among the categories; e.g. height 700 with 6 buttons gives (700-146-40)/6 = 85,
             // clamped to 64.
-            int catH = _catButtons.Count == 0 ? 52 : (sh - 130 - 16 - (_catButtons.Count - 1) * catSpacing) / _catButtons.Count;
+            int catH = _catButtons.Count == 0 ? 52 : (sideH - 130 - 16 - (_catButtons.Count - 1) * catSpacing) / _catButtons.Count;
             catH = Math.Max(36, Math.Min(64, catH));
             int yy = catTop;
             foreach (var b in _catButtons) { b.Local = new Rectangle(10, yy, SideW - 20, catH); b.Size = catH >= 44 ? 16f : 14f; yy += catH + catSpacing; }
             // hide the profile block when it does not fit below the categories
-            bool showProf = yy + 10 + 20 + 66 <= sh - 120;
+            bool showProf = yy + 10 + 20 + 66 <= sideH - 120;
             _lblProfile.Visible = showProf; _lblProfileName.Visible = showProf;
             _lblProfile.Local = new Rectangle(18, yy + 10, SideW - 36, 18);
             _lblProfileName.Local = new Rectangle(18, yy + 30, SideW - 36, 66);
 
             // submenu
             _sub.Visible = _openCat != null;
-            _sub.Local = new Rectangle(SideW, TopH, SubW, sh);
+            _sub.Local = new Rectangle(SideW, TopH, SubW, sideH);
             _subTitle.Local = new Rectangle(20, 14, 250, 32);
-            _nav.Local = new Rectangle(0, 56, SubW, Math.Max(40, sh - 64));
+            _nav.Local = new Rectangle(0, 56, SubW, Math.Max(40, sideH - 64));
 
             _statusBar.Local = new Rectangle(0, h - StatusH, w, StatusH);
             _lblStatus.Local = new Rectangle(10, 0, w - 20, StatusH);
@@ -402,13 +402,13 @@ namespace ZalveTix.DesktopUi
             // Warns when expected visitors exceed the hall; e.g. 950 visitors in the middle hall
             // reads "950 (gecapped bei 800 Plätzen!)".
             if (cap > 0 && visitors > cap) vis = string.Format("{0} (gecapped bei {1} Plätzen!)", visitors, cap);
-            string lu = "";
+            string planInfo = "";
             if (d.BookedBandsList.Count > 0 && !d.FestivalCancelledThisYear) {
-                lu = Core.IsScheduleTight() ? " | Zeitplan: zu eng" : " | Zeitplan: ok";
-                lu += Core.GetDayPlanWarnings().Count == 0 ? " | Tagesplan: ok" : " | Tagesplan: prüfen";
+                planInfo = Core.IsScheduleTight() ? " | Zeitplan: zu eng" : " | Zeitplan: ok";
+                planInfo += Core.GetDayPlanWarnings().Count == 0 ? " | Tagesplan: ok" : " | Tagesplan: prüfen";
             }
             string bands = d.FestivalCancelledThisYear ? "ABGESAGT" : (d.BookedBandsList.Count + " Bands (Frist: Aug!)");
-            _lblLineup.Text = string.Format("Line-Up: {0} | Halle: {1} | Erwartete Gäste: {2}{3}", bands, hallName, vis, lu);
+            _lblLineup.Text = string.Format("Line-Up: {0} | Halle: {1} | Erwartete Gäste: {2}{3}", bands, hallName, vis, planInfo);
             bool hasTracks = _sh.Music != null && _sh.Music.HasTracks;
             _btnMusic.Text = !hasTracks ? "Musik --" : (_sh.Music.Muted ? "Musik aus" : "Musik an");
             _btnMusic.TextColor = hasTracks && !_sh.Music.Muted ? UiColor.TextSecondary : UiColor.Accent;
@@ -416,7 +416,7 @@ namespace ZalveTix.DesktopUi
             _hintMenu = null;
             // A task without a menu still sets an empty string, so the Tutorial category shows its
             // dot while no nav entry matches.
-            if (Guide != null && !d.TutorialOff) { int hnt = Guide.NextIndex(); if (hnt >= 0) _hintMenu = Guide.Tasks[hnt].Menu ?? ""; }
+            if (Guide != null && !d.TutorialOff) { int next = Guide.NextIndex(); if (next >= 0) _hintMenu = Guide.Tasks[next].Menu ?? ""; }
         }
 
         // ---------- menus ----------
@@ -595,9 +595,9 @@ namespace ZalveTix.DesktopUi
             row.Add(new UiButton("-", () => { _campPrice = Math.Max(1m, _campPrice - 0.5m); RefreshCampsite(); }) { Size = 22f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Local = new Rectangle(0, 2, 44, 40) });
             _lblCampPrice = row.Add(new UiLabel("", 22f, UiColor.Gold, true) { Align = UiAlign.Center, VCenter = true, Local = new Rectangle(50, 2, 130, 40) });
             row.Add(new UiButton("+", () => { _campPrice = Math.Min(100m, _campPrice + 0.5m); RefreshCampsite(); }) { Size = 22f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Local = new Rectangle(186, 2, 44, 40) });
-            var mini = row.Add(new UiButton("Preis speichern", null) { Size = 14f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Local = new Rectangle(244, 2, 190, 40) });
+            var savePriceBtn = row.Add(new UiButton("Preis speichern", null) { Size = 14f, Normal = UiColor.BgCardAlt, BorderColor = UiColor.Border, Local = new Rectangle(244, 2, 190, 40) });
             // The stored price changes only here; the +/- buttons change just the preview.
-            mini.Click = () => { D.CampingPrice = _campPrice; _sh.SetStatus(" Camping-Preis aktualisiert!"); RefreshAll(); _sh.PurchaseFeedback(mini, "Gespeichert", Theme.Info); };
+            savePriceBtn.Click = () => { D.CampingPrice = _campPrice; _sh.SetStatus(" Camping-Preis aktualisiert!"); RefreshAll(); _sh.PurchaseFeedback(savePriceBtn, "Gespeichert", Theme.Info); };
             _lblCampStatus = sc.Add(new UiLabel("", 15f, UiColor.Info, true) { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 24) });
 
             sc.Add(new UiLabel("Komfort-Ausstattung (nur für dieses Festivaljahr)", 18f, UiColor.TextPrimary, true) { Wrap = true, AutoHeight = true, Local = new Rectangle(0, 0, 100, 26) });

@@ -386,17 +386,17 @@ sealed class IntroScreen : UiPanel
         {
             float ws = 0.28f * h;   // Körperhöhe-Richtung
             // The wolf shape spans -8 to 100 in y. Dividing by 108 scales that full span to ws.
-            float wmax = ws / 108f;
+            float wolfScale = ws / 108f;
             float px = b.X + 0.16f * w;
             float py = b.Y + FrontHill(0.26f) * h - ws + 10f * u;
             float breath = (float)Math.Sin(T * 1.4f) * 1.2f * u;
             Color wol = A(new Color(3, 2, 6), wolfA);
-            Poly(c, Shape(WolfPts, px, py + breath, wmax, false), wol, 2);
-            Poly(c, Shape(EarPts, px, py + breath, wmax, false), wol, 2);
-            Poly(c, Shape(Ear2Pts, px, py + breath, wmax, false), wol, 2);
+            Poly(c, Shape(WolfPts, px, py + breath, wolfScale, false), wol, 2);
+            Poly(c, Shape(EarPts, px, py + breath, wolfScale, false), wol, 2);
+            Poly(c, Shape(Ear2Pts, px, py + breath, wolfScale, false), wol, 2);
             // Atemwölkchen
             float ph = (T * 0.7f) % 1f;
-            Circle(c, px + 98f * wmax + ph * 40f * wmax, py + breath - 6f * wmax - ph * 30f * wmax, (4f + ph * 14f) * wmax * 2f,
+            Circle(c, px + 98f * wolfScale + ph * 40f * wolfScale, py + breath - 6f * wolfScale - ph * 30f * wolfScale, (4f + ph * 14f) * wolfScale * 2f,
                    A(new Color(200, 205, 230), 0.22f * (1f - ph) * wolfA));
         }
 
@@ -408,21 +408,21 @@ sealed class IntroScreen : UiPanel
             for (int i = 0; i < count; i++)
             {
                 float wav = 0.5f + 0.5f * (float)Math.Sin(i * 0.9f + T * (0.25f + row * 0.08f) + row * 2f);
-                float sh = (0.045f + 0.035f * wav) * (0.7f + 0.3f * row);
+                float alpha = (0.045f + 0.035f * wav) * (0.7f + 0.3f * row);
                 int x0 = b.X + (int)(w * i / count), x1 = b.X + (int)(w * (i + 1) / count);
                 for (int j = 0; j < 8; j++)
                 {
                     // The strip brightness forms a tent shape across its 8 rows: j = 3 or 4 gives
                     // 0.875, and j = 0 or 7 gives 0.125.
-                    float lan = 1f - Math.Abs(j - 3.5f) / 4f;
+                    float shade = 1f - Math.Abs(j - 3.5f) / 4f;
                     c.Fill(new Rectangle(x0, (int)(b.Y + yy * h + j * 0.012f * h), x1 - x0, (int)(0.012f * h) + 1),
-                           A(new Color(150, 140, 175), sh * lan));
+                           A(new Color(150, 140, 175), alpha * shade));
                 }
             }
         }
     }
 
-    void DrawOverlay(UiContext c, Rectangle b, float T, float s, float titleK)
+    void DrawOverlay(UiContext c, Rectangle b, float T, float u, float titleK)
     {
         float w = b.Width, h = b.Height;
         // Letterbox
@@ -456,12 +456,12 @@ sealed class IntroScreen : UiPanel
             {
                 float lh = h * 0.15f, sc = lh / _sh.Logo.Height;
                 c.Batch.Draw(_sh.Logo, new Rectangle((int)(b.X + w / 2f - _sh.Logo.Width * sc / 2f), (int)top, (int)(_sh.Logo.Width * sc), (int)lh), A(Color.White, titleK));
-                top += lh + 6f * s;
+                top += lh + 6f * u;
             }
             // The title size is clamped to 40–96 px; at u = 1 it is 86.
-            float big = Math.Max(40f, Math.Min(96f, 86f * s));
+            float big = Math.Max(40f, Math.Min(96f, 86f * u));
             Centered(c, "DORLAVO", new Rectangle(b.X, (int)top, b.Width, (int)(big * 1.4f)), big, true, A(new Color(240, 228, 208), titleK));
-            float sub = Math.Max(26f, Math.Min(52f, 46f * s));
+            float sub = Math.Max(26f, Math.Min(52f, 46f * u));
             Centered(c, "TYCOON", new Rectangle(b.X, (int)(top + big * 1.25f), b.Width, (int)(sub * 1.4f)), sub, true, A(UiColor.Accent, Smooth(TitleStart + 0.6f, TitleStart + 2.2f, T)));
             Centered(c, "Der Metal-Festival-Manager", new Rectangle(b.X, (int)(top + big * 1.25f + sub * 1.4f), b.Width, 30), 20f, false, A(new Color(215, 205, 190), Smooth(TitleStart + 1.2f, TitleStart + 2.8f, T)));
         }

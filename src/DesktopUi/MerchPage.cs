@@ -8,7 +8,7 @@ internal sealed class MerchPage : MenuPage
 {
     private UiLabel _vipStatus;
     private UiStatRow _ov;
-    private UiButton _v1, _v2, _v3;
+    private UiButton _vipSmall, _vipMedium, _vipLarge;
 
     // Merch-Design (Shirts/Poster): feste drei Varianten.
     private readonly UiButton[] _design = new UiButton[3];
@@ -37,12 +37,12 @@ internal sealed class MerchPage : MenuPage
         // VIP
         Head("VIP-Pakete (bis September, 1x pro Jahr)");
         _vipStatus = Line(UiColor.Info, 14, true);
-        _v1 = Btn("Kleines Kontingent\n20 Pakete · 2,5x Ticketpreis · 4 Std.",
-            () => Core.SellVIPBatch(20, 2.5m, "small", _v1), false, 56);
-        _v2 = Btn("Mittleres Kontingent\n50 Pakete · 2,2x Ticketpreis · 4 Std.",
-            () => Core.SellVIPBatch(50, 2.2m, "medium", _v2), false, 56);
-        _v3 = Btn("Großes Kontingent\n100 Pakete · 2,0x Ticketpreis · 4 Std.",
-            () => Core.SellVIPBatch(100, 2.0m, "large", _v3), false, 56);
+        _vipSmall = Btn("Kleines Kontingent\n20 Pakete · 2,5x Ticketpreis · 4 Std.",
+            () => Core.SellVIPBatch(20, 2.5m, "small", _vipSmall), false, 56);
+        _vipMedium = Btn("Mittleres Kontingent\n50 Pakete · 2,2x Ticketpreis · 4 Std.",
+            () => Core.SellVIPBatch(50, 2.2m, "medium", _vipMedium), false, 56);
+        _vipLarge = Btn("Großes Kontingent\n100 Pakete · 2,0x Ticketpreis · 4 Std.",
+            () => Core.SellVIPBatch(100, 2.0m, "large", _vipLarge), false, 56);
 
         Head("Merch-Design (Shirts und Poster)");
         string[] designLabels =
@@ -133,9 +133,9 @@ internal sealed class MerchPage : MenuPage
 
         _vipStatus.Text = "Bisher verkauft: " + D.VIPPackagesSold + " VIP-Pakete  ·  Eingenommen: "
                         + (int)D.VIPRevenueCollected + " €" + (D.VIPActionDoneThisYear ? "  ·  (für dieses Jahr bereits genutzt)" : "");
-        VipButton(_v1, "Kleines Kontingent", "small", 20, 2.5m);
-        VipButton(_v2, "Mittleres Kontingent", "medium", 50, 2.2m);
-        VipButton(_v3, "Großes Kontingent", "large", 100, 2.0m);
+        VipButton(_vipSmall, "Kleines Kontingent", "small", 20, 2.5m);
+        VipButton(_vipMedium, "Mittleres Kontingent", "medium", 50, 2.2m);
+        VipButton(_vipLarge, "Großes Kontingent", "large", 100, 2.0m);
 
         // Clamped to 0-2 so an out-of-range stored design still indexes the three buttons and
         // names safely.

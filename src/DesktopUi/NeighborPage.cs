@@ -15,7 +15,7 @@ namespace ZalveTix.DesktopUi
         /// Three topics with three choices each; GameCore.NeighborTopics is read for indices 0-2.
         /// </summary>
         private readonly UiCard[] _cards = new UiCard[3];
-        private readonly UiButton[][] _b = new UiButton[3][];
+        private readonly UiButton[][] _choiceBtns = new UiButton[3][];
         private UiCard _logCard;
 
         public NeighborPage(DesktopShell sh) : base(sh) { }
@@ -32,17 +32,17 @@ namespace ZalveTix.DesktopUi
             for (int t = 0; t < 3; t++)
             {
                 // Copies of topic and choice index for the click handler.
-                int tt = t;
+                int topic = t;
                 NeighborTopic d = GameCore.NeighborTopics[t];
                 _cards[t] = S.Add(new UiCard());
-                _b[t] = new UiButton[3];
+                _choiceBtns[t] = new UiButton[3];
                 for (int k = 0; k < 3; k++)
                 {
-                    int cc = k;
+                    int choice = k;
                     UiButton b = null;
                     // Choice texts are set once at build time; Refresh only changes visibility.
-                    b = Btn(d.Choices[k], () => Core.ResolveNeighborTopic(tt, cc, b), false);
-                    _b[t][k] = b;
+                    b = Btn(d.Choices[k], () => Core.ResolveNeighborTopic(topic, choice, b), false);
+                    _choiceBtns[t][k] = b;
                 }
             }
             Head("Zuletzt", null);
@@ -73,7 +73,7 @@ namespace ZalveTix.DesktopUi
                 _cards[t].Badge = isDone ? "besprochen" : "offen";
                 _cards[t].BadgeColor = isDone ? UiColor.TextMuted : UiTone.Warn;
                 // Buttons of a settled topic are hidden so each topic is decided once per meeting.
-                for (int k = 0; k < 3; k++) _b[t][k].Visible = !isDone;
+                for (int k = 0; k < 3; k++) _choiceBtns[t][k].Visible = !isDone;
             }
             _logCard.Title = "Beschlüsse";
             _logCard.Body = Core.NeighborLog.Count == 0 ? "Noch nichts beschlossen." : string.Join("\n", Core.NeighborLog.ToArray());

@@ -259,10 +259,10 @@ namespace ZalveTix.DesktopUi
             _btnPhoto.Visible = !PhotoMode && !Cut.Active;
             int by = Local.Height - 64;
             // Centres the three buttons: their span is 540 pixels, half of which is 270.
-            int half = Math.Max(10, Local.Width / 2 - 270);
-            _btnFilter.Local = new Rectangle(half, by, 170, 40);
-            _btnSave.Local = new Rectangle(half + 180, by, 180, 40);
-            _btnBack.Local = new Rectangle(half + 370, by, 170, 40);
+            int left = Math.Max(10, Local.Width / 2 - 270);
+            _btnFilter.Local = new Rectangle(left, by, 170, 40);
+            _btnSave.Local = new Rectangle(left + 180, by, 180, 40);
+            _btnBack.Local = new Rectangle(left + 370, by, 170, 40);
             // The cutscene covers the whole panel and is arranged with the other children, so it
             // draws on top.
             Cut.Local = new Rectangle(0, 0, Local.Width, Local.Height);

@@ -443,12 +443,12 @@ internal sealed class BandArchivePage : MenuPage
         // RealBands order.
         for (int i = 0; i < GameCore.RealBands.Count && i < _cards.Count; i++)
         {
-            bool got1 = D.RealBandsEverBooked.Contains(GameCore.RealBands[i].Name);
+            bool collected = D.RealBandsEverBooked.Contains(GameCore.RealBands[i].Name);
             BandInfo real = GameCore.RealBands[i];
             UiBandCard card = _cards[i];
-            card.Collected = got1;
+            card.Collected = collected;
             // Logos are loaded only for collected bands; uncollected cards get null.
-            card.Logo = got1 ? Sh.GetLogo(real.LogoFileName) : null;
+            card.Logo = collected ? Sh.GetLogo(real.LogoFileName) : null;
         }
     }
 }

@@ -162,10 +162,10 @@ internal sealed class StartScreen : UiPanel
         int sw = w / 2 - 290;
         if (sw >= 300)
         {
-            int asset = (int)(sw * 0.62f);
-            int sy = Math.Max(40, (h - asset) / 2);
-            _frame.Local = new Rectangle(60, sy, sw + 4, asset + 4);
-            StageRect = new Rectangle(62, sy + 2, sw, asset);
+            int stageH = (int)(sw * 0.62f);
+            int sy = Math.Max(40, (h - stageH) / 2);
+            _frame.Local = new Rectangle(60, sy, sw + 4, stageH + 4);
+            StageRect = new Rectangle(62, sy + 2, sw, stageH);
         }
         else
         {
