@@ -228,9 +228,8 @@ namespace ZalveTix.DesktopUi
         {
             if (string.IsNullOrEmpty(url)) return;
             if (!url.StartsWith("http://") && !url.StartsWith("https://")) url = "https://" + url;
-            string target = url;
-            Root.Dialogs.Show("Link öffnen?", "Der Link wird im Browser geöffnet:\n" + target, new[]
-                { DialogLayer.B("Öffnen", () => OpenLinkNow(target)), DialogLayer.B("Abbrechen") });
+            Root.Dialogs.Show("Link öffnen?", "Der Link wird im Browser geöffnet:\n" + url, new[]
+                { DialogLayer.B("Öffnen", () => OpenLinkNow(url)), DialogLayer.B("Abbrechen") });
         }
 
         private static void OpenLinkNow(string url)
