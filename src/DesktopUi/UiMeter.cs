@@ -54,11 +54,11 @@ namespace ZalveTix.DesktopUi
             c.Fill(bar, UiColor.BgCardAlt);
             float t = Max <= 0 ? 0 : System.Math.Max(0, System.Math.Min(1, Value / Max));
             // Any positive fraction shows at least 3 px so a tiny value stays visible.
-            int w2 = t <= 0 ? 0 : System.Math.Max(3, (int)(bar.Width * t));
-            if (w2 > 0)
+            int fillW = t <= 0 ? 0 : System.Math.Max(3, (int)(bar.Width * t));
+            if (fillW > 0)
             {
-                c.Fill(new Rectangle(bar.X, bar.Y, w2, bar.Height), FillColor);
-                c.Fill(new Rectangle(bar.X, bar.Y, w2, 2), Color.Lerp(FillColor, Color.White, 0.35f));
+                c.Fill(new Rectangle(bar.X, bar.Y, fillW, bar.Height), FillColor);
+                c.Fill(new Rectangle(bar.X, bar.Y, fillW, 2), Color.Lerp(FillColor, Color.White, 0.35f));
             }
             c.Stroke(bar, UiColor.Border, 1);
             // The marker is drawn after the border so it stays on top; it is clamped into the bar

@@ -128,18 +128,18 @@ namespace ZalveTix.DesktopUi
 
         private sealed class NumBox : Widget
         {
-            private readonly UiNumber _o;
-            public NumBox(UiNumber o) { _o = o; }
+            private readonly UiNumber _owner;
+            public NumBox(UiNumber o) { _owner = o; }
             public override bool Interactive { get { return Visible && Enabled; } }
-            public override void OnClick() { _o.Focus(); }
+            public override void OnClick() { _owner.Focus(); }
             protected override void DrawSelf(UiContext c)
             {
-                bool f = UiNumber.Focused == _o;
+                bool f = UiNumber.Focused == _owner;
                 c.Fill(Bounds, UiColor.BgDark);
                 c.Stroke(Bounds, f ? UiColor.Accent : UiColor.Border, f ? 2 : 1);
                 string s = f
-                    ? (_o._buf.Length == 0 ? "" : _o._buf) + (((int)(c.Time * 2) % 2 == 0) ? "|" : "")
-                    : _o.Format() + (_o.Suffix.Length > 0 ? " " + _o.Suffix : "");
+                    ? (_owner._buf.Length == 0 ? "" : _owner._buf) + (((int)(c.Time * 2) % 2 == 0) ? "|" : "")
+                    : _owner.Format() + (_owner.Suffix.Length > 0 ? " " + _owner.Suffix : "");
                 var col = Enabled ? (f ? UiColor.Gold : UiColor.TextPrimary) : UiColor.TextMuted;
                 float w = c.Measure(s, 18, true).X;
                 c.Text(s, Bounds.X + (Bounds.Width - w) / 2f, Bounds.Y + (Bounds.Height - 18) / 2f - 1, 18, true, col);

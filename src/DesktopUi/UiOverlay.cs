@@ -226,7 +226,7 @@ namespace ZalveTix.DesktopUi {
             int headY = top + Math.Max(0, bubbleH - headH);
             int bubbleTop = top + Math.Max(0, headH - bubbleH);
 
-            var head = Add(new UiPortrait { Kind = _current.Speaker, Local = new Rectangle(headX, headY, headW, headH) });
+            Add(new UiPortrait { Kind = _current.Speaker, Local = new Rectangle(headX, headY, headW, headH) });
             var bubble = Add(new UiPanel { Fill = bubbleFill, BorderColor = ink, BorderWidth = 3, BlockInput = true });
             bubble.Local = new Rectangle(bubbleX, bubbleTop, bubbleW, bubbleH);
 
@@ -236,21 +236,21 @@ namespace ZalveTix.DesktopUi {
             Add(new UiBubbleTail { Fill = bubbleFill, Edge = ink,
                 Local = new Rectangle(bubbleX - 24 + 2, mid, 24, 34) });
 
-            int bx = 18;
+            int y = 18;
             bubble.Add(new UiLabel(_current.Title, 21f, new Color(150, 40, 40), true)
-                { Local = new Rectangle(pad, bx, textW, 30) });
-            bx += 32;
+                { Local = new Rectangle(pad, y, textW, 30) });
+            y += 32;
             if (captionRow > 0) {
-                bubble.Add(new UiLabel(_current.Eyebrow, 14f, new Color(110, 98, 84)) { Local = new Rectangle(pad, bx - 2, textW, 20) });
-                bx += captionRow - 2;
+                bubble.Add(new UiLabel(_current.Eyebrow, 14f, new Color(110, 98, 84)) { Local = new Rectangle(pad, y - 2, textW, 20) });
+                y += captionRow - 2;
             }
-            bx += 6;
+            y += 6;
 
             var scroll = bubble.Add(new UiScroll { Padding = 0, Spacing = 0 });
-            scroll.Local = new Rectangle(pad, bx, textW, shownText);
+            scroll.Local = new Rectangle(pad, y, textW, shownText);
             scroll.Add(new UiLabel(_current.Text, 17f, ink, false) { Wrap = true, AutoHeight = true,
                 Local = new Rectangle(0, 0, textW - 10, textH) });
-            bx += shownText + 12;
+            y += shownText + 12;
 
             for (int i = 0; i < nBtn; i++) {
                 var b = _current.Buttons[i];
@@ -263,8 +263,8 @@ namespace ZalveTix.DesktopUi {
                     // Equal widths across the row; e.g. textW 400 with 2 buttons gives (400 - 8) /
                     // 2 = 196 px each.
                     int bw = (textW - (nBtn - 1) * btnGap) / nBtn;
-                    btn.Local = new Rectangle(pad + i * (bw + btnGap), bx, bw, btnH);
-                } else { btn.Local = new Rectangle(pad, bx, textW, btnH); bx += btnH + btnGap; }
+                    btn.Local = new Rectangle(pad + i * (bw + btnGap), y, bw, btnH);
+                } else { btn.Local = new Rectangle(pad, y, textW, btnH); y += btnH + btnGap; }
             }
         }
 
@@ -285,7 +285,7 @@ namespace ZalveTix.DesktopUi {
 
             const int pad = 32;
             int w = Math.Min(760, winW - 40), textW = w - pad * 2;
-            const int mastH = 40;                       // masthead type size
+            const int mastSize = 40;                    // masthead type size
             const int masthRow = 126;                   // masthead band height
             List<string> head = new List<string>(), body = new List<string>();
             UiLabel.WrapLines(c, UiFonts.Clean(_current.Title), 26f, true, textW - 10, true, head);
@@ -311,7 +311,7 @@ namespace ZalveTix.DesktopUi {
             // previous.
             PaperSerial++;
 
-            card.Add(new UiLabel(_current.Masthead, mastH, ink, true) { Local = new Rectangle(pad, 18, textW, 54) });
+            card.Add(new UiLabel(_current.Masthead, mastSize, ink, true) { Local = new Rectangle(pad, 18, textW, 54) });
             if (_current.Logo != null)
                 card.Add(new UiImage { Texture = _current.Logo, Local = new Rectangle(pad + textW - 64, 12, 64, 62) });
             card.Add(new UiPanel { Fill = ink, Local = new Rectangle(pad, 76, textW, 3) });
@@ -425,7 +425,7 @@ namespace ZalveTix.DesktopUi {
                 y += titleH;
             }
             var scroll = card.Add(new UiScroll { Padding = 0, Spacing = 0 });
-            scroll.Local = new Rectangle(pad, y + 14 - 14, textW, shownText);
+            scroll.Local = new Rectangle(pad, y, textW, shownText);
             scroll.Add(new UiLabel(_current.Text, 16f, UiColor.TextPrimary) { Wrap = true, AutoHeight = true })
                   .Local = new Rectangle(0, 0, textW - 10, textH);
             y += shownText + 18;

@@ -37,16 +37,16 @@ namespace ZalveTix.DesktopUi
             int full = Bounds.Width;
             // The muted tick sits at WarnAt, not at Fair; with the defaults, ratio 1.0 is half the
             // width.
-            int fairX = Bounds.X + (int)(full * (WarnAt / scale));
+            int warnX = Bounds.X + (int)(full * (WarnAt / scale));
             int badX = Bounds.X + (int)(full * (BadAt / scale));
 
-            c.Fill(new Rectangle(Bounds.X, y, fairX - Bounds.X, barH),
+            c.Fill(new Rectangle(Bounds.X, y, warnX - Bounds.X, barH),
                 Color.Lerp(UiTone.Good, UiColor.BgCardAlt, 0.55f));
-            c.Fill(new Rectangle(fairX, y, System.Math.Max(0, badX - fairX), barH),
+            c.Fill(new Rectangle(warnX, y, System.Math.Max(0, badX - warnX), barH),
                 Color.Lerp(UiTone.Warn, UiColor.BgCardAlt, 0.55f));
             c.Fill(new Rectangle(badX, y, System.Math.Max(0, Bounds.Right - badX), barH),
                 Color.Lerp(UiTone.Bad, UiColor.BgCardAlt, 0.55f));
-            c.Fill(new Rectangle(fairX - 1, y - 3, 2, barH + 6), UiColor.TextMuted);
+            c.Fill(new Rectangle(warnX - 1, y - 3, 2, barH + 6), UiColor.TextMuted);
 
             double ratio = Price / System.Math.Max(0.01, Fair);
             // Ratios above the scale pin the marker to the right edge, negative ones to the left.

@@ -65,20 +65,20 @@ internal sealed class UiRoot
 
         // While a dialog is open only the dialog layer is hit-tested, so the screen behind it gets
         // no hover, click or wheel.
-        Widget target = Dialogs.Active ? (Widget)Dialogs : Screen;
+        Widget target = Dialogs.Active ? Dialogs : Screen;
         c.Hover = target != null ? target.HitTest(c.MousePos, true) : null;
 
         if (c.LeftPressed && target != null)
         {
             // a press on a native scroll bar becomes a thumb drag instead of a click
-            Widget w2 = target.HitTest(c.MousePos, false);
+            Widget hit = target.HitTest(c.MousePos, false);
             // Walks up from the deepest widget so a press on any child inside a scroll view still
             // finds the enclosing UiScroll.
-            while (w2 != null && !(w2 is UiScroll))
-                w2 = w2.Parent;
+            while (hit != null && !(hit is UiScroll))
+                hit = hit.Parent;
             // Only a press inside the track of a view that shows a bar starts a drag; a press on
             // the content falls through to the normal click path.
-            if (w2 is UiScroll sc && sc.HasBar && sc.TrackRect.Contains(c.MousePos))
+            if (hit is UiScroll sc && sc.HasBar && sc.TrackRect.Contains(c.MousePos))
             {
                 _dragBar = sc;
                 Rectangle th = sc.ThumbRect;
@@ -126,14 +126,14 @@ internal sealed class UiRoot
             }
         }
 
-        int whl = c.WheelDelta;
-        if (whl != 0 && target != null)
+        int wheel = c.WheelDelta;
+        if (wheel != 0 && target != null)
         {
-            Widget w2 = target.HitTest(c.MousePos, false);
-            while (w2 != null && !(w2 is UiScroll))
-                w2 = w2.Parent;
-            if (w2 is UiScroll sc)
-                sc.ScrollBy(-whl / 120f * 56);
+            Widget hit = target.HitTest(c.MousePos, false);
+            while (hit != null && !(hit is UiScroll))
+                hit = hit.Parent;
+            if (hit is UiScroll sc)
+                sc.ScrollBy(-wheel / 120f * 56);
         }
 
         if (Screen != null)

@@ -191,12 +191,12 @@ namespace ZalveTix.DesktopUi
                     // The pointer offset is turned into minutes, always measured from the press
                     // point against the values stored at press time, so repeated frames do not
                     // accumulate.
-                    float dx = (m.X - _down.X) / _downPx;
+                    float dMin = (m.X - _down.X) / _downPx;
                     if (_mode == Mode.ResizeGate)
                     {
                         // The gap before the show is snapped to 15 minutes and held between 0 and
                         // 240.
-                        int g = Math.Max(0, Math.Min(240, _origGap + Snap(dx, 15)));
+                        int g = Math.Max(0, Math.Min(240, _origGap + Snap(dMin, 15)));
                         Core.SetDayTimes(_drag.DayNo, _origDoor, _origDoor + g);
                         _moved = true;
                     }
@@ -204,7 +204,7 @@ namespace ZalveTix.DesktopUi
                     {
                         // Door time is snapped to 15 minutes and held between 600 and 1320
                         // minutes, the gap kept as it was.
-                        int door = Math.Max(GameCore.DoorEarliest, Math.Min(GameCore.DoorLatest, _origDoor + Snap(dx, 15)));
+                        int door = Math.Max(GameCore.DoorEarliest, Math.Min(GameCore.DoorLatest, _origDoor + Snap(dMin, 15)));
                         Core.SetDayTimes(_drag.DayNo, door, door + _origGap);
                         _moved = true;
                     }
@@ -212,14 +212,14 @@ namespace ZalveTix.DesktopUi
                     {
                         // Set length snaps to 5 minutes between 5 and 240 and is written as an
                         // override while dragging, so it shows live.
-                        int v = Math.Max(5, Math.Min(240, _origMin + Snap(dx, 5)));
+                        int v = Math.Max(5, Math.Min(240, _origMin + Snap(dMin, 5)));
                         Core._gameData.BandPlayOverride[_drag.Band] = v;
                         _moved = true;
                     }
                     else if (_mode == Mode.ResizeChange)
                     {
                         // Change length snaps to 5 minutes between 3 and 120.
-                        int v = Math.Max(3, Math.Min(120, _origMin + Snap(dx, 5)));
+                        int v = Math.Max(3, Math.Min(120, _origMin + Snap(dMin, 5)));
                         Core._gameData.BandChangeOverride[_drag.Band] = v;
                         _moved = true;
                     }
@@ -444,8 +444,8 @@ namespace ZalveTix.DesktopUi
                     }
                     Rectangle nameRect = new Rectangle(tx, inner.Y, Math.Max(1, inner.Right - tx), inner.Height);
                     Label(c, s.Band, nameRect, 13, true, Color.White);
-                    int sch = Core.BandPlayMinutesFor(s.Band);
-                    Label(c, sch + " Min.", new Rectangle(nameRect.X, nameRect.Y + RulerH, nameRect.Width, RowGap), 13, false, new Color(235, 235, 240));
+                    int playMin = Core.BandPlayMinutesFor(s.Band);
+                    Label(c, playMin + " Min.", new Rectangle(nameRect.X, nameRect.Y + RulerH, nameRect.Width, RowGap), 13, false, new Color(235, 235, 240));
                     if (segA.Level > 0)
                     {
                         Label(c, segA.Short, new Rectangle(nameRect.X, nameRect.Y + 36, nameRect.Width, RowGap), 12, true,
