@@ -74,7 +74,7 @@ internal sealed class UiPortrait : Widget
         int cy = Bounds.Y + (Bounds.Height - 240) / 2;
 
         // backdrop card
-        var bg = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
+        var bg = Bounds;
         c.FillGradient(bg, new Color(52, 46, 62), new Color(24, 22, 30), 4);
         c.Stroke(bg, UiColor.Gold, 2);
         c.Fill(new Rectangle(bg.X, bg.Bottom - 22, bg.Width, 22), new Color(0, 0, 0, 70));
@@ -85,13 +85,13 @@ internal sealed class UiPortrait : Widget
         Color skin, skinS, hairc, cloth, clothS;
         switch (Kind)
         {
-            case 0: // mayor Konrad
+            case SpeechCast.Konrad: // mayor
                 skin = new Color(233, 190, 160); hairc = new Color(176, 176, 182); cloth = new Color(42, 52, 86); clothS = Color.White;
                 break;
-            case 1: // innkeeper Gerlinde
+            case SpeechCast.Gerlinde: // innkeeper
                 skin = new Color(240, 200, 170); hairc = new Color(112, 72, 46); cloth = new Color(150, 52, 52); clothS = new Color(240, 236, 226);
                 break;
-            case 2: // stage builder Hubert
+            case SpeechCast.Hubert: // stage builder
                 skin = new Color(225, 175, 140); hairc = new Color(96, 62, 38); cloth = new Color(60, 70, 60); clothS = new Color(240, 132, 32);
                 break;
             default: // student Lena
@@ -103,11 +103,11 @@ internal sealed class UiPortrait : Widget
         skinS = new Color(skin.R - 28, skin.G - 28, skin.B - 28);
 
         // shoulders / cape
-        if (Kind == 3)
+        if (Kind == SpeechCast.Lena)
         {
             c.Fill(new Rectangle(cx + 46, cy + 58 + bob, 108, 140), hairc);
         }
-        if (Kind == 1)
+        if (Kind == SpeechCast.Gerlinde)
         {
             Disc(c, cx + 100, cy + 48 + bob, 20, hairc);
             // Clipped at cy + 130 + bob, so only the dome of this disc shows as hair around the
@@ -120,20 +120,20 @@ internal sealed class UiPortrait : Widget
         Disc(c, cx + 160, cy + 178 + bob, 16, cloth);
         c.Fill(new Rectangle(cx + 90, cy + 148 + bob, 20, 28), skinS);   // neck
 
-        if (Kind == 0)
+        if (Kind == SpeechCast.Konrad)
         {
             c.Fill(new Rectangle(cx + 86, cy + 172 + bob, 28, 70), clothS);
             c.Fill(new Rectangle(cx + 96, cy + 176 + bob, 8, 64), new Color(150, 30, 40));
             c.Fill(new Rectangle(cx + 50, cy + 184 + bob, 100, 5), UiColor.Gold);
             Disc(c, cx + 100, cy + 204 + bob, 7, UiColor.Gold);
         }
-        else if (Kind == 1)
+        else if (Kind == SpeechCast.Gerlinde)
         {
             c.Fill(new Rectangle(cx + 62, cy + 196 + bob, 76, 50), clothS);
             c.Fill(new Rectangle(cx + 68, cy + 172 + bob, 6, 26), clothS);
             c.Fill(new Rectangle(cx + 126, cy + 172 + bob, 6, 26), clothS);
         }
-        else if (Kind == 2)
+        else if (Kind == SpeechCast.Hubert)
         {
             c.Fill(new Rectangle(cx + 40, cy + 176 + bob, 40, 70), clothS);
             c.Fill(new Rectangle(cx + 120, cy + 176 + bob, 40, 70), clothS);
@@ -150,17 +150,17 @@ internal sealed class UiPortrait : Widget
         Disc(c, cx + 100, cy + 104 + bob, 48, skin);
         Disc(c, cx + 52, cy + 108 + bob, 7, skin);     // ears
         Disc(c, cx + 148, cy + 108 + bob, 7, skin);
-        if (Kind == 0)
+        if (Kind == SpeechCast.Konrad)
         {
             Disc(c, cx + 58, cy + 96 + bob, 13, hairc);
             Disc(c, cx + 142, cy + 96 + bob, 13, hairc);
             c.Fill(new Rectangle(cx + 82, cy + 128 + bob, 36, 7), hairc);
         }
-        else if (Kind == 1)
+        else if (Kind == SpeechCast.Gerlinde)
         {
             Disc(c, cx + 100, cy + 96 + bob, 50, hairc, cy, cy + 74 + bob);
         }
-        else if (Kind == 2)
+        else if (Kind == SpeechCast.Hubert)
         {
             // beard, then the gold hat
             Disc(c, cx + 100, cy + 112 + bob, 40, hairc, cy + 112 + bob, cy + 152 + bob);
@@ -175,12 +175,12 @@ internal sealed class UiPortrait : Widget
             Disc(c, cx + 100, cy + 96 + bob, 50, hairc, cy, cy + 78 + bob);
             c.Fill(new Rectangle(cx + 52, cy + 78 + bob, 18, 60), hairc);
             c.Fill(new Rectangle(cx + 130, cy + 78 + bob, 18, 60), hairc);
-            var goggle = new Color(36, 36, 44);
-            c.Fill(new Rectangle(cx + 52, cy + 54 + bob, 96, 7), goggle);
-            c.Fill(new Rectangle(cx + 48, cy + 58 + bob, 7, 50), goggle);
-            c.Fill(new Rectangle(cx + 145, cy + 58 + bob, 7, 50), goggle);
-            Disc(c, cx + 50, cy + 112 + bob, 13, goggle);
-            Disc(c, cx + 150, cy + 112 + bob, 13, goggle);
+            var headphones = new Color(36, 36, 44);
+            c.Fill(new Rectangle(cx + 52, cy + 54 + bob, 96, 7), headphones);
+            c.Fill(new Rectangle(cx + 48, cy + 58 + bob, 7, 50), headphones);
+            c.Fill(new Rectangle(cx + 145, cy + 58 + bob, 7, 50), headphones);
+            Disc(c, cx + 50, cy + 112 + bob, 13, headphones);
+            Disc(c, cx + 150, cy + 112 + bob, 13, headphones);
         }
 
         // face: eyes, brows
@@ -199,10 +199,10 @@ internal sealed class UiPortrait : Widget
             Disc(c, cx + 117, cy + 105 + bob, 3, dark);
         }
         // Dark hair also colours the brows. The stage builder and light hair get a fixed brown.
-        c.Fill(new Rectangle(cx + 76, cy + 94 + bob, 16, 3), hairc.R < 90 && Kind != 2 ? hairc : new Color(110, 84, 62));
-        c.Fill(new Rectangle(cx + 108, cy + 94 + bob, 16, 3), hairc.R < 90 && Kind != 2 ? hairc : new Color(110, 84, 62));
+        c.Fill(new Rectangle(cx + 76, cy + 94 + bob, 16, 3), hairc.R < 90 && Kind != SpeechCast.Hubert ? hairc : new Color(110, 84, 62));
+        c.Fill(new Rectangle(cx + 108, cy + 94 + bob, 16, 3), hairc.R < 90 && Kind != SpeechCast.Hubert ? hairc : new Color(110, 84, 62));
 
-        if (Kind == 0)
+        if (Kind == SpeechCast.Konrad)
         {
             // the mayor wears round glasses
             var frame = new Color(40, 36, 36);
@@ -213,13 +213,13 @@ internal sealed class UiPortrait : Widget
 
         c.Fill(new Rectangle(cx + 97, cy + 108 + bob, 6, 12), skinS);    // nose
 
-        float dtt = time - _born;
+        float sinceBorn = time - _born;
         // Mouth height swings 3..8 px while talking, then stays at 3. Teeth appear only when it is
         // taller than 5.
-        int mouthMov = dtt < 2.2f ? 3 + (int)(6 * Math.Abs(Math.Sin(dtt * 13))) : 3;
-        int mouthY = (Kind == 2 ? 128 : 132);
-        c.Fill(new Rectangle(cx + 88, cy + mouthY + bob, 24, mouthMov), new Color(120, 40, 44));
-        if (mouthMov > 5)
+        int mouthH = sinceBorn < 2.2f ? 3 + (int)(6 * Math.Abs(Math.Sin(sinceBorn * 13))) : 3;
+        int mouthY = (Kind == SpeechCast.Hubert ? 128 : 132);
+        c.Fill(new Rectangle(cx + 88, cy + mouthY + bob, 24, mouthH), new Color(120, 40, 44));
+        if (mouthH > 5)
         {
             c.Fill(new Rectangle(cx + 90, cy + mouthY + bob, 20, 2), Color.White);
         }
