@@ -86,7 +86,7 @@ internal sealed class UiTextBox : Widget
         }
         else if (UiFonts.Clean(ch.ToString()).Length == 0)
         {
-            return;  // character the UI font can't draw (CJK etc.)
+            return;  // symbol or emoji that UiFonts.Clean drops
         }
         Text += ch;
         Changed?.Invoke();

@@ -95,9 +95,7 @@ namespace ZalveTix.DesktopUi
             // An empty or null string measures zero wide but one size tall, so callers still
             // reserve a line of height.
             if (string.IsNullOrEmpty(text)) return new Vector2(0, size);
-            var font = Get(size, bold);
-            var v = font.MeasureString(text);
-            return v;
+            return Get(size, bold).MeasureString(text);
         }
 
         /// <summary>Removes emojis and other non-QWERTZ-relevant characters, including replacing {Name}.</summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ZalveTix.DesktopUi
 {
-    /// <summary>Text block: wraps at word boundaries (Godot autowrap) when Wrap, optional gold accent rule under it.</summary>
+    /// <summary>Text block: wraps at word boundaries when Wrap, optional gold accent rule under it.</summary>
     internal sealed class UiLabel : Widget
     {
         private string _text = "";
@@ -58,8 +58,8 @@ namespace ZalveTix.DesktopUi
                     while (true)
                     {
                         string piece = w;
-                        // Godot measures proportional fonts (Rajdhani) - Arial Bold would
-                        // over-split long words, so only split when clearly too wide.
+                        // A cheap estimate (0.2 * size per char) skips the measuring loop; only
+                        // clearly too wide words are split.
                         if (piece.Length > 1 && piece.Length * size * 0.2f > maxWidth)
                         {
                             // A single character is always kept, so a word too wide for even one

@@ -21,7 +21,7 @@ namespace ZalveTix.DesktopUi
         private const int HeadH = 26;    // headline + smalltalk row
         private const int RulerH = 18;
         private const int TrackH = 66;
-        private const int RowGap = 16;   // vertical gap between the two grid rows
+        private const int RowGap = 16;   // height of one text line inside a block (also the grip inset)
         private const int RowH = 126;    // height of one day row (head, ruler, track, labels)
         private const int Grip = 9;
 
